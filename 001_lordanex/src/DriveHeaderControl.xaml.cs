@@ -1,4 +1,3 @@
-using Syncfusion.XForms.BadgeView;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -420,9 +420,9 @@ namespace lordanex
         /// Fixed option used only for removing a finance-linked deal. OpportunityTypeId 1 marks it
         /// as a true opportunity in PositionRemove.
         /// </summary>
-        private static GetDataTreeRemoveInDataTree_Result CreateDealRemoveOption()
+        private static RemoveOptionsDto CreateDealRemoveOption()
         {
-            return new GetDataTreeRemoveInDataTree_Result
+            return new RemoveOptionsDto
             { StatusId = 19, StatusName = "DEAL", OpportunityTypeId = 1 };
         }
 
@@ -742,7 +742,7 @@ namespace lordanex
         /// failed server call.
         /// </summary>
         public static async Task<bool> PositionRemove(IDataService dataService,
-            GetDataTreeRemoveInDataTree_Result selectedRemoveOption)
+            RemoveOptionsDto selectedRemoveOption)
         {
             var bSuccess = false;
             var location = App.SessionGetActiveLocation();
@@ -822,7 +822,7 @@ namespace lordanex
             return bSuccess;
         }
 
-        private static AddRepOppDto CreateNewAddRepDto(GetDataTreeRemoveInDataTree_Result selectedRemoveOption, Location location, List list)
+        private static AddRepOppDto CreateNewAddRepDto(RemoveOptionsDto selectedRemoveOption, Location location, List list)
         {
             return new AddRepOppDto()
             {
@@ -849,7 +849,7 @@ namespace lordanex
         /// Returns the rep's own index to hold for a previous leap frog, or for a future leap frog
         /// when that index equals RepsOnPoint. Otherwise it returns -1.
         /// </summary>
-        private static int GetHoldPosition(List list, GetDataTreeRemoveInDataTree_Result selectedRemoveOption)
+        private static int GetHoldPosition(List list, RemoveOptionsDto selectedRemoveOption)
         {
             if (selectedRemoveOption.LeapFrogTypeId == (int) Defaults.Status.LeapFrogType.PreviousLeapFrog)
             {

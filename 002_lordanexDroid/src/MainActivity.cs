@@ -14,7 +14,6 @@ using AndroidX.AppCompat.App;
 using AndroidX.Core.Content;
 using AndroidX.Core.Graphics.Drawable;
 using Firebase.Messaging;
-using lordanex.Droid.GeoLocation;
 using lordanex.Messages;
 using Syncfusion.Licensing;
 using WindowsAzure.Messaging;

@@ -7,7 +7,7 @@ namespace lordanex.Controls
     /// Subclass with no added members; it gives platform renderers a distinct type to target for a
     /// custom button look.
     /// </summary>
-    public class CustomButton : Button
+    public partial class CustomButton : Button
     {
         public CustomButton()
         {

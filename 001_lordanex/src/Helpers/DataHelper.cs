@@ -247,7 +247,7 @@ namespace lordanex.Helpers
         /// "" when the list is null or no row matches, and a fallback glyph for an icon name that
         /// is not in the dictionary.
         /// </summary>
-        public static string ToStatusIcon(this int statusId, IList<GetDataTreeRemoveInDataTree_Result> dataTreeRemoves, int serviceTypeId)
+        public static string ToStatusIcon(this int statusId, IList<RemoveOptionsDto> dataTreeRemoves, int serviceTypeId)
         {
             if (serviceTypeId == 1)
             {

@@ -1,4 +1,3 @@
-using Syncfusion.SfGauge.XForms;
 using System;
 using Xamarin.Forms;
 using Newtonsoft.Json;

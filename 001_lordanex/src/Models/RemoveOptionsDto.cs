@@ -5,7 +5,7 @@ namespace lordanex.Models
 {
     public class RemoveOptionsDto : INotifyPropertyChanged
     {
-        private Double _startOpacity;
+        private Double _buttonOpacity = 1;
 
         public event PropertyChangedEventHandler PropertyChanged = (d,e) =>{};
 
@@ -24,21 +24,21 @@ namespace lordanex.Models
         public bool IsStatusVisible { get; set; } = true;
 
         /// <summary>
-        /// StartOpacity is the only property that notifies, so other values should be set before
+        /// ButtonOpacity is the only property that notifies, so other values should be set before
         /// binding.
         /// </summary>
-        public double StartOpacity
+        public double ButtonOpacity
         {
-            get => _startOpacity;
+            get => _buttonOpacity;
 
             set
             {
                 // An exact double comparison skips the event when the same value is assigned
                 // again.
-                if (_startOpacity != value)
+                if (_buttonOpacity != value)
                 {
-                    _startOpacity = value;
-                    PropertyChanged(this, new PropertyChangedEventArgs(nameof(StartOpacity)));
+                    _buttonOpacity = value;
+                    PropertyChanged(this, new PropertyChangedEventArgs(nameof(ButtonOpacity)));
                 }
             }
         }

@@ -28,8 +28,7 @@ namespace lordanex.Models
     }
 
     /// <summary>
-    /// Mirrors DataTreeDto's fields under camelCase names, but its option lists use different
-    /// element types. The two need explicit mapping and are not interchangeable.
+    /// Mirrors DataTreeDto's fields under camelCase names, with the same option element types.
     /// </summary>
     public class TreeDto
     {
@@ -42,9 +41,9 @@ namespace lordanex.Models
         [JsonProperty("isGraceBottom")]
         public bool IsGraceBottom { get; set; }
         [JsonProperty("removeOptions")]
-        public IList<GetDataTreeRemoveInDataTree_Result> RemoveOptions { get; set; }
+        public IList<RemoveOptionsDto> RemoveOptions { get; set; }
         [JsonProperty("returnOptions")]
-        public IList<GetDataTreeReturnInDataTree_Result> ReturnOptions { get; set; }
+        public IList<ReturnOptionsDto> ReturnOptions { get; set; }
         [JsonProperty("dynQuestions")]
         public IList<Models.DynQuestDto> DynQuestions { get; set; }
     }

@@ -1,8 +1,6 @@
 using lordanex.Models;
 using lordanex.Services;
 using lordanex.Views;
-using lordanex.Resources;
-using lordanex.Behaviors;
 using Xamarin.Forms;
 
 using System.Runtime.CompilerServices;

@@ -95,7 +95,7 @@ namespace lordanex.ViewModels
                 {
                     // GetLastKnownLocationAsync may return null when no cached fix exists. In that
                     // case neither PASS nor FAIL is set, and the status keeps its previous value.
-                    Location location = await Geolocation.GetLastKnownLocationAsync();
+                    Xamarin.Essentials.Location location = await Geolocation.GetLastKnownLocationAsync();
 
                     if (location != null)
                     {
@@ -266,7 +266,7 @@ namespace lordanex.ViewModels
                     {
                         var api = new DataRepository();
                         // try call the api
-                        var res = await api.LocationHours();
+                        var res = await api.LocationHours(1);
                         // TotalMilliseconds is a double, so the logged figure can carry a
                         // fraction, for example "420.5312ms".
                         var timeTaken = (DateTime.Now - startTime).TotalMilliseconds;

@@ -8,7 +8,6 @@ using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static lordanex.App;
-using static lordanex.Helpers.ConfigurationHelper;
 
 namespace lordanex.ViewModels
 {

@@ -1,7 +1,4 @@
 using lordanex.Helpers.CollectionHelper;
-using lordanex.Helpers.Services;
-using lordanex.Helpers.Services.Interfaces;
-using lordanex.Helpers.Services.Services;
 using lordanex.Models;
 using Syncfusion.SfCalendar.XForms;
 using System;
@@ -192,11 +189,11 @@ namespace lordanex.ViewModels
             this.IsDriveHistoryMapVisible = false;
             this.IsCalendarHistoryVisible = true;
 
-            PageHeightRequest = DriveViewModel.ScreenHeight;
-            PageWidthRequest = DriveViewModel.ScreenWidth;
+            PageHeightRequest = ScreenHeight;
+            PageWidthRequest = ScreenWidth;
             // The half sizes are kept as separate bindable values alongside the full screen size.
-            PageHalfWidth = DriveViewModel.ScreenWidth / 2;
-            PageHalfHeight = DriveViewModel.ScreenHeight / 2;
+            PageHalfWidth = ScreenWidth / 2;
+            PageHalfHeight = ScreenHeight / 2;
 
             this.DriveMessage = "Start Drive?";
 

@@ -2,7 +2,6 @@ using lordanex.Helpers.CollectionHelper;
 using lordanex.Models;
 using Refit;
 using Syncfusion.SfCalendar.XForms;
-using Syncfusion.SfTabView.XForms;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

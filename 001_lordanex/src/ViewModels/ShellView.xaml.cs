@@ -1,4 +1,3 @@
-using lordanex.Utility;
 using System;
 using System.Linq;
 using Xamarin.Essentials;

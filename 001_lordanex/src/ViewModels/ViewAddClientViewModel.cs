@@ -18,7 +18,7 @@ namespace lordanex.ViewModels
 
         private IDataService _dataService;
 
-        public IList<GetDataTreeRemoveInDataTree_Result> AddClientOptions
+        public IList<RemoveOptionsDto> AddClientOptions
         {
             get;
             set;
@@ -45,8 +45,8 @@ namespace lordanex.ViewModels
             set => SetProperty(ref _pageHalfWidth, value);
         }
 
-        private GetDataTreeRemoveInDataTree_Result _selectedOption;
-        public GetDataTreeRemoveInDataTree_Result SelectedOption
+        private RemoveOptionsDto _selectedOption;
+        public RemoveOptionsDto SelectedOption
         {
             get => _selectedOption;
             set => SetProperty(ref _selectedOption, value);
@@ -90,7 +90,7 @@ namespace lordanex.ViewModels
 
             Title = "ADD CLIENT";
 
-            AddClientOptions = new List<GetDataTreeRemoveInDataTree_Result>();
+            AddClientOptions = new List<RemoveOptionsDto>();
           
             _dataService = new DataRepository();
 
@@ -138,7 +138,7 @@ namespace lordanex.ViewModels
         {
             get => new Command<object>((object obj) =>
             {
-                SelectedOption = obj as GetDataTreeRemoveInDataTree_Result;
+                SelectedOption = obj as RemoveOptionsDto;
 
                 IsGoEnabled = true;
 
@@ -260,7 +260,7 @@ namespace lordanex.ViewModels
             App.ShowHideBusy(false, "Processing...");
         }
 
-        private AddRepOppDto CreateNewAddRepDto(GetDataTreeRemoveInDataTree_Result selectedRemoveOption, Location location, List list)
+        private AddRepOppDto CreateNewAddRepDto(RemoveOptionsDto selectedRemoveOption, Location location, List list)
         {
             return new AddRepOppDto
             {
@@ -300,7 +300,7 @@ namespace lordanex.ViewModels
         /// is on point, where RepsOnPoint equals RepIndex. Everything else returns -1, meaning no
         /// held position.
         /// </summary>
-        private int GetHoldPosition(List list, GetDataTreeRemoveInDataTree_Result selectedRemoveOption)
+        private int GetHoldPosition(List list, RemoveOptionsDto selectedRemoveOption)
         {
             if (selectedRemoveOption.LeapFrogTypeId == 1) // general
             {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using lordanex.Views;
-using static lordanex.Constants.EnumConstants;
 
 using Xamarin.Forms;
 using lordanex.Helpers.CollectionHelper;

@@ -10,30 +10,10 @@ namespace lordanex.ViewModels
     /// Backs the queue-removal screen. Removal options are copied once from the session's active
     /// list when the model is built; nothing reloads them afterwards.
     /// </summary>
-    public class ViewOpportunityViewModel : BaseViewModel
+    public partial class ViewOpportunityViewModel : BaseViewModel
     {
         private IDataService _dataService;
 
-        private double _pageHeightRequest;
-
-        public double PageHeightRequest
-        {
-            get { return _pageHeightRequest; }
-            set
-            {
-                SetProperty(ref _pageHeightRequest, value);
-            }
-        }
-        private double _pageWidthRequest;
-
-        public double PageWidthRequest
-        {
-            get { return _pageWidthRequest; }
-            set
-            {
-                SetProperty(ref _pageWidthRequest, value);
-            }
-        }
         private double _pageHalfWidth;
 
         public double PageHalfWidth
@@ -45,9 +25,9 @@ namespace lordanex.ViewModels
             }
         }
         
-        public IList<GetDataTreeRemoveInDataTree_Result> RemoveOptions { get; set; }
-        private GetDataTreeRemoveInDataTree_Result _selectedRemoveOption;
-        public GetDataTreeRemoveInDataTree_Result SelectedRemoveOption
+        public IList<RemoveOptionsDto> RemoveOptions { get; set; }
+        private RemoveOptionsDto _selectedRemoveOption;
+        public RemoveOptionsDto SelectedRemoveOption
         {
             get { return _selectedRemoveOption; }
             set
@@ -99,7 +79,7 @@ namespace lordanex.ViewModels
             {
                 return new Command((obj) =>
                 {
-                    SelectedRemoveOption = obj as GetDataTreeRemoveInDataTree_Result;
+                    SelectedRemoveOption = obj as RemoveOptionsDto;
                     IsGoEnabled = true;
                 });
             }
@@ -118,7 +98,7 @@ namespace lordanex.ViewModels
                         // command never hides the indicator.
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                        foreach (GetDataTreeRemoveInDataTree_Result r in RemoveOptions)
+                        foreach (RemoveOptionsDto r in RemoveOptions)
                         {
                             r.ButtonOpacity = 1;
                         }
@@ -169,7 +149,7 @@ namespace lordanex.ViewModels
             App.ShowHideBusy(true, "Loading...");
             Title = "OPPORTUNITY";
             _dataService = new DataRepository();
-            RemoveOptions = new List<GetDataTreeRemoveInDataTree_Result>();
+            RemoveOptions = new List<RemoveOptionsDto>();
             // Requires App.TempData to hold a RepStatusDto before this page is created. If it is
             // missing or of another type, the cast yields null and the next line throws.
             CurrentRepStatusDto = App.TempData as RepStatusDto;
@@ -181,7 +161,7 @@ namespace lordanex.ViewModels
             {
                 if (activeList.Tree != null)
                 {
-                    foreach (GetDataTreeRemoveInDataTree_Result removeItem in activeList.Tree.RemoveOptions)
+                    foreach (RemoveOptionsDto removeItem in activeList.Tree.RemoveOptions)
                     {
                         RemoveOptions.Add(removeItem);
                     }

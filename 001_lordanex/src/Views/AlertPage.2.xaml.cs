@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace lordanex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlertPage : ContentPage
     {
-        public AlertPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Each access builds a new DataTemplate, and CreateAlertView runs once per item the list
         /// realises, so every row gets its own grid and labels.

@@ -1,4 +1,3 @@
-using lordanex.DataServices;
 using lordanex.Models;
 using Xamarin.Forms;
 

@@ -24,7 +24,6 @@ namespace lordanex.Views
         {
             InitializeComponent();
 
-            On<Android>().SetToolbarPlacement(ToolbarPlacement.Bottom);
         }
 
         protected override bool OnBackButtonPressed()
@@ -123,19 +122,19 @@ namespace lordanex.Views
 
             lblYesterday = CreateTabLabel("YESTERDAY", 20);
             btnYesterday = CreateTabHeader("\uE963", lblYesterday);
-            tabView.Items.Add(CreateAlertTab(btnYesterday, LoadYesterdayAlertTemplate));
+            tabView.Items.Add(CreateAlertTab(btnYesterday, CreateAlertView));
 
             lblToday = CreateTabLabel("TODAY", 35);
             btnToday = CreateTabHeader("\uE979", lblToday);
             btnToday.HorizontalOptions = LayoutOptions.CenterAndExpand;
             btnToday.VerticalOptions = LayoutOptions.CenterAndExpand;
-            tabView.Items.Add(CreateAlertTab(btnToday, LoadTodayAlertTemplate));
+            tabView.Items.Add(CreateAlertTab(btnToday, CreateAlertView));
 
             lblMtd = CreateTabLabel("MTD", 35);
             btnMtd = CreateTabHeader("\uE97A", lblMtd);
             btnMtd.HorizontalOptions = LayoutOptions.CenterAndExpand;
             btnMtd.VerticalOptions = LayoutOptions.CenterAndExpand;
-            tabView.Items.Add(CreateAlertTab(btnMtd, LoadMtdAlertTemplate));
+            tabView.Items.Add(CreateAlertTab(btnMtd, CreateAlertView));
 
             var contentGrid = new Grid
             {

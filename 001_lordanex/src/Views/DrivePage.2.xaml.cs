@@ -4,15 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace lordanex.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DrivePage : ContentPage
 	{
-		public DrivePage()
-		{
-
-			InitializeComponent();
-		}
-
 		private DataTemplate CreateSubjectItemTemplate()
 		{
 			// The factory runs once per realized row, so every row gets its own layout, icon and

@@ -5,14 +5,8 @@ using lordanex.ViewModels;
 
 namespace lordanex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DrivePage : ContentPage
     {
-        public DrivePage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateDriveTemplate()
         {
             // The factory runs once per card, so every card gets its own views and swipe items.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using lordanex.Helpers.DataHelper.DistanceCalculation;
+using static lordanex.Helpers.DataHelper.DistanceCalculation;
 using lordanex.Models;
 using lordanex.ViewModels;
 using Syncfusion.SfCalendar.XForms;
@@ -20,6 +20,8 @@ namespace lordanex.Views
         public DrivePage()
         {
             InitializeComponent();
+            collectionView.ItemTemplate = CreateDriveTemplate();
+            calendar.MonthViewSettings = new MonthViewSettings { InlineItemTemplate = CreateSubjectItemTemplate() };
             Title = "DRIVE";
 
             _viewModel = new DriveViewModel();

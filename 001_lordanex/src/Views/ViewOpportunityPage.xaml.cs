@@ -1,6 +1,5 @@
 using lordanex.Controls;
 using lordanex.ViewModels;
-using Syncfusion.SfGauge.XForms;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using lordanex.Services;
 
 
@@ -35,7 +34,7 @@ namespace lordanex.Views
                 grid.Style = (Style)FindStaticResource("GridCard");
 
                 var card = new CardViewControl();
-                card.SetBinding(CardViewControl.RepObjProperty, "ThirdDataCollection");
+                card.SetBinding(CardViewControl.RepObjProperty, ".");
                 grid.Children.Add(card);
 
                 return grid;

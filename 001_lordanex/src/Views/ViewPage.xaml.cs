@@ -1,6 +1,7 @@
 using lordanex.Models;
 using lordanex.ViewModels;
 using Syncfusion.XForms.TabView;
+using SelectionChangedEventArgs = Syncfusion.XForms.TabView.SelectionChangedEventArgs;
 using System;
 using System.Linq;
 using Xamarin.Essentials;
@@ -19,6 +20,8 @@ namespace lordanex.Views
         public ViewPage()
         {
             InitializeComponent();
+            cvActivities.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            cvQueue.ItemTemplate = CreateThirdDataCardTemplate();
 
             _viewModel = new ViewViewModel();
             this.BindingContext = _viewModel;

@@ -1,4 +1,3 @@
-using Syncfusion.XForms.ProgressBar;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using lordanex.Controls;
@@ -8,22 +7,6 @@ namespace lordanex.Views
 {
     public partial class ViewReturnPage : ContentPage
     {
-        protected override void OnAppearing()
-        {
-            // Assumes the page sits three levels below a CustomStagePage. Any other nesting throws
-            // on this cast or on a null Parent.
-            var mainPage = (CustomStagePage)Parent.Parent.Parent;
-            var document = ((CustomStagePage)mainPage).MainStackLayout;
-            // Only the first child survives, and cpReturn goes after it, so repeated appearances
-            // never stack copies.
-            var custom = document.Children[0];
-            document.Children.Clear();
-            document.Children.Add(custom);
-            document.Children.Add(cpReturn);
-
-            var viewReturnPageViewModel = (ViewReturnPageViewModel)BindingContext;
-        }
-
         protected override bool OnBackButtonPressed()
         {
             // Returning false leaves the default back navigation in place.

@@ -4,14 +4,14 @@ using Xamarin.Forms.Xaml;
 
 namespace lordanex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewReturnPage : ContentPage
     {
-        public ViewReturnPage()
+        /// <summary>
+        /// Runs after InitializeComponent: lvNavigation and cpReturn are only set once the XAML
+        /// is loaded.
+        /// </summary>
+        void LoadNavigationTemplate()
         {
-            // Must run first: lvNavigation and cpReturn are only set once the XAML is loaded.
-            InitializeComponent();
-
             lvNavigation.ItemTemplate = new DataTemplate(() =>
             {
                 var vcReturn = new ViewCell();

@@ -4,18 +4,11 @@ using Xamarin.Forms.Xaml;
 
 namespace lordanex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewReturnPage : ContentPage
     {
 #pragma warning disable CS0649
         ListView listView;
 #pragma warning restore CS0649
-
-        public ViewReturnPage()
-        {
-            InitializeComponent();
-            BindingContext = viewModel = new ViewReturnViewModel();
-        }
 
         /// <summary>
         /// Looks in the page's own resources first, then the application's, so a page entry

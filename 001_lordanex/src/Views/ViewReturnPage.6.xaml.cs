@@ -4,13 +4,11 @@ using Xamarin.Forms.Xaml;
 using lordanex.ViewModels;
 using lordanex.Services;
 using System.Runtime.CompilerServices;
-using lordanex.Objects;
 using static Xamarin.Essentials.Permissions;
 using System.Net.Http;
 
 namespace lordanex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewReturnPage : ContentPage
     {
         private DataTemplate CreateReturnItemTemplate()
@@ -43,19 +41,6 @@ namespace lordanex.Views
 
                 return new ViewCell { View = grid };
             });
-        }
-
-        /// <summary>
-        /// Page resources are checked before application resources, so a page key overrides an app
-        /// key of the same name. Returns null when neither holds the key.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
         }
 	}
 }

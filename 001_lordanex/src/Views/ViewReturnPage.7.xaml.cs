@@ -48,16 +48,5 @@ namespace lordanex.Views
 
             return new ViewCell { View = button };
         }
-
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            // Page resources win; application resources are the fallback, and a key found in
-            // neither gives null.
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
-        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Syncfusion.XForms.ProgressBar;
 using lordanex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,7 +9,7 @@ namespace lordanex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewReturnPage : ContentPage
     {
-        ViewReturnModel _viewModel;
+        ViewReturnViewModel _viewModel;
 
         /// <summary>
         /// Only buttons tapped through OnYesClicked or OnNoClicked are recorded, not their restyled
@@ -22,7 +21,10 @@ namespace lordanex.Views
         public ViewReturnPage()
         {
             InitializeComponent();
-            _viewModel = new ViewReturnModel();
+            LoadNavigationTemplate();
+            lvReturnOpportunity.ItemTemplate = CreateReturnOpportunityTemplate();
+            LvMultipleSelect.ItemTemplate = new DataTemplate(CreateReturnItemCell);
+            _viewModel = new ViewReturnViewModel();
             BindingContext = _viewModel;
             Title = "RETURN OPPORTUNITY";
         }
