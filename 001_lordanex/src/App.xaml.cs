@@ -129,11 +129,16 @@ namespace lordanex
         }
 
         /// <summary>
-        /// Makes the location current with its default list.
+        /// Makes the location current with its default list; the user's card shows its name.
         /// </summary>
         public static void SessionSetActiveLocation(int locationId)
         {
             Session.CurrentLocationId = locationId;
+            if (Session.UserDetails != null)
+            {
+                Session.UserDetails.LocationName = SessionGetActiveLocation()?.Name;
+            }
+
             SessionSetActiveList(SessionGetDefaultAssignedListId());
         }
 
@@ -311,12 +316,18 @@ namespace lordanex
         public static DateTime? LastExceptionDate { get; set; }
         public static int ApiErrorCount { get; set; }
 
+        /// <summary>
+        /// Keeps the entry for the support log and writes it to the device log.
+        /// </summary>
         public static void AddLog(string message)
         {
+            var entry = DateTime.Now.ToString("HH:mm:ss") + " " + message;
             lock (AppLog)
             {
-                AppLog.Add(DateTime.Now.ToString("HH:mm:ss") + " " + message);
+                AppLog.Add(entry);
             }
+
+            Console.WriteLine("[log] " + entry);
         }
 
         public static void AddPageLoadLog(string message)

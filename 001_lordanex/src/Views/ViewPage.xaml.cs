@@ -89,6 +89,8 @@ namespace lordanex.Views
         /// </summary>
         protected override async void OnAppearing()
         {
+            // The login and location pages disable the flyout; the list brings it back.
+            Shell.Current.FlyoutBehavior = FlyoutBehavior.Flyout;
             _viewModel.OnAppearing.Execute(null);
             // Location permission is requested only on physical devices, never on emulators or
             // simulators. The result is stored on App for other screens to read.

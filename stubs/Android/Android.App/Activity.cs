@@ -1,0 +1,89 @@
+// Stand-in for Android.App.Activity (Mono.Android): the lifecycle the launcher drives, the window
+// and runtime permission requests.
+using System;
+using System.Threading;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+
+namespace Android.App
+{
+    public class Activity : Android.Content.Context
+    {
+        private static int startedActivities;
+
+        private Window window;
+
+        public Application Application
+        {
+            get { return (Application)Android.App.Application.Context; }
+        }
+
+        public Window Window
+        {
+            get { return window ?? (window = new Window()); }
+        }
+
+        /// <summary>
+        /// True while an activity of the app is started (visible), as the process importance
+        /// reports it.
+        /// </summary>
+        internal static bool IsAnyStarted
+        {
+            get { return Volatile.Read(ref startedActivities) > 0; }
+        }
+
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+        }
+
+        /// <summary>
+        /// The system's permission dialog answers later, through OnRequestPermissionsResult on the
+        /// main thread. The stand-in phone's user grants every permission asked for.
+        /// </summary>
+        public void RequestPermissions(string[] permissions, int requestCode)
+        {
+            var asked = (string[])permissions.Clone();
+            MainThread.Current.Post(() =>
+            {
+                var results = new Permission[asked.Length];
+                for (var i = 0; i < asked.Length; i++)
+                {
+                    GrantPermission(asked[i]);
+                    results[i] = Permission.Granted;
+                }
+                Console.WriteLine("[permission] granted " + string.Join(", ", asked));
+                OnRequestPermissionsResult(requestCode, asked, results);
+            });
+        }
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        protected virtual void OnStart()
+        {
+            Interlocked.Increment(ref startedActivities);
+        }
+
+        protected virtual void OnResume()
+        {
+        }
+
+        internal void PerformCreate(Bundle savedInstanceState)
+        {
+            OnCreate(savedInstanceState);
+        }
+
+        internal void PerformStart()
+        {
+            OnStart();
+        }
+
+        internal void PerformResume()
+        {
+            OnResume();
+        }
+    }
+}

@@ -1,0 +1,623 @@
+// Stand-in for Android's launcher and the phone's touch screen: starts the head's MainLauncher
+// activity, keeps its main thread running and carries out one console command at a time, each
+// followed by a wait until the app settles.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Locations;
+using Android.OS;
+using Firebase.Messaging;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using HubMessage = WindowsAzure.Messaging.NotificationHubs.NotificationMessage;
+using NotificationHubs = WindowsAzure.Messaging.NotificationHubs.NotificationHub;
+
+namespace Lordanex.Host
+{
+    /// <summary>
+    /// One phone per process: Start() launches the app, Execute(line) runs a command and returns the
+    /// lines shown meanwhile. Console output of the whole process is captured (Output), and echoed
+    /// to the writer given, if any.
+    /// </summary>
+    public sealed class PhoneHost
+    {
+        /// <summary>
+        /// The push token the messaging service hands the app on its first start.
+        /// </summary>
+        public const string PushToken = "stand-in-fcm-token";
+
+        private const string MessagingEvent = "com.google.firebase.MESSAGING_EVENT";
+
+        private readonly Assembly headAssembly;
+        private readonly ConsoleCapture capture;
+        private MainThread mainThread;
+        private Activity activity;
+        private FirebaseMessagingService messagingService;
+        private int mark;
+
+        /// <summary>
+        /// Launches the head assembly lordanex.Droid.
+        /// </summary>
+        public PhoneHost(System.IO.TextWriter echo)
+            : this(Assembly.Load(new AssemblyName("lordanex.Droid")), echo)
+        {
+        }
+
+        public PhoneHost(Assembly headAssembly, System.IO.TextWriter echo)
+        {
+            this.headAssembly = headAssembly;
+            capture = new ConsoleCapture(echo);
+            QuietMilliseconds = 300;
+            TimerHorizonMilliseconds = 2000;
+            SettleTimeoutMilliseconds = 30000;
+        }
+
+        /// <summary>
+        /// How long the main thread must stay idle, with no HTTP request in flight, for the app to
+        /// count as settled.
+        /// </summary>
+        public int QuietMilliseconds { get; set; }
+
+        /// <summary>
+        /// A timer's first tick due within this time is waited for before settling.
+        /// </summary>
+        public int TimerHorizonMilliseconds { get; set; }
+
+        public int SettleTimeoutMilliseconds { get; set; }
+
+        /// <summary>
+        /// Every line printed since Start.
+        /// </summary>
+        public IReadOnlyList<string> Output
+        {
+            get { return capture.Lines; }
+        }
+
+        public bool HasQuit { get; private set; }
+
+        /// <summary>
+        /// As Android's launcher: creates the activity marked MainLauncher and runs OnCreate (no
+        /// saved state), OnStart and OnResume on the main thread; then the messaging service gets
+        /// the device's push token. Returns the lines shown until the app settles.
+        /// </summary>
+        public IReadOnlyList<string> Start()
+        {
+            if (MainThread.Current != null)
+            {
+                throw new InvalidOperationException("A phone has already started in this process; Xamarin.Forms keeps one app per process.");
+            }
+
+            capture.Install();
+            NetworkActivity.Start();
+            mainThread = MainThread.Start();
+
+            var activityType = FindLauncherActivity();
+            mainThread.Invoke(() =>
+            {
+                activity = (Activity)Activator.CreateInstance(activityType);
+                activity.PerformCreate(null);
+                activity.PerformStart();
+                activity.PerformResume();
+            });
+
+            OnMessagingThread(service => service.OnNewToken(PushToken));
+            Settle();
+            return TakeLines();
+        }
+
+        /// <summary>
+        /// Runs one command (see GAPS.md 2.1) and returns the lines shown until the app settles.
+        /// </summary>
+        public IReadOnlyList<string> Execute(string line)
+        {
+            var words = Tokenize(line ?? string.Empty);
+            if (words.Count == 0)
+            {
+                return TakeLines();
+            }
+
+            var command = words[0].ToLowerInvariant();
+            var arguments = words.Skip(1).ToList();
+            switch (command)
+            {
+                case "quit":
+                    HasQuit = true;
+                    return TakeLines();
+                case "wait":
+                    int milliseconds;
+                    if (arguments.Count == 1 && int.TryParse(arguments[0], out milliseconds))
+                    {
+                        Thread.Sleep(milliseconds);
+                    }
+                    else
+                    {
+                        Console.WriteLine("[host] usage: wait MS");
+                    }
+                    break;
+                case "push":
+                    Push(arguments);
+                    break;
+                case "gps":
+                    Gps(arguments);
+                    break;
+                default:
+                    mainThread.Invoke(() => OnMainThread(command, arguments, line));
+                    break;
+            }
+
+            Settle();
+            return TakeLines();
+        }
+
+        /// <summary>
+        /// Waits until the main thread has been idle for QuietMilliseconds with no HTTP request in
+        /// flight and no timer's first tick due within TimerHorizonMilliseconds.
+        /// </summary>
+        public void Settle()
+        {
+            var deadline = DateTime.UtcNow.AddMilliseconds(SettleTimeoutMilliseconds);
+            while (DateTime.UtcNow < deadline)
+            {
+                if (NetworkActivity.InFlight == 0 && mainThread.IsSettled(QuietMilliseconds, TimerHorizonMilliseconds))
+                {
+                    return;
+                }
+                Thread.Sleep(10);
+            }
+        }
+
+        private void OnMainThread(string command, List<string> arguments, string line)
+        {
+            try
+            {
+                switch (command)
+                {
+                    case "screen":
+                        ScreenPrinter.Print(FormsPlatform());
+                        break;
+                    case "set":
+                        Set(arguments, line);
+                        break;
+                    case "tap":
+                        Tap(arguments, line);
+                        break;
+                    case "go":
+                        if (arguments.Count < 1)
+                        {
+                            Console.WriteLine("[host] usage: go ROUTE | FLYOUT TITLE");
+                            break;
+                        }
+                        Go(RestOfLine(line, 1));
+                        break;
+                    case "back":
+                        var formsActivity = activity as FormsAppCompatActivity;
+                        if (formsActivity == null || !formsActivity.PerformBackPressed())
+                        {
+                            Console.WriteLine("[back] not handled: the activity would close");
+                        }
+                        break;
+                    case "yes":
+                    case "no":
+                    case "pick":
+                        var error = PopupManager.Answer(command, arguments.Count > 0 ? string.Join(" ", arguments) : null);
+                        if (error != null)
+                        {
+                            Console.WriteLine("[host] " + error);
+                        }
+                        break;
+                    default:
+                        Console.WriteLine("[host] unknown command: " + command);
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("[host] " + command + " failed: " + ex.GetBaseException().Message);
+            }
+        }
+
+        /// <summary>
+        /// go ROUTE, or the title of a flyout item shown, which is selected as a touch on the
+        /// flyout selects it.
+        /// </summary>
+        private static async void Go(string route)
+        {
+            try
+            {
+                var item = Shell.Current.FlyoutBehavior != FlyoutBehavior.Flyout ? null : Shell.Current.Items.FirstOrDefault(i => i.IsVisible && i.FlyoutItemIsVisible && string.Equals(i.Title, route, StringComparison.OrdinalIgnoreCase));
+                if (item != null)
+                {
+                    ((IShellController)Shell.Current).OnFlyoutItemSelected(item);
+                    return;
+                }
+                await Shell.Current.GoToAsync(route);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("[host] go " + route + " failed: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// set NAME VALUE: the value is the rest of the line, converted to the property's type.
+        /// </summary>
+        private void Set(List<string> arguments, string line)
+        {
+            if (arguments.Count < 1)
+            {
+                Console.WriteLine("[host] usage: set NAME VALUE");
+                return;
+            }
+
+            var context = BindingContext();
+            var property = context.GetType().GetProperty(arguments[0], BindingFlags.Public | BindingFlags.Instance);
+            if ((property == null || !property.CanWrite) && SetElement(arguments[0], RestOfLine(line, 2)))
+            {
+                return;
+            }
+            if (property == null || !property.CanWrite)
+            {
+                Console.WriteLine("[host] " + context.GetType().Name + " has no settable property " + arguments[0]);
+                return;
+            }
+
+            var value = ScreenPrinter.Convert(RestOfLine(line, 2), property.PropertyType);
+            try
+            {
+                property.SetValue(context, value);
+            }
+            catch (TargetInvocationException ex)
+            {
+                PrintCrash(ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// tap COMMAND [@COLLECTION[i] | TEXT]: executes the command with item i of the collection,
+        /// or the text, or nothing, as its parameter; a command that cannot execute is not run.
+        /// </summary>
+        private void Tap(List<string> arguments, string line)
+        {
+            if (arguments.Count < 1)
+            {
+                Console.WriteLine("[host] usage: tap COMMAND [@COLLECTION[i] | TEXT]");
+                return;
+            }
+
+            var context = BindingContext();
+            if (arguments[0].StartsWith("@", StringComparison.Ordinal))
+            {
+                TapRow(context, arguments[0].Substring(1));
+                return;
+            }
+            var property = context.GetType().GetProperty(arguments[0], BindingFlags.Public | BindingFlags.Instance);
+            var shell = FormsPlatform().RootPage as Shell;
+            if (property == null && shell != null && shell.BindingContext != null && shell.BindingContext.GetType().GetProperty(arguments[0]) != null)
+            {
+                context = shell.BindingContext;
+                property = context.GetType().GetProperty(arguments[0]);
+            }
+            var command = property == null ? null : property.GetValue(context) as System.Windows.Input.ICommand;
+            if (command == null && TapElement(RestOfLine(line, 1)))
+            {
+                return;
+            }
+            if (command == null)
+            {
+                Console.WriteLine("[host] " + context.GetType().Name + " has no command " + arguments[0]);
+                return;
+            }
+
+            object parameter = null;
+            var text = RestOfLine(line, 2);
+            if (text.StartsWith("@", StringComparison.Ordinal))
+            {
+                parameter = ScreenPrinter.Item(context, text.Substring(1));
+            }
+            else if (text.Length > 0)
+            {
+                parameter = text;
+            }
+
+            if (!command.CanExecute(parameter))
+            {
+                Console.WriteLine("[host] " + arguments[0] + " cannot execute");
+                return;
+            }
+            try
+            {
+                command.Execute(parameter);
+            }
+            catch (Exception ex)
+            {
+                PrintCrash(ex);
+            }
+        }
+
+        /// <summary>
+        /// Touches a view of the page shown: a button by its x:Name or text, or a view with a tap
+        /// gesture by its x:Name.
+        /// </summary>
+        private bool TapElement(string name)
+        {
+            var page = FormsPlatform() == null ? null : FormsPlatform().ShownPage;
+            var views = page == null ? new List<Element>() : ((IElementController)page).LogicalChildren.SelectMany(Descendants).ToList();
+            var named = page == null ? null : page.FindByName<Element>(name);
+            var header = FormsPlatform() == null ? null : FormsPlatform().FlyoutHeader;
+            if (named == null && header != null)
+            {
+                named = Descendants(header).FirstOrDefault(e => e.GetType().Name == name);
+                views.AddRange(Descendants(header));
+            }
+            var button = named as Button ?? views.OfType<Button>().FirstOrDefault(b => string.Equals(b.Text, name, StringComparison.OrdinalIgnoreCase));
+            if (button != null)
+            {
+                ((IButtonController)button).SendClicked();
+                return true;
+            }
+
+            var view = named == null ? null : Descendants(named).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            if (view == null)
+            {
+                return false;
+            }
+            foreach (var gesture in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+            {
+                gesture.SendTapped(view);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// tap @COLLECTION[i]: touches the row of item i in the list that shows that collection.
+        /// </summary>
+        private void TapRow(object context, string reference)
+        {
+            var item = ScreenPrinter.Item(context, reference);
+            var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
+            var list = Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items);
+            if (list is SelectableItemsView selectable)
+            {
+                selectable.SelectedItem = item;
+            }
+            else if (list is ListView listView)
+            {
+                listView.SelectedItem = item;
+                ((IListViewController)listView).NotifyRowTapped(((System.Collections.IEnumerable)items).Cast<object>().ToList().IndexOf(item), null);
+            }
+            else
+            {
+                Console.WriteLine("[host] no list on the page shows " + reference);
+            }
+        }
+
+        /// <summary>
+        /// Types into an entry or picks a picker's item, found by its x:Name on the page shown.
+        /// </summary>
+        private bool SetElement(string name, string value)
+        {
+            var page = FormsPlatform() == null ? null : FormsPlatform().ShownPage;
+            var element = page == null ? null : page.FindByName<Element>(name);
+            if (element is Picker picker && picker.Items.Contains(value))
+            {
+                picker.SelectedIndex = picker.Items.IndexOf(value);
+                return true;
+            }
+            if (element is InputView input)
+            {
+                input.Text = value;
+                return true;
+            }
+            return false;
+        }
+
+        private static IEnumerable<Element> Descendants(Element element)
+        {
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren.SelectMany(Descendants))
+            {
+                yield return child;
+            }
+        }
+
+        /// <summary>
+        /// The Forms platform of the launched activity, once it has loaded an application.
+        /// </summary>
+        private Platform FormsPlatform()
+        {
+            var formsActivity = activity as FormsAppCompatActivity;
+            return formsActivity == null ? null : formsActivity.Platform;
+        }
+
+        private object BindingContext()
+        {
+            var page = FormsPlatform() == null ? null : FormsPlatform().ShownPage;
+            if (page == null || page.BindingContext == null)
+            {
+                throw new InvalidOperationException("the page shown has no binding context");
+            }
+            return page.BindingContext;
+        }
+
+        /// <summary>
+        /// gps LAT LON SPEED: a fix from the GPS provider, delivered to the location listeners and
+        /// kept as the last known location.
+        /// </summary>
+        private void Gps(List<string> arguments)
+        {
+            double latitude;
+            double longitude;
+            double speed;
+            if (arguments.Count != 3
+                || !double.TryParse(arguments[0], NumberStyles.Float, CultureInfo.InvariantCulture, out latitude)
+                || !double.TryParse(arguments[1], NumberStyles.Float, CultureInfo.InvariantCulture, out longitude)
+                || !double.TryParse(arguments[2], NumberStyles.Float, CultureInfo.InvariantCulture, out speed))
+            {
+                Console.WriteLine("[host] usage: gps LAT LON SPEED");
+                return;
+            }
+
+            var fix = new Android.Locations.Location(LocationManager.GpsProvider)
+            {
+                Latitude = latitude,
+                Longitude = longitude,
+                Speed = (float)speed
+            };
+            Xamarin.Essentials.Geolocation.SetLastKnownLocation(new Xamarin.Essentials.Location(latitude, longitude));
+            var locationManager = (LocationManager)Android.App.Application.Context.GetSystemService(Context.LocationService);
+            locationManager.ReportLocation(fix);
+        }
+
+        /// <summary>
+        /// push MSGTYPE TITLE BODY: the message as the messaging service delivers it, on its own
+        /// thread: to the Notification Hubs listener, and to the app's Firebase service with the data
+        /// title, body and msgtype.
+        /// </summary>
+        private void Push(List<string> arguments)
+        {
+            if (arguments.Count < 3)
+            {
+                Console.WriteLine("[host] usage: push MSGTYPE TITLE BODY (quote a title or body with spaces)");
+                return;
+            }
+
+            var msgtype = arguments[0];
+            var title = arguments[1];
+            var body = string.Join(" ", arguments.Skip(2));
+            var data = new Dictionary<string, string> { { "title", title }, { "body", body }, { "msgtype", msgtype } };
+
+            OnWorkerThread(() => NotificationHubs.Deliver(new HubMessage(title, body, new Dictionary<string, string>(data))));
+            OnMessagingThread(service => service.OnMessageReceived(new RemoteMessage(new Dictionary<string, string>(data))));
+        }
+
+        /// <summary>
+        /// Android creates the service declared for MESSAGING_EVENT when it first has something to
+        /// deliver, and calls it on a worker thread.
+        /// </summary>
+        private void OnMessagingThread(Action<FirebaseMessagingService> delivery)
+        {
+            var serviceType = headAssembly.GetTypes().FirstOrDefault(type =>
+                typeof(FirebaseMessagingService).IsAssignableFrom(type)
+                && type.GetCustomAttributes<IntentFilterAttribute>().Any(filter => filter.Actions.Contains(MessagingEvent)));
+            if (serviceType == null)
+            {
+                return;
+            }
+
+            OnWorkerThread(() =>
+            {
+                if (messagingService == null)
+                {
+                    messagingService = (FirebaseMessagingService)Activator.CreateInstance(serviceType);
+                }
+                delivery(messagingService);
+            });
+        }
+
+        private static void OnWorkerThread(Action work)
+        {
+            Task.Run(() =>
+            {
+                try
+                {
+                    work();
+                }
+                catch (Exception ex)
+                {
+                    PrintCrash(ex);
+                }
+            }).Wait();
+        }
+
+        /// <summary>
+        /// An exception the app lets escape would end it on a phone; here it is printed as one line
+        /// (and in full on stderr) and the phone goes on.
+        /// </summary>
+        private static void PrintCrash(Exception ex)
+        {
+            MainThread.PrintCrash(ex);
+        }
+
+        private Type FindLauncherActivity()
+        {
+            var activityType = headAssembly.GetTypes().FirstOrDefault(type =>
+                typeof(Activity).IsAssignableFrom(type)
+                && type.GetCustomAttribute<ActivityAttribute>() != null
+                && type.GetCustomAttribute<ActivityAttribute>().MainLauncher);
+            if (activityType == null)
+            {
+                throw new InvalidOperationException(headAssembly.GetName().Name + " has no activity marked MainLauncher");
+            }
+            return activityType;
+        }
+
+        private IReadOnlyList<string> TakeLines()
+        {
+            var lines = capture.Lines;
+            var taken = lines.Skip(mark).ToList();
+            mark = lines.Count;
+            return taken;
+        }
+
+        /// <summary>
+        /// Everything after the first skip words of the line, as typed (without enclosing quotes).
+        /// </summary>
+        private static string RestOfLine(string line, int skip)
+        {
+            var rest = line.Trim();
+            for (var i = 0; i < skip && rest.Length > 0; i++)
+            {
+                var space = rest.IndexOf(' ');
+                rest = space < 0 ? string.Empty : rest.Substring(space + 1).TrimStart();
+            }
+            if (rest.Length >= 2 && rest[0] == '"' && rest[rest.Length - 1] == '"')
+            {
+                rest = rest.Substring(1, rest.Length - 2);
+            }
+            return rest;
+        }
+
+        /// <summary>
+        /// Words split on spaces; a double-quoted word may hold spaces.
+        /// </summary>
+        private static List<string> Tokenize(string line)
+        {
+            var words = new List<string>();
+            var i = 0;
+            while (i < line.Length)
+            {
+                if (char.IsWhiteSpace(line[i]))
+                {
+                    i++;
+                    continue;
+                }
+
+                if (line[i] == '"')
+                {
+                    var end = line.IndexOf('"', i + 1);
+                    if (end < 0)
+                    {
+                        end = line.Length;
+                    }
+                    words.Add(line.Substring(i + 1, end - i - 1));
+                    i = end + 1;
+                    continue;
+                }
+
+                var start = i;
+                while (i < line.Length && !char.IsWhiteSpace(line[i]))
+                {
+                    i++;
+                }
+                words.Add(line.Substring(start, i - start));
+            }
+            return words;
+        }
+    }
+}
