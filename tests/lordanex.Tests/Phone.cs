@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+namespace lordanex.Tests
+{
+    /// <summary>
+    /// The app started as a user starts it: the host (stubs/Host) as its own process, pointed at
+    /// the server, fed console commands one a line; Finish() returns everything it printed.
+    /// </summary>
+    public sealed class Phone
+    {
+        private readonly Process process;
+        private readonly List<string> lines = new List<string>();
+
+        public Phone(StubServer server)
+        {
+            var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(Paths.Built("stubs/Host"), "Lordanex.Host.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            info.Environment["LORDANEX_API_PATH"] = server.ApiPath;
+            process = Process.Start(info);
+            process.OutputDataReceived += (sender, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+        }
+
+        public Phone Send(params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                process.StandardInput.WriteLine(command);
+            }
+            process.StandardInput.Flush();
+            return this;
+        }
+
+        /// <summary>
+        /// Logs in with the code the server sent to the number.
+        /// </summary>
+        public Phone LogIn(StubServer server, string cell)
+        {
+            var after = server.LineCount;
+            Send("set MobileNumber " + cell, "tap LoginCommand");
+            Send("set PasswordToken " + server.CodeFor(cell, after), "tap LoginCommand", "wait 1000");
+            return this;
+        }
+
+        public List<string> Finish()
+        {
+            Send("quit");
+            if (!process.WaitForExit(120000))
+            {
+                process.Kill();
+            }
+            process.WaitForExit();
+            lock (lines)
+            {
+                return lines.ToList();
+            }
+        }
+    }
+}
