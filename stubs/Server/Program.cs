@@ -15,16 +15,7 @@ builder.Services.ConfigureHttpJsonOptions(o =>
 var seedPath = builder.Configuration["seed"]
                ?? Environment.GetEnvironmentVariable("LORDANEX_SEED")
                ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
-Store store;
-try
-{
-    store = new Store(SeedData.Load(seedPath));
-}
-catch (Exception e) when (e is IOException or InvalidDataException or System.Text.Json.JsonException)
-{
-    Console.Error.WriteLine($"[server] cannot load the seed: {e.Message}");
-    return 1;
-}
+var store = new Store(SeedData.Load(seedPath));
 
 var app = builder.Build();
 
@@ -46,4 +37,3 @@ api.MapFunctionApi(store);
 
 Console.WriteLine($"[server] seed {seedPath}: {store.People.Count} people, {store.Locations.Count} locations, {store.Lists.Count} lists");
 app.Run();
-return 0;

@@ -21,39 +21,30 @@ public sealed class SeedData
 
     public static SeedData Load(string path)
     {
-        if (!File.Exists(path))
-            throw new FileNotFoundException($"{path}: seed file not found", path);
-        var seed = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(path), ReadOptions)
-                   ?? throw new InvalidDataException($"{path}: empty seed");
-        seed.Complete(path);
+        var seed = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(path), ReadOptions);
+        seed.Complete();
         return seed;
     }
 
-    /// <summary>Fills what the records inherit (location values on lists, tree ids on options, the
-    /// people's defaults) and refuses a seed whose references do not resolve.</summary>
-    private void Complete(string path)
+    /// <summary>Fills what the records inherit: location values on lists, tree ids on options and
+    /// the people's defaults.</summary>
+    private void Complete()
     {
-        void Fail(string what) => throw new InvalidDataException($"{path}: {what}");
-
-        var trees = new Dictionary<int, DataTree>();
+        var trees = DataTrees.ToDictionary(t => t.DataTreeId);
         foreach (var t in DataTrees)
         {
-            if (!trees.TryAdd(t.DataTreeId, t)) Fail($"data tree {t.DataTreeId} twice");
             foreach (var o in t.RemoveOptions) o.DataTreeId = t.DataTreeId;
             foreach (var o in t.ReturnOptions) o.DataTreeId = t.DataTreeId;
         }
 
-        var locationIds = new HashSet<int>();
         var listLocation = new Dictionary<int, int>();
         foreach (var loc in Locations)
         {
-            if (!locationIds.Add(loc.LocationId)) Fail($"location {loc.LocationId} twice");
-            if (loc.Hours.Count != 7) Fail($"location {loc.LocationId} needs 7 hours rows, has {loc.Hours.Count}");
             foreach (var h in loc.Hours) h.LocationId = loc.LocationId;
             foreach (var list in loc.Lists)
             {
-                if (!listLocation.TryAdd(list.UplistConfigId, loc.LocationId)) Fail($"list {list.UplistConfigId} twice");
-                if (!trees.TryGetValue(list.DataTreeId, out var tree)) Fail($"list {list.UplistConfigId}: no data tree {list.DataTreeId}");
+                var tree = trees[list.DataTreeId];
+                listLocation[list.UplistConfigId] = loc.LocationId;
                 list.LocationId = loc.LocationId;
                 list.TimeOffset = loc.TimeOffset;
                 if (list.GeoRange == 0) list.GeoRange = loc.GeoRange;
@@ -70,20 +61,10 @@ public sealed class SeedData
             }
         }
 
-        var personIds = new HashSet<int>();
-        var cells = new HashSet<string>();
         foreach (var p in People)
         {
-            if (!personIds.Add(p.PersonId)) Fail($"person {p.PersonId} twice");
             p.Cell = Store.NormalizeNumber(p.Cell);
-            if (p.Cell.Length == 0 || !cells.Add(p.Cell)) Fail($"person {p.PersonId}: missing or repeated cell");
-            if (p.LocationIds.Count == 0) Fail($"person {p.PersonId} has no location");
-            foreach (var id in p.LocationIds)
-                if (!locationIds.Contains(id)) Fail($"person {p.PersonId}: no location {id}");
-            foreach (var id in p.ListIds)
-                if (!listLocation.ContainsKey(id)) Fail($"person {p.PersonId}: no list {id}");
             if (p.DefaultLocationId == 0) p.DefaultLocationId = p.LocationIds[0];
-            if (!p.LocationIds.Contains(p.DefaultLocationId)) Fail($"person {p.PersonId}: default location not theirs");
             if (p.DefaultListId == 0)
                 p.DefaultListId = p.ListIds.FirstOrDefault(id => listLocation[id] == p.DefaultLocationId);
         }

@@ -39,10 +39,10 @@ namespace lordanex.Tests
         public void Picking_another_location_returns_home_on_it()
         {
             var lines = new Phone(server).LogIn(server, "5555550101")
-                .Send("go LOCATION", "screen", "tap @LocationCollection[1]", "wait 2500", "tap UserCardControlMenu", "screen")
+                .Send("go LOCATION", "set SearchText Lake", "tap SearchCommand", "screen", "tap @LocationCollection[0]", "wait 2500", "tap UserCardControlMenu", "screen")
                 .Finish();
 
-            Assert.Contains("  LocationCollection: 2 items", lines);
+            Assert.Contains("  LocationCollection: 1 items", lines);
             Assert.Contains("[nav] //home ViewPage", lines);
             Assert.Contains("  LocationName = Lakeside Motors", lines);
         }

@@ -460,6 +460,7 @@ namespace lordanex.ViewModels
                 if (networkAccess != NetworkAccess.Internet)
                 {
                     App.Alert("No internet connection detected" + connectionProfileName, "INTERNET TEST", "CLOSE");
+                    App.ShowHideBusy(false, "Processing...");
                     return;
                 }
 
