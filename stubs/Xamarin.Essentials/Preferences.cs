@@ -23,14 +23,6 @@ namespace Xamarin.Essentials
             }
         }
 
-        public static void Set(string key, bool value)
-        {
-            lock (values)
-            {
-                values[key] = value;
-            }
-        }
-
         public static void Clear()
         {
             lock (values)

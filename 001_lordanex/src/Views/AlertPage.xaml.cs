@@ -23,7 +23,6 @@ namespace lordanex.Views
         public AlertPage()
         {
             InitializeComponent();
-
         }
 
         protected override bool OnBackButtonPressed()
