@@ -347,13 +347,13 @@ namespace Lordanex.Host
         private bool TapElement(string name)
         {
             var page = FormsPlatform() == null ? null : FormsPlatform().ShownPage;
-            var views = page == null ? new List<Element>() : ((IElementController)page).LogicalChildren.SelectMany(Descendants).ToList();
+            var views = page == null ? new List<Element>() : ScreenPrinter.Descendants(page).ToList();
             var named = page == null ? null : page.FindByName<Element>(name);
             var header = FormsPlatform() == null ? null : FormsPlatform().FlyoutHeader;
             if (named == null && header != null)
             {
-                named = Descendants(header).FirstOrDefault(e => e.GetType().Name == name);
-                views.AddRange(Descendants(header));
+                named = ScreenPrinter.Descendants(header).FirstOrDefault(e => e.GetType().Name == name);
+                views.AddRange(ScreenPrinter.Descendants(header));
             }
             var button = named as Button ?? views.OfType<Button>().FirstOrDefault(b => string.Equals(b.Text, name, StringComparison.OrdinalIgnoreCase));
             if (button != null)
@@ -362,7 +362,7 @@ namespace Lordanex.Host
                 return true;
             }
 
-            var view = named == null ? null : Descendants(named).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            var view = named == null ? null : ScreenPrinter.Descendants(named).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             if (view == null)
             {
                 return false;
@@ -381,7 +381,7 @@ namespace Lordanex.Host
         {
             var item = ScreenPrinter.Item(context, reference);
             var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
-            var list = Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items);
+            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items);
             if (list is SelectableItemsView selectable)
             {
                 selectable.SelectedItem = item;
@@ -415,15 +415,6 @@ namespace Lordanex.Host
                 return true;
             }
             return false;
-        }
-
-        private static IEnumerable<Element> Descendants(Element element)
-        {
-            yield return element;
-            foreach (var child in ((IElementController)element).LogicalChildren.SelectMany(Descendants))
-            {
-                yield return child;
-            }
         }
 
         /// <summary>

@@ -102,7 +102,10 @@ namespace Lordanex.Host
             }
         }
 
-        private static IEnumerable<Element> Descendants(Element element)
+        /// <summary>
+        /// The element and every element under it.
+        /// </summary>
+        internal static IEnumerable<Element> Descendants(Element element)
         {
             yield return element;
             foreach (var child in ((IElementController)element).LogicalChildren.SelectMany(Descendants))
