@@ -41,7 +41,6 @@ namespace lordanex
         /// </summary>
         public enum ServiceType
         {
-            Finance = 3,
             FoodAndBeverage = 5
         }
 
