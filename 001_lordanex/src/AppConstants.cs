@@ -66,7 +66,7 @@ namespace lordanex
         public class Status
         {
             /// <summary>
-            /// The status of a rep who is with a customer.
+            /// The status of a rep on the position list, waiting for an opportunity.
             /// </summary>
             public const int HB_OnOpportunity = 41;
 

@@ -1,13 +1,24 @@
 using System.Collections.Generic;
+using lordanex.Models;
 
 namespace lordanex
 {
     /// <summary>
-    /// A list's position list as the server returns it.
+    /// A list as the server returns it: the position list in its order, and the activity list
+    /// (the list's reps away from it, with a customer or on another status).
     /// </summary>
     public class ListsModel
     {
-        public List<Reps> UpList { get; set; }
+        public List<UpListRep> UpList { get; set; }
+        public List<RepListView> ActivityList { get; set; }
+    }
+
+    /// <summary>
+    /// A row of the position list; PersonId names the rep as Id does.
+    /// </summary>
+    public class UpListRep : RepListView
+    {
+        public int PersonId { get; set; }
     }
 
     /// <summary>

@@ -17,6 +17,16 @@ namespace Lordanex.Host
             get { return Volatile.Read(ref inFlight); }
         }
 
+        /// <summary>
+        /// Milliseconds since the last answer arrived (long when none has).
+        /// </summary>
+        internal static long SinceLastAnswer
+        {
+            get { return Environment.TickCount64 - Volatile.Read(ref lastAnswer); }
+        }
+
+        private static long lastAnswer = long.MinValue / 2;
+
         internal static void Start()
         {
             if (subscription == null)
@@ -41,6 +51,7 @@ namespace Lordanex.Host
             }
             else if (value.Key == "System.Net.Http.HttpRequestOut.Stop")
             {
+                Volatile.Write(ref lastAnswer, Environment.TickCount64);
                 Interlocked.Decrement(ref inFlight);
             }
         }

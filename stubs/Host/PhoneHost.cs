@@ -56,7 +56,13 @@ namespace Lordanex.Host
             QuietMilliseconds = 300;
             TimerHorizonMilliseconds = 2000;
             SettleTimeoutMilliseconds = 30000;
+            AnswerMilliseconds = 1000;
         }
+
+        /// <summary>
+        /// How long after the last HTTP answer the app still counts as busy with it.
+        /// </summary>
+        public int AnswerMilliseconds { get; set; }
 
         /// <summary>
         /// How long the main thread must stay idle, with no HTTP request in flight, for the app to
@@ -157,14 +163,17 @@ namespace Lordanex.Host
 
         /// <summary>
         /// Waits until the main thread has been idle for QuietMilliseconds with no HTTP request in
-        /// flight and no timer's first tick due within TimerHorizonMilliseconds.
+        /// flight or just answered and no timer's first tick due within TimerHorizonMilliseconds.
         /// </summary>
         public void Settle()
         {
             var deadline = DateTime.UtcNow.AddMilliseconds(SettleTimeoutMilliseconds);
             while (DateTime.UtcNow < deadline)
             {
-                if (NetworkActivity.InFlight == 0 && mainThread.IsSettled(QuietMilliseconds, TimerHorizonMilliseconds))
+                // An answer is read and handed on off the main thread (ConfigureAwait(false)), so
+                // the app gets AnswerMilliseconds after the last one, with no work queued.
+                if (NetworkActivity.InFlight == 0 && NetworkActivity.SinceLastAnswer >= AnswerMilliseconds
+                    && ThreadPool.PendingWorkItemCount == 0 && mainThread.IsSettled(QuietMilliseconds, TimerHorizonMilliseconds))
                 {
                     return;
                 }
@@ -319,6 +328,7 @@ namespace Lordanex.Host
             if (text.StartsWith("@", StringComparison.Ordinal))
             {
                 parameter = ScreenPrinter.Item(context, text.Substring(1));
+                Swipe(context, text.Substring(1), parameter);
             }
             else if (text.Length > 0)
             {
@@ -341,14 +351,15 @@ namespace Lordanex.Host
         }
 
         /// <summary>
-        /// Touches a view of the page shown: a button by its x:Name or text, or a view with a tap
-        /// gesture by its x:Name.
+        /// Touches a view of the page shown: a button by its x:Name or text, the image button of a
+        /// control named by its x:Name or type, or the view with a tap gesture at or around a view
+        /// named by its x:Name.
         /// </summary>
         private bool TapElement(string name)
         {
             var page = FormsPlatform() == null ? null : FormsPlatform().ShownPage;
             var views = page == null ? new List<Element>() : ScreenPrinter.Descendants(page).ToList();
-            var named = page == null ? null : page.FindByName<Element>(name);
+            var named = page == null ? null : page.FindByName<Element>(name) ?? views.FirstOrDefault(e => e.GetType().Name == name);
             var header = FormsPlatform() == null ? null : FormsPlatform().FlyoutHeader;
             if (named == null && header != null)
             {
@@ -362,7 +373,14 @@ namespace Lordanex.Host
                 return true;
             }
 
-            var view = named == null ? null : ScreenPrinter.Descendants(named).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            var imageButton = named == null ? null : ScreenPrinter.Descendants(named).OfType<ImageButton>().FirstOrDefault(b => b.IsVisible);
+            if (imageButton != null)
+            {
+                ((IButtonController)imageButton).SendClicked();
+                return true;
+            }
+
+            var view = named == null ? null : ScreenPrinter.Descendants(named).Concat(Ancestors(named)).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             if (view == null)
             {
                 return false;
@@ -372,6 +390,32 @@ namespace Lordanex.Host
                 gesture.SendTapped(view);
             }
             return true;
+        }
+
+        /// <summary>
+        /// A row's command is reached by swiping the row open: when the list showing the collection
+        /// draws its rows as swipe views, the item's row is made and its swipe started first.
+        /// </summary>
+        private void Swipe(object context, string reference, object item)
+        {
+            var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
+            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).OfType<ItemsView>().FirstOrDefault(e => e.ItemsSource == items);
+            var template = list == null ? null : list.ItemTemplate;
+            var row = template == null ? null : template.CreateContent() as SwipeView;
+            if (row != null)
+            {
+                row.Parent = list;
+                row.BindingContext = item;
+                ((ISwipeViewController)row).SendSwipeStarted(new SwipeStartedEventArgs(SwipeDirection.Right));
+            }
+        }
+
+        private static IEnumerable<Element> Ancestors(Element element)
+        {
+            for (var parent = element.Parent; parent != null; parent = parent.Parent)
+            {
+                yield return parent;
+            }
         }
 
         /// <summary>

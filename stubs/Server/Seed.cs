@@ -12,6 +12,7 @@ public sealed class SeedData
     public List<DataTree> DataTrees { get; set; } = new();
     public List<LocationRecord> Locations { get; set; } = new();
     public List<Person> People { get; set; } = new();
+    public List<FloorSeed> Floor { get; set; } = new();
 
     private static readonly JsonSerializerOptions ReadOptions = new(JsonSerializerDefaults.Web)
     {
@@ -172,6 +173,8 @@ public sealed class ListConfig
     public bool IsFinanceAutoAssign { get; set; }
     public bool IsMgrHandOff { get; set; }
     public bool IsFinanceBlindAssign { get; set; }
+    /// <summary>Minutes the top rep of the position list has before the rotation moves on.</summary>
+    public int Rotation { get; set; }
     public int OppApptTypeId { get; set; }
     public int GeoRange { get; set; }
     public double Lat { get; set; }

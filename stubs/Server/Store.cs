@@ -1,6 +1,6 @@
 // Stand-in for the app's backend server: the in-memory state. The seed records are indexed here and
-// never changed; what changes while the server runs (issued SMS codes, row versions, and later the
-// lists' positions) lives in this class behind one lock.
+// never changed; what changes while the server runs lives in this class behind one lock (issued SMS
+// codes, row versions) and in the Floor (the lists' positions, statuses, queues and holds).
 using System.Security.Cryptography;
 
 namespace Lordanex.Server;
@@ -15,6 +15,7 @@ public sealed class Store
     public IReadOnlyDictionary<int, Person> People { get; }
     public IReadOnlyDictionary<int, LocationRecord> Locations { get; }
     public IReadOnlyDictionary<int, ListConfig> Lists { get; }
+    public Floor Floor { get; }
     private readonly Dictionary<string, Person> _byCell;
 
     public Store(SeedData seed)
@@ -24,6 +25,7 @@ public sealed class Store
         Locations = seed.Locations.ToDictionary(l => l.LocationId);
         Lists = seed.Locations.SelectMany(l => l.Lists).ToDictionary(l => l.UplistConfigId);
         _byCell = seed.People.ToDictionary(p => p.Cell);
+        Floor = new Floor(this, seed.Floor);
     }
 
     /// <summary>Digits only, without a leading US country code: "+1 (555) 555-0101" → "5555550101".</summary>
@@ -78,5 +80,6 @@ public sealed class Store
     public static void Sms(string cell, string text) => Console.WriteLine($"[sms] to {cell}: {text}");
 
     /// <summary>Local time at a location whose offset from UTC is the given number of hours.</summary>
-    public static DateTime LocalNow(int timeOffsetHours) => DateTime.UtcNow.AddHours(timeOffsetHours);
+    public static DateTime LocalNow(int timeOffsetHours) =>
+        DateTime.SpecifyKind(DateTime.UtcNow.AddHours(timeOffsetHours), DateTimeKind.Unspecified);
 }

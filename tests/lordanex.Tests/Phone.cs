@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace lordanex.Tests
@@ -50,6 +51,37 @@ namespace lordanex.Tests
             Send("set MobileNumber " + cell, "tap LoginCommand");
             Send("set PasswordToken " + server.CodeFor(cell, after), "tap LoginCommand", "wait 1000");
             return this;
+        }
+
+        /// <summary>
+        /// Each "screen" printed: its [screen] line and the binding context's lines under it.
+        /// </summary>
+        public static List<List<string>> Screens(List<string> lines)
+        {
+            var screens = new List<List<string>>();
+            foreach (var line in lines)
+            {
+                if (line.StartsWith("[screen] ", StringComparison.Ordinal))
+                {
+                    screens.Add(new List<string> { line });
+                }
+                else if (screens.Count > 0 && line.StartsWith("  ", StringComparison.Ordinal))
+                {
+                    screens[screens.Count - 1].Add(line);
+                }
+            }
+            return screens;
+        }
+
+        /// <summary>
+        /// The FriendlyName of each item of a collection on a screen, in order.
+        /// </summary>
+        public static List<string> Names(List<string> screen, string collection)
+        {
+            return screen.SkipWhile(l => !l.StartsWith("  " + collection + ": ", StringComparison.Ordinal)).Skip(1)
+                .TakeWhile(l => l.StartsWith("    ", StringComparison.Ordinal))
+                .Select(l => Regex.Match(l, "\"FriendlyName\":\"([^\"]*)\"").Groups[1].Value)
+                .ToList();
         }
 
         public List<string> Finish()

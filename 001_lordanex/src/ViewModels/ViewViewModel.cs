@@ -11,7 +11,8 @@ namespace lordanex.ViewModels
     /// <summary>
     /// Backs the LIST page: the Position, Activity and Queue collections of the active list, the
     /// search bar of the selected tab, the rotation clock and the row commands that hand a rep
-    /// to the move service or to the comment, move and more pages.
+    /// to the move service or to the comment, move and more pages. The lists load when the page
+    /// appears and again when the move service reports a change ("RefreshViewView").
     /// </summary>
     public class ViewViewModel : BaseViewModel
     {
@@ -84,6 +85,11 @@ namespace lordanex.ViewModels
                     await MoveService.DispatchAddButton(_dataService, "AddRep", FirstDataCollection.Count);
                 }
 
+                if (message.InterfaceTask == "RefreshViewView")
+                {
+                    await LoadDataAsync();
+                }
+
                 if (message.InterfaceTask == "SwipeStarted")
                 {
                     IsRotationClockShown = message.Message == "ShowPRClock" && !string.IsNullOrEmpty(RotationClock) && ActivePage == "position";
@@ -99,7 +105,8 @@ namespace lordanex.ViewModels
         }
 
         /// <summary>
-        /// Loads the position list and the queue of the active list.
+        /// Loads the position and activity lists and the queue of the active list; the rotation
+        /// clock is the top rep's.
         /// </summary>
         async Task LoadDataAsync()
         {
@@ -113,26 +120,25 @@ namespace lordanex.ViewModels
             var lists = await _dataService.Lists(list.UplistConfigId, App.ServerAvatarIndex, location.TimeOffset);
             var queue = await _dataService.Queue(location.LocationId, list.UplistConfigId, App.Session.RoleId, 0);
 
-            var rowNum = 0;
-            var positions = (lists?.UpList ?? new System.Collections.Generic.List<Reps>()).Select(rep => new RepListView
-            {
-                Id = rep.PersonId,
-                FriendlyName = rep.RepName,
-                AvatarIndex = rep.AvatarIndex,
-                AvatarLink = rep.PersonId.ToAvatarLink(rep.AvatarIndex),
-                TeamColor = rep.TeamColor,
-                RowNum = ++rowNum,
-                ActivePage = "position"
-            }).ToList();
-
             Device.BeginInvokeOnMainThread(() =>
             {
-                FirstDataCollection.Clear();
-                positions.ForEach(FirstDataCollection.Add);
-                ThirdDataCollection.Clear();
-                (queue ?? new System.Collections.Generic.List<RepListView>()).ForEach(ThirdDataCollection.Add);
+                Fill(FirstDataCollection, lists?.UpList);
+                Fill(SecondDataCollection, lists?.ActivityList);
+                Fill(ThirdDataCollection, queue);
+                RotationClock = FirstDataCollection.FirstOrDefault()?.PowerRotationTime;
+                IsRotationClockShown = ActivePage == "position" && !string.IsNullOrEmpty(RotationClock);
                 UpdateSearchBarData(SelectedTabIndex);
             });
+        }
+
+        static void Fill<T>(ObservableRangeCollection<RepListView> collection, System.Collections.Generic.IEnumerable<T> rows) where T : RepListView
+        {
+            collection.Clear();
+            foreach (var row in rows ?? Enumerable.Empty<T>())
+            {
+                row.AvatarLink = row.Id.ToAvatarLink(row.AvatarIndex);
+                collection.Add(row);
+            }
         }
 
         /// <summary>

@@ -1,0 +1,211 @@
+// Stand-in for the app's backend server: the sales floor's state. Each list keeps its position list
+// (the reps waiting for a customer, in their order), the reps away from it on a status (with a
+// customer, on a break: the activity list) and its queue of guests; holds (locks) are kept per
+// person. Everything is changed behind one lock; the seed's "floor" section gives the start.
+namespace Lordanex.Server;
+
+public sealed class Floor
+{
+    /// <summary>The status of a rep waiting on the position list (the app's HB_OnOpportunity).</summary>
+    public const int OnList = 41;
+
+    private readonly object _gate = new();
+    private readonly Store _store;
+    private readonly Dictionary<int, List<int>> _positions = new();
+    private readonly Dictionary<int, int> _topOf = new();
+    private readonly Dictionary<int, DateTime> _topSince = new();
+    private readonly Dictionary<int, FloorRecord> _records = new();
+    private readonly Dictionary<int, List<QueueGuest>> _queues = new();
+    private readonly Dictionary<int, Hold> _holds = new();
+    private int _nextHistoryId = 1000;
+    private int _nextGuestId = 9000;
+
+    public Floor(Store store, IEnumerable<FloorSeed> seed)
+    {
+        _store = store;
+        foreach (var list in store.Lists.Values)
+        {
+            _positions[list.UplistConfigId] = new List<int>();
+            _queues[list.UplistConfigId] = new List<QueueGuest>();
+        }
+        foreach (var s in seed)
+        {
+            var list = store.Lists[s.ListId];
+            var now = Store.LocalNow(list.TimeOffset);
+            foreach (var personId in s.Positions)
+            {
+                _positions[s.ListId].Add(personId);
+                _records[personId] = NewRecord(personId, list, OnList, "On List", 0, now);
+            }
+            foreach (var a in s.Activity)
+            {
+                var option = list.Tree.RemoveOptions.First(o => o.StatusId == a.StatusId);
+                var record = NewRecord(a.PersonId, list, option.StatusId, option.StatusName, option.OpportunityTypeId, now.AddMinutes(-a.MinutesAgo));
+                record.GuestFirstName = a.GuestFirstName;
+                record.GuestLastName = a.GuestLastName;
+                record.GuestComment = a.GuestComment;
+                _records[a.PersonId] = record;
+            }
+            foreach (var g in s.Queue)
+                _queues[s.ListId].Add(new QueueGuest { Id = _nextGuestId++, GuestFirstName = g.GuestFirstName, GuestLastName = g.GuestLastName, GuestComment = g.GuestComment, Added = now });
+            _topOf[s.ListId] = s.Positions.FirstOrDefault();
+            _topSince[s.ListId] = now;
+        }
+    }
+
+    private FloorRecord NewRecord(int personId, ListConfig list, int statusId, string statusName, int opportunityTypeId, DateTime date) => new()
+    {
+        PersonId = personId,
+        ListId = list.UplistConfigId,
+        StatusId = statusId,
+        StatusName = statusName,
+        OpportunityTypeId = opportunityTypeId,
+        StatusDate = date,
+        ListHistoryId = _nextHistoryId++,
+    };
+
+    /// <summary>Runs a change (or a read) of the floor behind its lock.</summary>
+    public T Locked<T>(Func<T> work)
+    {
+        lock (_gate) return work();
+    }
+
+    public List<int> Positions(int listId) => _positions.TryGetValue(listId, out var p) ? p : new List<int>();
+
+    public FloorRecord Record(int personId) => _records.TryGetValue(personId, out var r) ? r : null;
+
+    public Hold HoldOf(int personId) => _holds.TryGetValue(personId, out var h) ? h : null;
+
+    public List<QueueGuest> Queue(int listId) => _queues.TryGetValue(listId, out var q) ? q : new List<QueueGuest>();
+
+    /// <summary>The list's reps away from the position list on a status, longest away first.</summary>
+    public IEnumerable<FloorRecord> Activity(int listId) =>
+        _records.Values.Where(r => r.ListId == listId && r.StatusId != OnList).OrderBy(r => r.StatusDate);
+
+    /// <summary>Puts the rep at the end of the list's position list, waiting for a customer.</summary>
+    public void AddToPositions(int personId, int listId)
+    {
+        var list = _store.Lists[listId];
+        RemoveFromPositions(personId);
+        Positions(listId).Add(personId);
+        _records[personId] = NewRecord(personId, list, OnList, "On List", 0, Store.LocalNow(list.TimeOffset));
+        TopChanged(listId);
+    }
+
+    public void RemoveFromPositions(int personId)
+    {
+        foreach (var (listId, positions) in _positions)
+            if (positions.Remove(personId))
+                TopChanged(listId);
+    }
+
+    /// <summary>Moves a waiting rep to just above (or below) another rep of the same list.</summary>
+    public bool Move(int listId, int movingId, int targetId, bool below)
+    {
+        var positions = Positions(listId);
+        if (movingId == targetId || !positions.Contains(movingId) || !positions.Contains(targetId)) return false;
+        positions.Remove(movingId);
+        positions.Insert(positions.IndexOf(targetId) + (below ? 1 : 0), movingId);
+        TopChanged(listId);
+        return true;
+    }
+
+    public QueueGuest AddGuest(int listId, string firstName, string lastName, string comment, string addedBy)
+    {
+        var guest = new QueueGuest
+        {
+            Id = _nextGuestId++, GuestFirstName = firstName, GuestLastName = lastName, GuestComment = comment,
+            AddedBy = addedBy, Added = Store.LocalNow(_store.Lists[listId].TimeOffset),
+        };
+        Queue(listId).Add(guest);
+        return guest;
+    }
+
+    public void SetHold(int personId, Hold hold) => _holds[personId] = hold;
+
+    public bool ReleaseHold(int personId) => _holds.Remove(personId);
+
+    /// <summary>The rotation clock of the list's top rep: what is left of the list's rotation
+    /// minutes since the rep came to the top, as m:ss; null when the list has no rotation.</summary>
+    public string RotationClock(int listId)
+    {
+        var list = _store.Lists[listId];
+        if (list.Rotation <= 0 || Positions(listId).Count == 0) return null;
+        var since = _topSince.TryGetValue(listId, out var t) ? t : Store.LocalNow(list.TimeOffset);
+        var left = TimeSpan.FromMinutes(list.Rotation) - (Store.LocalNow(list.TimeOffset) - since);
+        if (left < TimeSpan.Zero) left = TimeSpan.Zero;
+        return $"{(int)left.TotalMinutes}:{left.Seconds:00}";
+    }
+
+    private void TopChanged(int listId)
+    {
+        var top = Positions(listId).FirstOrDefault();
+        if (!_topOf.TryGetValue(listId, out var was) || was != top)
+        {
+            _topOf[listId] = top;
+            _topSince[listId] = Store.LocalNow(_store.Lists[listId].TimeOffset);
+        }
+    }
+}
+
+/// <summary>A rep's current record: the list they are on and their status there (41 while on the
+/// position list); a new ListHistoryId each time the status changes.</summary>
+public sealed class FloorRecord
+{
+    public int PersonId { get; set; }
+    public int ListId { get; set; }
+    public int StatusId { get; set; }
+    public string StatusName { get; set; }
+    public int OpportunityTypeId { get; set; }
+    public DateTime StatusDate { get; set; }
+    public int ListHistoryId { get; set; }
+    public string GuestFirstName { get; set; }
+    public string GuestLastName { get; set; }
+    public string GuestComment { get; set; }
+}
+
+/// <summary>A guest waiting in a list's queue with nobody to attend them.</summary>
+public sealed class QueueGuest
+{
+    public int Id { get; set; }
+    public string GuestFirstName { get; set; }
+    public string GuestLastName { get; set; }
+    public string GuestComment { get; set; }
+    public string AddedBy { get; set; }
+    public DateTime Added { get; set; }
+}
+
+/// <summary>A lock on a rep: who set it and why (the app's HoldMessage).</summary>
+public sealed class Hold
+{
+    public string HeldBy { get; set; }
+    public string Message { get; set; }
+    public bool IsCrmLock { get; set; }
+}
+
+/// <summary>The seed's start of one list: its position list, the reps on the activity list and
+/// the guests in its queue.</summary>
+public sealed class FloorSeed
+{
+    public int ListId { get; set; }
+    public List<int> Positions { get; set; } = new();
+    public List<ActivitySeed> Activity { get; set; } = new();
+    public List<QueueSeed> Queue { get; set; } = new();
+}
+
+public sealed class ActivitySeed
+{
+    public int PersonId { get; set; }
+    public int StatusId { get; set; }
+    public int MinutesAgo { get; set; }
+    public string GuestFirstName { get; set; }
+    public string GuestLastName { get; set; }
+    public string GuestComment { get; set; }
+}
+
+public sealed class QueueSeed
+{
+    public string GuestFirstName { get; set; }
+    public string GuestLastName { get; set; }
+    public string GuestComment { get; set; }
+}

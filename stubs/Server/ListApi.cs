@@ -1,0 +1,236 @@
+// Stand-in for the app's backend server: the list endpoints of IDataService (Lists, Queue,
+// UserStatus, RepStatus, PositionAddRep, PositonAddJump, UnAttendedGuestAdd, ListMoveAbove,
+// ListMoveBelow, CommentSave, UnLock), working on the floor's state.
+namespace Lordanex.Server;
+
+public static class ListApi
+{
+    public static void MapListApi(this RouteGroupBuilder api, Store store)
+    {
+        var floor = store.Floor;
+
+        // [Get("/list/{id}/{imageIndex}/positions/{timeOffset}")] Lists(int, int, int) → ListsModel
+        api.MapGet("/list/{id}/{imageIndex}/positions/{timeOffset}", (int id) =>
+            !store.Lists.ContainsKey(id) ? Results.NotFound() : Results.Ok(floor.Locked(() => new
+            {
+                UpList = floor.Positions(id).Select((personId, index) => PositionRow(store, id, personId, index)).ToList(),
+                ActivityList = floor.Activity(id).Select(r => ActivityRow(store, r)).ToList(),
+            })));
+
+        // [Get("/location/{id}/listid/{listId}/getqueue/{roleId}/{waitListViewTypeId}")] Queue → List<RepListView>
+        api.MapGet("/location/{id}/listid/{listId}/getqueue/{roleId}/{waitListViewTypeId}", (int listId) =>
+            Results.Ok(floor.Locked(() => floor.Queue(listId).Select((g, index) => new
+            {
+                g.Id,
+                FriendlyName = $"{g.GuestFirstName} {g.GuestLastName}".Trim() is { Length: > 0 } name ? name : g.GuestComment,
+                StatusId = -1,
+                StatusName = "Unattended",
+                StatusDate = g.Added,
+                g.GuestFirstName,
+                g.GuestLastName,
+                g.GuestComment,
+                Comment = g.GuestComment,
+                IsCommentVisible = !string.IsNullOrEmpty(g.GuestComment),
+                RowNum = index + 1,
+                ActivePage = "queue",
+            }).ToList())));
+
+        // [Get("/list/{listId}/user/{id}/{timeOffset}/status")] UserStatus(int, int, int) → RepStatusDto
+        api.MapGet("/list/{listId}/user/{id}/{timeOffset}/status", (int listId, int id) =>
+            Status(store, id, listId));
+
+        // [Get("/list/{listId}/user/{id}/jumpId/{jumpListId}/{timeOffset}/status")] RepStatus → RepStatusDto
+        api.MapGet("/list/{listId}/user/{id}/jumpId/{jumpListId}/{timeOffset}/status", (int listId, int id) =>
+            Status(store, id, listId));
+
+        // [Post("/list/{id}/add/{userid}/")] PositionAddRep([Body] AddRepDto, int, int) → bool
+        api.MapPost("/list/{id}/add/{userid}", (int id, int userid) => Results.Ok(floor.Locked(() =>
+        {
+            var record = floor.Record(userid);
+            if (!store.Lists.ContainsKey(id) || store.FindPerson(userid) == null || record != null) return false;
+            floor.AddToPositions(userid, id);
+            return true;
+        })));
+
+        // [Post("/list/{id}/add/{userid}/onlist/jump/onlist")] PositonAddJump([Body] JumpDto, int, int) → bool:
+        // the rep leaves the position list of id for the end of ListIdTo's.
+        api.MapPost("/list/{id}/add/{userid}/onlist/jump/onlist", (int id, int userid, JumpRequest jump) => Results.Ok(floor.Locked(() =>
+        {
+            var record = floor.Record(userid);
+            if (record == null || record.ListId != id || record.StatusId != Floor.OnList || !store.Lists.ContainsKey(jump.ListIdTo)) return false;
+            floor.AddToPositions(userid, jump.ListIdTo);
+            return true;
+        })));
+
+        // [Post("/list/{id}/unattendedguest/{userid}/")] UnAttendedGuestAdd([Body] UnAttendedGuestDto, int, int) → bool
+        api.MapPost("/list/{id}/unattendedguest/{userid}", (int id, GuestRequest guest) => Results.Ok(floor.Locked(() =>
+        {
+            if (!store.Lists.ContainsKey(id)) return false;
+            floor.AddGuest(id, guest.GuestFirstName, guest.GuestLastName, guest.GuestComment, guest.UpdatedBy);
+            return true;
+        })));
+
+        // [Post("/list/{id}/move/above")] / [Post("/list/{id}/move/below")] ([Body] ListMoveDto, int) → bool
+        api.MapPost("/list/{id}/move/above", (int id, MoveRequest move) =>
+            Results.Ok(floor.Locked(() => floor.Move(id, move.MovingRepId, move.TargetRepId, below: false))));
+        api.MapPost("/list/{id}/move/below", (int id, MoveRequest move) =>
+            Results.Ok(floor.Locked(() => floor.Move(id, move.MovingRepId, move.TargetRepId, below: true))));
+
+        // [Post("/list/{id}/newsavecomment/{userid}")] CommentSave([Body] CommentDto, int, int) → bool:
+        // the guest's names and comment on the rep's current record of that list.
+        api.MapPost("/list/{id}/newsavecomment/{userid}", (int id, int userid, CommentRequest comment) => Results.Ok(floor.Locked(() =>
+        {
+            var record = floor.Record(userid);
+            if (record == null || record.ListId != id) return false;
+            record.GuestFirstName = comment.GuestFirstName;
+            record.GuestLastName = comment.GuestLastName;
+            record.GuestComment = comment.GuestComment;
+            return true;
+        })));
+
+        // [Delete("/user/{id}/hold/remove")] UnLock(int) → 1
+        api.MapDelete("/user/{id}/hold/remove", (int id) =>
+        {
+            floor.Locked(() => floor.ReleaseHold(id));
+            return Results.Ok(1);
+        });
+    }
+
+    /// <summary>A rep's status (the app's RepStatusDto) as seen from a list: where the rep is, their
+    /// place on that list's position list, holds, and the list to jump from.</summary>
+    public static IResult Status(Store store, int personId, int listId)
+    {
+        var person = store.FindPerson(personId);
+        if (person == null || !store.Lists.TryGetValue(listId, out var list)) return Results.NotFound();
+        var location = store.FindLocation(list.LocationId);
+        var floor = store.Floor;
+        return Results.Ok(floor.Locked(() =>
+        {
+            var record = floor.Record(personId);
+            var hold = floor.HoldOf(personId);
+            var onListOf = record == null ? -1 : floor.Positions(record.ListId).IndexOf(personId);
+            return new
+            {
+                PersonId = personId,
+                ListId = record?.ListId ?? listId,
+                ListIdJump = record != null && record.ListId != listId && record.StatusId == Floor.OnList && list.IsJumpList ? record.ListId : 0,
+                StatusId = record?.StatusId ?? 0,
+                record?.StatusName,
+                StatusDateLocal = record?.StatusDate ?? Store.LocalNow(list.TimeOffset),
+                ListHistoryId = record?.ListHistoryId ?? 0,
+                HoldMessage = hold?.Message,
+                IsCrmLock = hold?.IsCrmLock ?? false,
+                IsRepOnList = floor.Positions(listId).Contains(personId),
+                OpportunityTypeId = record?.OpportunityTypeId ?? 0,
+                IsActive = person.IsActive,
+                PositionCount = floor.Positions(listId).Count,
+                LeapFrogCount = 0,
+                LeapFrogJumpCount = 0,
+                PositionJumpCount = 0,
+                HoldPosition = -1,
+                RepIndex = onListOf,
+                IsGeoFence = location.IsGeoActive,
+                record?.GuestFirstName,
+                record?.GuestLastName,
+                record?.GuestComment,
+                RowVer = store.RowVersion(personId),
+            };
+        }));
+    }
+
+    private static object PositionRow(Store store, int listId, int personId, int index)
+    {
+        var list = store.Lists[listId];
+        var person = store.FindPerson(personId);
+        var record = store.Floor.Record(personId);
+        var hold = store.Floor.HoldOf(personId);
+        var count = store.Floor.Positions(listId).Count;
+        return new
+        {
+            Id = personId,
+            PersonId = personId,
+            person.FriendlyName,
+            MobileNumber = person.Cell,
+            person.AvatarIndex,
+            person.TeamColor,
+            RowNum = index + 1,
+            record.StatusId,
+            record.StatusName,
+            record.StatusDate,
+            record.ListHistoryId,
+            record.GuestFirstName,
+            record.GuestLastName,
+            record.GuestComment,
+            Comment = record.GuestComment,
+            IsCommentVisible = !string.IsNullOrEmpty(record.GuestComment),
+            IsFirst = index == 0,
+            IsLast = index == count - 1,
+            IsOnPoint = index < list.RepsOnPoint,
+            HoldPosition = -1,
+            IsOnHold = hold != null,
+            IsCrmLock = hold?.IsCrmLock ?? false,
+            HoldBy = hold?.HeldBy,
+            PowerRotationTime = index == 0 ? store.Floor.RotationClock(listId) : null,
+            ActivePage = "position",
+        };
+    }
+
+    private static object ActivityRow(Store store, FloorRecord record)
+    {
+        var person = store.FindPerson(record.PersonId);
+        var hold = store.Floor.HoldOf(record.PersonId);
+        return new
+        {
+            Id = record.PersonId,
+            person.FriendlyName,
+            MobileNumber = person.Cell,
+            person.AvatarIndex,
+            person.TeamColor,
+            record.StatusId,
+            record.StatusName,
+            record.StatusDate,
+            record.ListHistoryId,
+            record.OpportunityTypeId,
+            record.GuestFirstName,
+            record.GuestLastName,
+            record.GuestComment,
+            Comment = record.GuestComment,
+            IsCommentVisible = !string.IsNullOrEmpty(record.GuestComment),
+            IsRowNum = false,
+            IsOnHold = hold != null,
+            IsCrmLock = hold?.IsCrmLock ?? false,
+            HoldBy = hold?.HeldBy,
+            ActivePage = "activity",
+        };
+    }
+}
+
+/// <summary>The app's JumpDto (the members read here).</summary>
+public sealed class JumpRequest
+{
+    public int ListIdTo { get; set; }
+}
+
+/// <summary>The app's UnAttendedGuestDto (the members read here).</summary>
+public sealed class GuestRequest
+{
+    public string GuestFirstName { get; set; }
+    public string GuestLastName { get; set; }
+    public string GuestComment { get; set; }
+    public string UpdatedBy { get; set; }
+}
+
+/// <summary>The app's ListMoveDto (the members read here).</summary>
+public sealed class MoveRequest
+{
+    public int MovingRepId { get; set; }
+    public int TargetRepId { get; set; }
+}
+
+/// <summary>The app's CommentDto (the members read here).</summary>
+public sealed class CommentRequest
+{
+    public string GuestFirstName { get; set; }
+    public string GuestLastName { get; set; }
+    public string GuestComment { get; set; }
+}
