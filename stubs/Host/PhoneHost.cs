@@ -313,6 +313,11 @@ namespace Lordanex.Host
                 property = context.GetType().GetProperty(arguments[0]);
             }
             var command = property == null ? null : property.GetValue(context) as System.Windows.Input.ICommand;
+            if (command == null && arguments.Count == 2 && arguments[1].StartsWith("@", StringComparison.Ordinal))
+            {
+                TapInRow(context, arguments[0], arguments[1].Substring(1));
+                return;
+            }
             if (command == null && TapElement(RestOfLine(line, 1)))
             {
                 return;
@@ -408,6 +413,39 @@ namespace Lordanex.Host
                 row.BindingContext = item;
                 ((ISwipeViewController)row).SendSwipeStarted(new SwipeStartedEventArgs(SwipeDirection.Right));
             }
+        }
+
+        /// <summary>
+        /// tap TEXT @COLLECTION[i]: touches the button showing TEXT in the row of item i of the
+        /// list that shows the collection.
+        /// </summary>
+        private void TapInRow(object context, string text, string reference)
+        {
+            var item = ScreenPrinter.Item(context, reference);
+            var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
+            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items);
+            View row = null;
+            if (list is ListView listView)
+            {
+                var index = ((System.Collections.IEnumerable)items).Cast<object>().ToList().IndexOf(item);
+                row = (((ITemplatedItemsView<Cell>)listView).TemplatedItems[index] as ViewCell)?.View;
+            }
+            else if (list is ItemsView itemsView && itemsView.ItemTemplate != null)
+            {
+                row = itemsView.ItemTemplate.CreateContent() as View;
+                if (row != null)
+                {
+                    row.Parent = itemsView;
+                    row.BindingContext = item;
+                }
+            }
+            var button = row == null ? null : ScreenPrinter.Descendants(row).OfType<Button>().FirstOrDefault(b => b.IsVisible && string.Equals(b.Text, text, StringComparison.OrdinalIgnoreCase));
+            if (button == null)
+            {
+                Console.WriteLine("[host] no button " + text + " in the row of " + reference);
+                return;
+            }
+            ((IButtonController)button).SendClicked();
         }
 
         private static IEnumerable<Element> Ancestors(Element element)

@@ -1,7 +1,8 @@
 // Stand-in for the app's backend server: the sales floor's state. Each list keeps its position list
 // (the reps waiting for a customer, in their order), the reps away from it on a status (with a
 // customer, on a break: the activity list) and its queue of guests; holds (locks) are kept per
-// person. Everything is changed behind one lock; the seed's "floor" section gives the start.
+// person, and every visit (time away on a status, with its return) is logged. Everything is changed
+// behind one lock; the seed's "floor" section gives the start.
 namespace Lordanex.Server;
 
 public sealed class Floor
@@ -17,6 +18,7 @@ public sealed class Floor
     private readonly Dictionary<int, FloorRecord> _records = new();
     private readonly Dictionary<int, List<QueueGuest>> _queues = new();
     private readonly Dictionary<int, Hold> _holds = new();
+    private readonly List<Visit> _visits = new();
     private int _nextHistoryId = 1000;
     private int _nextGuestId = 9000;
 
@@ -45,7 +47,10 @@ public sealed class Floor
                 record.GuestLastName = a.GuestLastName;
                 record.GuestComment = a.GuestComment;
                 _records[a.PersonId] = record;
+                _visits.Add(new Visit { HistoryId = record.ListHistoryId, PersonId = a.PersonId, ListId = s.ListId, StatusId = a.StatusId, StatusName = option.StatusName, OpportunityTypeId = option.OpportunityTypeId, Started = record.StatusDate });
             }
+            foreach (var h in s.Holds)
+                _holds[h.PersonId] = new Hold { HeldBy = h.HeldBy, Message = h.Message, IsCrmLock = h.IsCrmLock };
             foreach (var g in s.Queue)
                 _queues[s.ListId].Add(new QueueGuest { Id = _nextGuestId++, GuestFirstName = g.GuestFirstName, GuestLastName = g.GuestLastName, GuestComment = g.GuestComment, Added = now });
             _topOf[s.ListId] = s.Positions.FirstOrDefault();
@@ -73,6 +78,62 @@ public sealed class Floor
     public List<int> Positions(int listId) => _positions.TryGetValue(listId, out var p) ? p : new List<int>();
 
     public FloorRecord Record(int personId) => _records.TryGetValue(personId, out var r) ? r : null;
+
+    /// <summary>A rep out on a status who kept their place on the position list.</summary>
+    public bool IsBookmark(FloorRecord record) => record.StatusId != OnList && Positions(record.ListId).Contains(record.PersonId);
+
+    /// <summary>Every visit (a rep's time away on a status), ended or not, oldest first.</summary>
+    public IReadOnlyList<Visit> Visits => _visits;
+
+    /// <summary>Sends the rep away from the position list on a status of the list's tree (a
+    /// customer, a break); a removable status (gone for the day) takes them off the floor. With
+    /// keepPlace the rep keeps their place on the position list (a bookmark).</summary>
+    public void SetStatus(int personId, int listId, int statusId, string statusName, int opportunityTypeId, bool keepPlace)
+    {
+        var list = _store.Lists[listId];
+        var option = list.Tree.RemoveOptions.FirstOrDefault(o => o.StatusId == BaseStatus(statusId));
+        if (!keepPlace) RemoveFromPositions(personId);
+        if (option != null && option.IsRemovable)
+        {
+            _records.Remove(personId);
+            return;
+        }
+        var record = NewRecord(personId, list, statusId, option?.StatusName ?? statusName, opportunityTypeId, Store.LocalNow(list.TimeOffset));
+        _records[personId] = record;
+        _visits.Add(new Visit { HistoryId = record.ListHistoryId, PersonId = personId, ListId = listId, StatusId = statusId, StatusName = record.StatusName, OpportunityTypeId = opportunityTypeId, Started = record.StatusDate });
+    }
+
+    /// <summary>The bookmark statuses of a sales list (43, 44) stand for the statuses 12 and 13,
+    /// as the app maps them.</summary>
+    public static int BaseStatus(int statusId) => statusId == 43 ? 12 : statusId == 44 ? 13 : statusId;
+
+    /// <summary>Brings a rep back from their status onto the list's position list: a bookmarked
+    /// rep to their place, one back within the list's top grace period (not on a grace-bottom
+    /// tree) to the top, any other to the bottom. The visit is ended with the answers given.</summary>
+    public Visit Return(int personId, int listId, int returnStatusId, string returnStatusName, IDictionary<int, bool> answers)
+    {
+        var record = Record(personId);
+        var list = _store.Lists[listId];
+        var now = Store.LocalNow(list.TimeOffset);
+        var visit = _visits.LastOrDefault(v => v.HistoryId == record.ListHistoryId);
+        if (visit != null)
+        {
+            visit.Returned = now;
+            visit.ReturnStatusId = returnStatusId;
+            visit.ReturnStatusName = returnStatusName;
+            visit.Answers = new Dictionary<int, bool>(answers);
+        }
+        var positions = Positions(listId);
+        if (!positions.Contains(personId))
+        {
+            RemoveFromPositions(personId);
+            var inGrace = (now - record.StatusDate).TotalMinutes <= list.ReturnGracePeriodTop && !list.Tree.IsGraceBottom;
+            positions.Insert(inGrace ? 0 : positions.Count, personId);
+        }
+        _records[personId] = NewRecord(personId, list, OnList, "On List", 0, now);
+        TopChanged(listId);
+        return visit;
+    }
 
     public Hold HoldOf(int personId) => _holds.TryGetValue(personId, out var h) ? h : null;
 
@@ -164,6 +225,24 @@ public sealed class FloorRecord
     public string GuestComment { get; set; }
 }
 
+/// <summary>A rep's time away from the position list on a status, from leaving to returning,
+/// with the return's outcome and the yes/no answers given (by question number).</summary>
+public sealed class Visit
+{
+    public int HistoryId { get; set; }
+    public int PersonId { get; set; }
+    public int ListId { get; set; }
+    public int StatusId { get; set; }
+    public string StatusName { get; set; }
+    public int OpportunityTypeId { get; set; }
+    public DateTime Started { get; set; }
+    public DateTime? Returned { get; set; }
+    public int ReturnStatusId { get; set; }
+    public string ReturnStatusName { get; set; }
+    public Dictionary<int, bool> Answers { get; set; } = new();
+    public int ScheduledEventId { get; set; }
+}
+
 /// <summary>A guest waiting in a list's queue with nobody to attend them.</summary>
 public sealed class QueueGuest
 {
@@ -191,6 +270,15 @@ public sealed class FloorSeed
     public List<int> Positions { get; set; } = new();
     public List<ActivitySeed> Activity { get; set; } = new();
     public List<QueueSeed> Queue { get; set; } = new();
+    public List<HoldSeed> Holds { get; set; } = new();
+}
+
+public sealed class HoldSeed
+{
+    public int PersonId { get; set; }
+    public string HeldBy { get; set; }
+    public string Message { get; set; }
+    public bool IsCrmLock { get; set; }
 }
 
 public sealed class ActivitySeed

@@ -1,6 +1,7 @@
 // Stand-in for the app's backend server: the list endpoints of IDataService (Lists, Queue,
 // UserStatus, RepStatus, PositionAddRep, PositonAddJump, UnAttendedGuestAdd, ListMoveAbove,
-// ListMoveBelow, CommentSave, UnLock), working on the floor's state.
+// ListMoveBelow, CommentSave, ListRemoveUser, ListAddRepOpp, ListRemoveBookmarkUser, ListReturnUser,
+// Lock, UnLock, CrmUnlock), working on the floor's state.
 namespace Lordanex.Server;
 
 public static class ListApi
@@ -88,6 +89,64 @@ public static class ListApi
             return true;
         })));
 
+        // [Post("/list/{id}/remove/{userid}")] ListRemoveUser([Body] RemoveRepDto, int, int) → bool:
+        // the rep leaves the position list on the chosen status.
+        api.MapPost("/list/{id}/remove/{userid}", (int id, int userid, StatusRequest remove) => Results.Ok(floor.Locked(() =>
+        {
+            var record = floor.Record(userid);
+            if (record == null || record.ListId != id) return false;
+            floor.SetStatus(userid, id, remove.StatusId, remove.StatusName, remove.OpportunityTypeId, keepPlace: false);
+            return true;
+        })));
+
+        // [Post("/list/{id}/add/opportunity/{userid}")] ListAddRepOpp([Body] AddRepOppDto, int, int) → bool:
+        // the rep goes out on the opportunity and keeps their place (a bookmark).
+        api.MapPost("/list/{id}/add/opportunity/{userid}", (int id, int userid, StatusRequest opportunity) => Results.Ok(floor.Locked(() =>
+        {
+            var record = floor.Record(userid);
+            if (record == null || record.ListId != id) return false;
+            floor.SetStatus(userid, id, opportunity.StatusId, null, opportunity.OpportunityTypeId, keepPlace: true);
+            return true;
+        })));
+
+        // [Post("/list/{id}/remove/bookmark/{userid}")] ListRemoveBookmarkUser([Body] RemoveRepBookmarkDto, int, int) → bool
+        api.MapPost("/list/{id}/remove/bookmark/{userid}", (int id, int userid) => Results.Ok(floor.Locked(() =>
+        {
+            var record = floor.Record(userid);
+            if (record == null || record.ListId != id || !floor.IsBookmark(record)) return false;
+            floor.RemoveFromPositions(userid);
+            return true;
+        })));
+
+        // [Post("/list/{id}/return/{userid}/jump/{listId}")] ListReturnUser([Body] ReturnRepDto, int, int, int) → bool:
+        // the rep comes back onto listId's position list; YesNoArray holds "question:1|0" pairs.
+        api.MapPost("/list/{id}/return/{userid}/jump/{listId}", (int userid, int listId, ReturnRequest back) => Results.Ok(floor.Locked(() =>
+        {
+            var record = floor.Record(userid);
+            if (record == null || record.StatusId == Floor.OnList || !store.Lists.ContainsKey(listId)) return false;
+            var answers = (back.YesNoArray ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)
+                .Select(pair => pair.Split(':')).ToDictionary(pair => int.Parse(pair[0]), pair => pair[1] == "1");
+            floor.Return(userid, listId, back.StatusId, back.StatusName, answers);
+            return true;
+        })));
+
+        // [Post("/user/{id}/hold/add/{heldBy}/{holdMessage}")] Lock(int, string, string) → 1
+        api.MapPost("/user/{id}/hold/add/{heldBy}/{holdMessage}", (int id, string heldBy, string holdMessage) =>
+        {
+            floor.Locked(() => { floor.SetHold(id, new Hold { HeldBy = heldBy, Message = holdMessage }); return true; });
+            return Results.Ok(1);
+        });
+
+        // [Delete("/crm/user/{userid}/release/{timeOffset}/{releasedBy}/{releaseById}")] CrmUnlock → bool
+        api.MapDelete("/crm/user/{userid}/release/{timeOffset}/{releasedBy}/{releaseById}", (int userid) => Results.Ok(floor.Locked(() =>
+        {
+            var hold = floor.HoldOf(userid);
+            if (hold == null || !hold.IsCrmLock) return false;
+            if (hold.Message == null) floor.ReleaseHold(userid);
+            else hold.IsCrmLock = false;
+            return true;
+        })));
+
         // [Delete("/user/{id}/hold/remove")] UnLock(int) → 1
         api.MapDelete("/user/{id}/hold/remove", (int id) =>
         {
@@ -120,6 +179,7 @@ public static class ListApi
                 ListHistoryId = record?.ListHistoryId ?? 0,
                 HoldMessage = hold?.Message,
                 IsCrmLock = hold?.IsCrmLock ?? false,
+                IsBookMark = record != null && floor.IsBookmark(record),
                 IsRepOnList = floor.Positions(listId).Contains(personId),
                 OpportunityTypeId = record?.OpportunityTypeId ?? 0,
                 IsActive = person.IsActive,
@@ -140,6 +200,7 @@ public static class ListApi
 
     private static object PositionRow(Store store, int listId, int personId, int index)
     {
+        var floor = store.Floor;
         var list = store.Lists[listId];
         var person = store.FindPerson(personId);
         var record = store.Floor.Record(personId);
@@ -163,6 +224,8 @@ public static class ListApi
             record.GuestComment,
             Comment = record.GuestComment,
             IsCommentVisible = !string.IsNullOrEmpty(record.GuestComment),
+            IsBookmark = floor.IsBookmark(record),
+            record.OpportunityTypeId,
             IsFirst = index == 0,
             IsLast = index == count - 1,
             IsOnPoint = index < list.RepsOnPoint,
@@ -203,6 +266,22 @@ public static class ListApi
             ActivePage = "activity",
         };
     }
+}
+
+/// <summary>The app's RemoveRepDto and AddRepOppDto (the members read here).</summary>
+public sealed class StatusRequest
+{
+    public int StatusId { get; set; }
+    public string StatusName { get; set; }
+    public int OpportunityTypeId { get; set; }
+}
+
+/// <summary>The app's ReturnRepDto (the members read here).</summary>
+public sealed class ReturnRequest
+{
+    public int StatusId { get; set; }
+    public string StatusName { get; set; }
+    public string YesNoArray { get; set; }
 }
 
 /// <summary>The app's JumpDto (the members read here).</summary>

@@ -240,6 +240,8 @@ public sealed class ReturnOption
     public int StatusId { get; set; }
     public int StatusTypeId { get; set; }
     public string StatusName { get; set; }
+    /// <summary>The remove statuses this return brings a rep back from, comma-separated.</summary>
+    public string RemoveStatusIdArray { get; set; }
     public int DisplayOrder { get; set; }
     public bool IsMgrIntro { get; set; }
     public bool IsTrueOpportunity { get; set; }

@@ -7,17 +7,24 @@ using Xamarin.Forms;
 namespace lordanex.ViewModels
 {
     /// <summary>
-    /// Backs the return page: the rep handed over in App.TempData (a ReturnModelDto), the active
-    /// list's return options to convert the opportunity with, and the yes/no answers to its
-    /// questions, sent with the return.
+    /// Backs the return page: the rep handed over in App.TempData (a ReturnModelDto), the return
+    /// options of the active list that bring a rep back from the rep's status, the yes/no questions
+    /// of the option picked, and the return itself, sent with the answers.
     /// </summary>
     public class ViewReturnViewModel : BaseViewModel
     {
+        /// <summary>
+        /// The additional questions 1 to 3 of a return option; their answers go back as TestDriven,
+        /// Proposed and Sold.
+        /// </summary>
+        static readonly string[] AdditionalQuestions = { "Test drive", "Proposal", "Sold" };
+        const int MgrIntroQuestion = 5;
+
         IDataService _dataService;
         readonly Dictionary<int, bool> _answers = new Dictionary<int, bool>();
 
         /// <summary>
-        /// One button of the page: a return option, or a yes/no question.
+        /// One button of the page: a return option, a yes/no question or the return itself.
         /// </summary>
         public class ReturnItem : Models.BaseModel
         {
@@ -27,6 +34,7 @@ namespace lordanex.ViewModels
             public int Value { get; set; }
             public bool IsMultipleSelectYesNo { get; set; }
             public bool IsEnabled { get; set; } = true;
+            public ReturnOptionsDto Option { get; set; }
 
             double _returnOpportunityButtonOpacity = 1;
             public double ReturnOpportunityButtonOpacity
@@ -41,7 +49,14 @@ namespace lordanex.ViewModels
         public RepStatusDto CurrentRepStatusDto { get; set; }
         public bool IsMultipleReturnAllowed { get; set; }
         public List<ReturnItem> ReturnOptions { get; set; }
-        public List<ReturnItem> Questions { get; set; }
+        public List<ReturnItem> Navigation { get; set; }
+
+        List<ReturnItem> _questions = new List<ReturnItem>();
+        public List<ReturnItem> Questions
+        {
+            get { return _questions; }
+            set { SetProperty(ref _questions, value); }
+        }
 
         ReturnItem _selectedReturn;
         public ReturnItem SelectedReturn
@@ -54,16 +69,33 @@ namespace lordanex.ViewModels
         public Command OnDisappearing => new Command(() => MessagingCenter.Unsubscribe<YesNoMessage>(this, "YesNoMessage"));
 
         /// <summary>
-        /// Picks the return option; the others are dimmed.
+        /// Picks the return option (the others are dimmed) and asks its questions afresh.
         /// </summary>
         public Command ConvertSelectCommand => new Command<ReturnItem>(item =>
         {
             SelectedReturn = item;
             ReturnOptions.ForEach(i => i.ReturnOpportunityButtonOpacity = i == item ? 1 : 0.5);
+            _answers.Clear();
+            MessagingCenter.Send(new UserInterfaceTaskMessage { InterfaceTask = "ResetButtons" }, "UserInterfaceTaskMessage");
+            var option = item.Option;
+            var asked = new[] { option.IsAdditionalQuestion1, option.IsAdditionalQuestion2, option.IsAdditionalQuestion3 };
+            var questions = new List<ReturnItem>();
+            for (var i = 0; i < asked.Length; i++)
+            {
+                if (asked[i])
+                {
+                    questions.Add(Question(AdditionalQuestions[i], i + 1));
+                }
+            }
+            if (option.IsMgrIntro)
+            {
+                questions.Add(Question("Manager intro", MgrIntroQuestion));
+            }
+            Questions = questions;
         });
 
         /// <summary>
-        /// Sends the return with the chosen option and the answers, then opens the list.
+        /// Sends the return with the chosen option and the answers.
         /// </summary>
         public Command YesNoSingleSelectCommand => new Command<object>(async value => await ReturnAsync(value));
 
@@ -76,15 +108,28 @@ namespace lordanex.ViewModels
             CurrentRepStatusDto = model?.CurrentRepStatusDto;
             IsMultipleReturnAllowed = model?.IsMultipleReturnAllowed ?? false;
 
+            // A return option brings a rep back from the remove statuses it names.
+            var statusId = (CurrentRepStatusDto?.StatusId ?? 0).ToString();
             var options = App.SessionGetActiveList()?.Tree?.ReturnOptions ?? new List<ReturnOptionsDto>();
-            ReturnOptions = options.Select(o => new ReturnItem { Name = o.StatusName, LongName = o.StatusName, StatusName = o.StatusName, Value = o.StatusId }).ToList();
-            Questions = options.Where(o => o.IsMgrIntro).Select(o => new ReturnItem
+            ReturnOptions = options.Where(o => (o.RemoveStatusIdArray ?? string.Empty).Split(',').Contains(statusId))
+                .Select(o => new ReturnItem { Name = o.StatusName, LongName = o.StatusName, StatusName = o.StatusName, Value = o.StatusId, Option = o }).ToList();
+            Navigation = new List<ReturnItem> { new ReturnItem { Name = "On List", Value = Defaults.Status.HB_OnOpportunity } };
+        }
+
+        ReturnItem Question(string name, int number)
+        {
+            return new ReturnItem
             {
-                Name = "Manager intro",
-                Value = o.StatusId,
+                Name = name,
+                Value = number,
                 IsMultipleSelectYesNo = true,
                 OnNoClickedCommand = new Command(() => MessagingCenter.Send(new UserInterfaceTaskMessage { InterfaceTask = "ResetButtons" }, "UserInterfaceTaskMessage"))
-            }).ToList();
+            };
+        }
+
+        int Answer(int number)
+        {
+            return _answers.TryGetValue(number, out var yes) && yes ? 1 : 0;
         }
 
         async Task ReturnAsync(object value)
@@ -94,8 +139,7 @@ namespace lordanex.ViewModels
                 return;
             }
 
-            var status = SelectedReturn ?? ReturnOptions.FirstOrDefault(i => i.Value.ToString() == value?.ToString());
-            if (status == null)
+            if (ReturnOptions.Count > 0 && SelectedReturn == null)
             {
                 App.Toast("Pick a return first", AppConstants.TypeOfToast.Warning, "top", 3);
                 return;
@@ -109,15 +153,34 @@ namespace lordanex.ViewModels
                 UpListId = App.Session.CurrentListId,
                 PersonId = CurrentRepStatusDto.PersonId,
                 FriendlyName = CurrentRepStatusDto.UserCard?.FriendlyName,
-                StatusId = status.Value,
-                StatusName = status.StatusName,
+                ConvertToAnotherId = (int)value,
+                StatusId = SelectedReturn?.Value ?? 0,
+                StatusName = SelectedReturn?.StatusName,
+                IsTrueOpportunity = SelectedReturn?.Option.IsTrueOpportunity ?? false,
+                OpportunityTypeId = SelectedReturn?.Option.OpportunityTypeId ?? 0,
                 YesNoArray = string.Join(",", _answers.Select(a => a.Key + ":" + (a.Value ? 1 : 0))),
+                TestDriven = Answer(1),
+                Proposed = Answer(2),
+                Sold = Answer(3),
+                UpListHistoryId = CurrentRepStatusDto.ListHistoryId,
+                CurrentUserId = App.Session.PersonId,
+                UpdatedBy = App.Session.FriendlyName,
                 TimeOffset = location.TimeOffset
             };
-            var returned = await _dataService.ListReturnUser(dto, App.Session.CurrentListId, App.Session.PersonId, App.Session.CurrentListId);
+            var returned = await _dataService.ListReturnUser(dto, App.Session.CurrentListId, CurrentRepStatusDto.PersonId, App.Session.CurrentListId);
             App.ShowHideBusy(false);
             MessagingCenter.Send(new UserInterfaceTaskMessage { InterfaceTask = "ResetButtons" }, "UserInterfaceTaskMessage");
-            if (returned)
+            if (!returned)
+            {
+                App.Toast("Problem returning Rep", AppConstants.TypeOfToast.Error, "bottom", 10);
+            }
+            else if (SelectedReturn?.Option.IsSchedOppShown == true)
+            {
+                // The link page offers the scheduled opportunities to link with this return.
+                App.TempData = CurrentRepStatusDto;
+                await Shell.Current.GoToAsync("../viewopportunitylinkpage");
+            }
+            else
             {
                 App.NavigateHomeTwoStep();
             }

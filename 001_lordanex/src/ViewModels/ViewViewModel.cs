@@ -56,7 +56,8 @@ namespace lordanex.ViewModels
             set { SetProperty(ref _rotationClock, value); }
         }
 
-        public Command OnAppearing => new Command(async () => await LoadDataAsync());
+        Task _loading = Task.CompletedTask;
+        public Command OnAppearing => new Command(() => _loading = LoadDataAsync());
         public Command RefreshCommand => new Command(async () =>
         {
             await LoadDataAsync();
@@ -120,15 +121,12 @@ namespace lordanex.ViewModels
             var lists = await _dataService.Lists(list.UplistConfigId, App.ServerAvatarIndex, location.TimeOffset);
             var queue = await _dataService.Queue(location.LocationId, list.UplistConfigId, App.Session.RoleId, 0);
 
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                Fill(FirstDataCollection, lists?.UpList);
-                Fill(SecondDataCollection, lists?.ActivityList);
-                Fill(ThirdDataCollection, queue);
-                RotationClock = FirstDataCollection.FirstOrDefault()?.PowerRotationTime;
-                IsRotationClockShown = ActivePage == "position" && !string.IsNullOrEmpty(RotationClock);
-                UpdateSearchBarData(SelectedTabIndex);
-            });
+            Fill(FirstDataCollection, lists?.UpList);
+            Fill(SecondDataCollection, lists?.ActivityList);
+            Fill(ThirdDataCollection, queue);
+            RotationClock = FirstDataCollection.FirstOrDefault()?.PowerRotationTime;
+            IsRotationClockShown = ActivePage == "position" && !string.IsNullOrEmpty(RotationClock);
+            UpdateSearchBarData(SelectedTabIndex);
         }
 
         static void Fill<T>(ObservableRangeCollection<RepListView> collection, System.Collections.Generic.IEnumerable<T> rows) where T : RepListView
@@ -165,7 +163,7 @@ namespace lordanex.ViewModels
         /// </summary>
         public async Task FindAndSelectRepsListAsync()
         {
-            await Task.Delay(1);
+            await _loading;
             if (SelectedPerson == 0)
             {
                 return;
