@@ -371,7 +371,7 @@ namespace Lordanex.Host
                 named = ScreenPrinter.Descendants(header).FirstOrDefault(e => e.GetType().Name == name);
                 views.AddRange(ScreenPrinter.Descendants(header));
             }
-            var button = named as Button ?? views.OfType<Button>().FirstOrDefault(b => string.Equals(b.Text, name, StringComparison.OrdinalIgnoreCase));
+            var button = named as Button ?? views.OfType<Button>().FirstOrDefault(b => string.Equals(b.Text, name, StringComparison.OrdinalIgnoreCase) && IsShown(b));
             if (button != null)
             {
                 ((IButtonController)button).SendClicked();
@@ -446,6 +446,14 @@ namespace Lordanex.Host
                 return;
             }
             ((IButtonController)button).SendClicked();
+        }
+
+        /// <summary>
+        /// A view is on the screen when it and every view around it is visible.
+        /// </summary>
+        private static bool IsShown(VisualElement view)
+        {
+            return view.IsVisible && Ancestors(view).OfType<VisualElement>().All(v => v.IsVisible);
         }
 
         private static IEnumerable<Element> Ancestors(Element element)

@@ -77,6 +77,8 @@ public sealed class Floor
 
     public List<int> Positions(int listId) => _positions.TryGetValue(listId, out var p) ? p : new List<int>();
 
+    public IEnumerable<FloorRecord> Records => _records.Values;
+
     public FloorRecord Record(int personId) => _records.TryGetValue(personId, out var r) ? r : null;
 
     /// <summary>A rep out on a status who kept their place on the position list.</summary>
@@ -99,6 +101,8 @@ public sealed class Floor
             return;
         }
         var record = NewRecord(personId, list, statusId, option?.StatusName ?? statusName, opportunityTypeId, Store.LocalNow(list.TimeOffset));
+        foreach (var open in _visits.Where(v => v.PersonId == personId && v.Returned == null))
+            open.Returned = record.StatusDate;
         _records[personId] = record;
         _visits.Add(new Visit { HistoryId = record.ListHistoryId, PersonId = personId, ListId = listId, StatusId = statusId, StatusName = record.StatusName, OpportunityTypeId = opportunityTypeId, Started = record.StatusDate });
     }
@@ -106,6 +110,9 @@ public sealed class Floor
     /// <summary>The bookmark statuses of a sales list (43, 44) stand for the statuses 12 and 13,
     /// as the app maps them.</summary>
     public static int BaseStatus(int statusId) => statusId == 43 ? 12 : statusId == 44 ? 13 : statusId;
+
+    /// <summary>The visit a history id names.</summary>
+    public Visit VisitOf(int historyId) => _visits.LastOrDefault(v => v.HistoryId == historyId);
 
     /// <summary>Brings a rep back from their status onto the list's position list: a bookmarked
     /// rep to their place, one back within the list's top grace period (not on a grace-bottom
@@ -115,7 +122,7 @@ public sealed class Floor
         var record = Record(personId);
         var list = _store.Lists[listId];
         var now = Store.LocalNow(list.TimeOffset);
-        var visit = _visits.LastOrDefault(v => v.HistoryId == record.ListHistoryId);
+        var visit = VisitOf(record.ListHistoryId);
         if (visit != null)
         {
             visit.Returned = now;
@@ -223,6 +230,14 @@ public sealed class FloorRecord
     public string GuestFirstName { get; set; }
     public string GuestLastName { get; set; }
     public string GuestComment { get; set; }
+    /// <summary>1 while the rep's guest is handed to finance (to FinanceTurnToId, or waiting in
+    /// the queue for one when 0).</summary>
+    public int FinanceLockType { get; set; }
+    public int FinanceTurnToId { get; set; }
+    /// <summary>The rep paired with this one in a rep intro (both sides name each other).</summary>
+    public int TurnToId { get; set; }
+    /// <summary>The manager introduced to the rep's guest.</summary>
+    public int MgrId { get; set; }
 }
 
 /// <summary>A rep's time away from the position list on a status, from leaving to returning,
@@ -241,6 +256,8 @@ public sealed class Visit
     public string ReturnStatusName { get; set; }
     public Dictionary<int, bool> Answers { get; set; } = new();
     public int ScheduledEventId { get; set; }
+    public int MgrId { get; set; }
+    public int FinancePersonId { get; set; }
 }
 
 /// <summary>A guest waiting in a list's queue with nobody to attend them.</summary>

@@ -19,8 +19,9 @@ public static class ListApi
             })));
 
         // [Get("/location/{id}/listid/{listId}/getqueue/{roleId}/{waitListViewTypeId}")] Queue → List<RepListView>
+        // The list's guests with nobody attending them, then its reps' guests waiting for finance.
         api.MapGet("/location/{id}/listid/{listId}/getqueue/{roleId}/{waitListViewTypeId}", (int listId) =>
-            Results.Ok(floor.Locked(() => floor.Queue(listId).Select((g, index) => new
+            Results.Ok(floor.Locked(() => floor.Queue(listId).Select((g, index) => (object)new
             {
                 g.Id,
                 FriendlyName = $"{g.GuestFirstName} {g.GuestLastName}".Trim() is { Length: > 0 } name ? name : g.GuestComment,
@@ -34,7 +35,21 @@ public static class ListApi
                 IsCommentVisible = !string.IsNullOrEmpty(g.GuestComment),
                 RowNum = index + 1,
                 ActivePage = "queue",
-            }).ToList())));
+            }).Concat(floor.Activity(listId).Where(r => r.FinanceLockType == 1 && r.FinanceTurnToId == 0).Select(r => (object)new
+            {
+                Id = r.PersonId,
+                FriendlyName = $"{r.GuestFirstName} {r.GuestLastName}".Trim() is { Length: > 0 } guest ? guest : store.FindPerson(r.PersonId).FriendlyName,
+                StatusId = -2,
+                StatusName = "Waiting",
+                StatusDate = r.StatusDate,
+                r.ListHistoryId,
+                r.GuestFirstName,
+                r.GuestLastName,
+                r.GuestComment,
+                FinanceLockType = 1,
+                IsRowNum = false,
+                ActivePage = "queue",
+            })).ToList())));
 
         // [Get("/list/{listId}/user/{id}/{timeOffset}/status")] UserStatus(int, int, int) → RepStatusDto
         api.MapGet("/list/{listId}/user/{id}/{timeOffset}/status", (int listId, int id) =>
@@ -182,6 +197,9 @@ public static class ListApi
                 IsBookMark = record != null && floor.IsBookmark(record),
                 IsRepOnList = floor.Positions(listId).Contains(personId),
                 OpportunityTypeId = record?.OpportunityTypeId ?? 0,
+                TurnToId = record?.TurnToId ?? 0,
+                FinanceTurnToId = record?.FinanceTurnToId ?? 0,
+                IsFinanceLock = record?.FinanceLockType > 0,
                 IsActive = person.IsActive,
                 PositionCount = floor.Positions(listId).Count,
                 LeapFrogCount = 0,
@@ -233,6 +251,8 @@ public static class ListApi
             IsOnHold = hold != null,
             IsCrmLock = hold?.IsCrmLock ?? false,
             HoldBy = hold?.HeldBy,
+            record.TurnToId,
+            TurnToFriendlyName = store.FindPerson(record.TurnToId)?.FriendlyName,
             PowerRotationTime = index == 0 ? store.Floor.RotationClock(listId) : null,
             ActivePage = "position",
         };
@@ -263,6 +283,12 @@ public static class ListApi
             IsOnHold = hold != null,
             IsCrmLock = hold?.IsCrmLock ?? false,
             HoldBy = hold?.HeldBy,
+            record.FinanceLockType,
+            record.FinanceTurnToId,
+            FinanceTurnToFriendlyName = store.FindPerson(record.FinanceTurnToId)?.FriendlyName,
+            record.TurnToId,
+            TurnToFriendlyName = store.FindPerson(record.TurnToId)?.FriendlyName,
+            record.MgrId,
             ActivePage = "activity",
         };
     }

@@ -34,6 +34,7 @@ var api = app.MapGroup("/api/v1");
 api.MapSessionApi(store);
 api.MapLocationApi(store);
 api.MapListApi(store);
+api.MapMoreApi(store);
 api.MapFunctionApi(store);
 
 Console.WriteLine($"[server] seed {seedPath}: {store.People.Count} people, {store.Locations.Count} locations, {store.Lists.Count} lists");

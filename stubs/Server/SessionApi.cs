@@ -83,12 +83,10 @@ public static class SessionView
     {
         var location = Node(l).AsObject();
         location.Remove("hours");
-        // One entry for each of the person's lists at the location (the app picks a list's reps by ListId).
-        location["reps"] = Node(store.StaffOf(l.LocationId).Where(p => p.IsActive)
-            .SelectMany(p => p.ListIds.Where(id => l.Lists.Any(x => x.UplistConfigId == id)).DefaultIfEmpty(), (p, listId) => new
+        location["reps"] = Node(store.StaffOf(l.LocationId).Where(p => p.IsActive).Select(p => new
         {
             l.LocationId,
-            ListId = listId,
+            ListId = p.ListIds.FirstOrDefault(id => l.Lists.Any(x => x.UplistConfigId == id)),
             p.PersonId,
             RepName = p.FriendlyName,
             p.AvatarIndex,

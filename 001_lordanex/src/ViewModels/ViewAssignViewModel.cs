@@ -70,6 +70,24 @@ namespace lordanex.ViewModels
             set { SetProperty(ref _isReAssign, value); }
         }
 
+        private string _searchText;
+        /// <summary>
+        /// The search bar's text: filters the rows shown.
+        /// </summary>
+        public string SearchText
+        {
+            get { return _searchText; }
+            set
+            {
+                if (SetProperty(ref _searchText, value))
+                {
+                    PerformSearchDatas.SearchString = _searchText;
+                    PerformSearchDatas.CurrentReplListData = FirstDataCollection;
+                    PerformSearchCommand.Execute(PerformSearchDatas);
+                }
+            }
+        }
+
         private bool _isRepsVisible;
         public bool IsRepsVisible
         {
@@ -528,7 +546,7 @@ namespace lordanex.ViewModels
 
         private static bool IsListOfRepsEmpty(List<RepSelectDto> rawFinanceRepsData)
         {
-            return rawFinanceRepsData.Count == 0;
+            return rawFinanceRepsData == null || rawFinanceRepsData.Count == 0;
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace lordanex.ViewModels
         public Command CompleteCommand => new Command<RepListView>(async rep => await MoveService.DispatchActivityList(_dataService, rep, "Complete"));
         public Command PositionCommentCommand => new Command<RepListView>(rep => OpenRepPage(rep, "commentrep", FirstDataCollection));
         public Command MoveCommand => new Command<RepListView>(rep => OpenRepPage(rep, "moverep", FirstDataCollection));
-        public Command MoreCommand => new Command<RepListView>(rep => OpenRepPage(rep, "more", SecondDataCollection));
+        public Command MoreCommand => new Command<RepListView>(rep => OpenRepPage(rep, "more", FirstDataCollection));
 
         public ViewViewModel()
         {
