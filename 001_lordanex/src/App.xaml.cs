@@ -24,6 +24,8 @@ namespace lordanex
         {
             InitializeComponent();
 
+            DependencyService.Get<INotificationManager>().Initialize();
+
             MainPage = new AppShell();
         }
 

@@ -29,6 +29,13 @@ namespace lordanex
                 });
             });
 
+            // A push the platform hands to INotificationManager.ReceiveNotification is shown here.
+            DependencyService.Get<INotificationManager>().NotificationReceived += (sender, e) =>
+            {
+                var notification = (NotificationEventArgs)e;
+                ShowNotification(notification.Title, notification.Message, notification.MsgType, notification.IsBackground);
+            };
+
             InitRoutes();
 
             // The flyout bindings in the XAML (loading, message center, drive, staff text, user

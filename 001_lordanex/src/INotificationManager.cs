@@ -22,4 +22,15 @@ namespace lordanex
         /// </summary>
         void ReceiveNotification(string title, string message, string msgtype, bool isBackground);
     }
+
+    /// <summary>
+    /// What NotificationReceived hands on: the notification ReceiveNotification was given.
+    /// </summary>
+    public class NotificationEventArgs : EventArgs
+    {
+        public string Title { get; set; }
+        public string Message { get; set; }
+        public string MsgType { get; set; }
+        public bool IsBackground { get; set; }
+    }
 }

@@ -17,8 +17,8 @@ namespace lordanex.Droid
             Intent resultIntent = new Intent(context, typeof(MainActivity));
             resultIntent.AddFlags(ActivityFlags.ClearTop);
             // Tapping opens MainActivity and clears the activities above it. OneShot lets the
-            // pending intent be used only once.
-            PendingIntent resultPendingIntent = PendingIntent.GetActivity(context, 0, resultIntent, PendingIntentFlags.OneShot);
+            // pending intent be used only once; Immutable is the mutability Android 12 requires.
+            PendingIntent resultPendingIntent = PendingIntent.GetActivity(context, 0, resultIntent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable);
 
             NotificationCompat.Builder builder = new NotificationCompat.Builder(context, MainActivity.CHANNEL_ID);
             builder
@@ -39,6 +39,11 @@ namespace lordanex.Droid
             {
                 dependency.ShowToast(message.Title, message.Body, AppConstants.TypeOfToast.Notification);
             }
+
+            // The app routes the push by its msgtype (AppShell.ShowNotification).
+            string msgtype;
+            message.Data.TryGetValue("msgtype", out msgtype);
+            Xamarin.Forms.DependencyService.Get<INotificationManager>().ReceiveNotification(message.Title, message.Body, msgtype, dependency == null || !dependency.IsForegrounded());
         }
     }
 }

@@ -39,6 +39,7 @@ namespace Lordanex.Host
         private MainThread mainThread;
         private Activity activity;
         private FirebaseMessagingService messagingService;
+        private bool inBackground;
         private int mark;
 
         /// <summary>
@@ -206,9 +207,20 @@ namespace Lordanex.Host
                         break;
                     case "back":
                         var formsActivity = activity as FormsAppCompatActivity;
-                        if (formsActivity == null || !formsActivity.PerformBackPressed())
+                        if (!inBackground && (formsActivity == null || !formsActivity.PerformBackPressed()))
                         {
-                            Console.WriteLine("[back] not handled: the activity would close");
+                            // Android 12 and later move a root activity's task to the background.
+                            inBackground = true;
+                            activity.PerformPauseStop();
+                            Console.WriteLine("[back] not handled: the app goes to the background");
+                        }
+                        break;
+                    case "open":
+                        if (inBackground)
+                        {
+                            inBackground = false;
+                            Console.WriteLine("[open] the app comes back to the foreground");
+                            activity.PerformRestart();
                         }
                         break;
                     case "yes":
@@ -455,7 +467,10 @@ namespace Lordanex.Host
             }
             if (element is InputView input)
             {
+                // The soft keyboard is up while the user types.
+                activity.Window.DecorView.SetSoftKeyboard(true);
                 input.Text = value;
+                activity.Window.DecorView.SetSoftKeyboard(false);
                 return true;
             }
             return false;

@@ -11,8 +11,10 @@ public static class SessionApi
     public static void MapSessionApi(this RouteGroupBuilder api, Store store)
     {
         // [Post("/user/{mobileNumber}/session/{sendCode}/init")] SessionInit([Body] DeviceInfoDto, string, bool)
-        api.MapPost("/user/{mobileNumber}/session/{sendCode}/init", (string mobileNumber, bool sendCode) =>
+        api.MapPost("/user/{mobileNumber}/session/{sendCode}/init", (string mobileNumber, bool sendCode, JsonObject? device) =>
         {
+            // The device facts the app sends with the request, shown as the SMS codes are.
+            Console.WriteLine($"[device] {mobileNumber} {device?.ToJsonString()}");
             var person = store.FindByCell(mobileNumber);
             if (person == null) return Results.NotFound();
             if (!person.IsActive) return Results.StatusCode(StatusCodes.Status403Forbidden);

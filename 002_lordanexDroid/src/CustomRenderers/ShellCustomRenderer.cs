@@ -4,6 +4,8 @@ using AndroidX.AppCompat.Widget;
 using Android.Graphics;
 using Android.Content;
 
+[assembly: ExportRenderer(typeof(lordanex.AppShell), typeof(lordanex.Droid.CustomRenderers.ShellCustomRenderer))]
+
 namespace lordanex.Droid.CustomRenderers 
 {
     /// <summary>

@@ -1,5 +1,7 @@
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(lordanex.Droid.Message.NotificationsReceiver))]
+
 namespace lordanex.Droid.Message
 {
     /// <summary>

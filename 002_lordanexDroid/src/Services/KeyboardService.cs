@@ -6,6 +6,8 @@ using lordanex.Services;
 using System;
 using Acr.UserDialogs;
 
+[assembly: Xamarin.Forms.Dependency(typeof(lordanex.Droid.Services.KeyboardService))]
+
 namespace lordanex.Droid.Services
 {
     /// <summary>

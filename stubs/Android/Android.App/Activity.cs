@@ -71,6 +71,19 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnPause()
+        {
+        }
+
+        protected virtual void OnStop()
+        {
+            Interlocked.Decrement(ref startedActivities);
+        }
+
+        protected virtual void OnRestart()
+        {
+        }
+
         internal void PerformCreate(Bundle savedInstanceState)
         {
             OnCreate(savedInstanceState);
@@ -83,6 +96,27 @@ namespace Android.App
 
         internal void PerformResume()
         {
+            OnResume();
+        }
+
+        /// <summary>
+        /// The activity leaves the screen (home, or back at the task's root on Android 12 and
+        /// later): OnPause, then OnStop.
+        /// </summary>
+        internal void PerformPauseStop()
+        {
+            OnPause();
+            OnStop();
+        }
+
+        /// <summary>
+        /// The stopped activity comes back (launcher icon, tapped notification): OnRestart, OnStart,
+        /// OnResume.
+        /// </summary>
+        internal void PerformRestart()
+        {
+            OnRestart();
+            OnStart();
             OnResume();
         }
     }

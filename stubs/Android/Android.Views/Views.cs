@@ -21,6 +21,7 @@ namespace Android.Views
         private readonly int width;
         private readonly int height;
         private readonly ViewTreeObserver viewTreeObserver = new ViewTreeObserver();
+        private int keyboardHeight;
 
         internal View(int width, int height)
         {
@@ -49,15 +50,24 @@ namespace Android.Views
         }
 
         /// <summary>
-        /// No soft keyboard is ever shown on the stand-in phone, so the visible frame is the whole
-        /// window.
+        /// The visible frame is the window less the soft keyboard, while it is up.
         /// </summary>
         public void GetWindowVisibleDisplayFrame(Rect outRect)
         {
             outRect.Left = 0;
             outRect.Top = 0;
             outRect.Right = width;
-            outRect.Bottom = height;
+            outRect.Bottom = height - keyboardHeight;
+        }
+
+        /// <summary>
+        /// The soft keyboard comes up over the lower two fifths of the window, or goes down, and
+        /// the window is laid out again.
+        /// </summary>
+        internal void SetSoftKeyboard(bool shown)
+        {
+            keyboardHeight = shown ? height * 2 / 5 : 0;
+            viewTreeObserver.DispatchOnGlobalLayout();
         }
     }
 

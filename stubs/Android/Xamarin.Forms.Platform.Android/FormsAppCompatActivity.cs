@@ -26,7 +26,10 @@ namespace Xamarin.Forms.Platform.Android
             Uninitialized,
             OnCreate,
             OnStart,
-            OnResume
+            OnResume,
+            OnPause,
+            OnStop,
+            OnRestart
         }
 
         public static int TabLayoutResource { get; set; }
@@ -80,9 +83,36 @@ namespace Xamarin.Forms.Platform.Android
             OnStateChanged();
         }
 
+        protected override void OnPause()
+        {
+            base.OnPause();
+
+            previousState = currentState;
+            currentState = LifecycleState.OnPause;
+            OnStateChanged();
+        }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+
+            previousState = currentState;
+            currentState = LifecycleState.OnStop;
+            OnStateChanged();
+        }
+
+        protected override void OnRestart()
+        {
+            base.OnRestart();
+
+            previousState = currentState;
+            currentState = LifecycleState.OnRestart;
+            OnStateChanged();
+        }
+
         /// <summary>
         /// The back key: it closes an open dialog; otherwise the page shown may handle it, and if it
-        /// does not, the activity would close (false).
+        /// does not, the activity goes to the background (false).
         /// </summary>
         internal bool PerformBackPressed()
         {
@@ -103,6 +133,14 @@ namespace Xamarin.Forms.Platform.Android
             if (previousState == LifecycleState.OnCreate && currentState == LifecycleState.OnStart)
             {
                 application.SendStart();
+            }
+            else if (previousState == LifecycleState.OnStop && currentState == LifecycleState.OnRestart)
+            {
+                application.SendResume();
+            }
+            else if (previousState == LifecycleState.OnPause && currentState == LifecycleState.OnStop)
+            {
+                application.SendSleep();
             }
         }
 
