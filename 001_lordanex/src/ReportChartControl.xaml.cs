@@ -51,7 +51,7 @@ namespace lordanex
             // lists.
             var visitTypeInfo = parentTile.DataItems.Where(i => !i.UseInChart && i.Name != "Time" && i.ChartTypeId != -1).ToList();
             // DateRangeType 1 is today, 2 yesterday and 4 month to date; any other value resets
-            // the yesterday tiles. The reset must run before the tapped frame is set white,
+            // the yesterday tiles. The reset must run before the tapped tile is set white,
             // because the tapped tile is usually in that collection and would be greyed too.
             switch (parentTile.DateRangeType)
             {
@@ -69,7 +69,7 @@ namespace lordanex
                     break;
             }
 
-            ((Frame)sender).BackgroundColor = Color.White;
+            parentTile.TileBackgroundColor = Color.White;
             // Send the data items to display them in detail view.
             MessagingCenter.Send(
                 new ReportMessage()

@@ -477,14 +477,27 @@ namespace Lordanex.Host
         }
 
         /// <summary>
-        /// tap @COLLECTION[i]: touches the row of item i in the list that shows that collection.
+        /// tap @COLLECTION[i]: touches the row of item i in the list that shows that collection: it
+        /// selects the row, or taps the row's view where the list selects nothing.
         /// </summary>
         private void TapRow(object context, string reference)
         {
             var item = ScreenPrinter.Item(context, reference);
             var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
             var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items);
-            if (list is SelectableItemsView selectable)
+            var row = list is SelectableItemsView { SelectionMode: SelectionMode.None } itemsView && itemsView.ItemTemplate != null ? itemsView.ItemTemplate.CreateContent() as View : null;
+            if (row != null)
+            {
+                // A list that selects nothing reacts to the tap gesture of the row's view.
+                row.Parent = list;
+                row.BindingContext = item;
+                var tappable = ScreenPrinter.Descendants(row).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+                foreach (var gesture in tappable == null ? Enumerable.Empty<TapGestureRecognizer>() : tappable.GestureRecognizers.OfType<TapGestureRecognizer>())
+                {
+                    gesture.SendTapped(tappable);
+                }
+            }
+            else if (list is SelectableItemsView selectable)
             {
                 selectable.SelectedItem = item;
             }

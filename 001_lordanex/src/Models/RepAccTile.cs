@@ -25,9 +25,9 @@ namespace lordanex.Models
         {
             get
             {
-                // Tiles whose Name contains "Time" (case-sensitive) show an empty string instead
-                // of the count. Name must not be null here.
-                return Name.Contains("Time") == false ? $"{CurrResult}" : $"{string.Empty}";
+                // Tiles whose Name contains "Time" (in any case: names are upper-cased) show an
+                // empty string instead of the count. Name must not be null here.
+                return Name.ToUpper().Contains("TIME") == false ? $"{CurrResult}" : $"{string.Empty}";
             }
         }
 

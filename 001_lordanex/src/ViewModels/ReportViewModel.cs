@@ -738,7 +738,7 @@ namespace lordanex.ViewModels
                     SelectedDataItems = message.Message;
                     SelectedTileName = message.Tile.Name;
                     if (message.Tile.Name != null)
-                        SelectedTileResult = (message.Tile.Name.Contains("Time")) ? string.Empty : $"{message.Tile.CurrResult}";
+                        SelectedTileResult = (message.Tile.Name.ToUpper().Contains("TIME")) ? string.Empty : $"{message.Tile.CurrResult}";
                     else
                         SelectedTileResult = string.Empty;
                     InitVisitType(message.VisitType);
