@@ -13,6 +13,8 @@ public sealed class SeedData
     public List<LocationRecord> Locations { get; set; } = new();
     public List<Person> People { get; set; } = new();
     public List<FloorSeed> Floor { get; set; } = new();
+    public List<EventSeed> Events { get; set; } = new();
+    public List<NotificationSeed> Notifications { get; set; } = new();
 
     private static readonly JsonSerializerOptions ReadOptions = new(JsonSerializerDefaults.Web)
     {

@@ -1,6 +1,7 @@
 // Stand-in for the app's backend server: the in-memory state. The seed records are indexed here and
 // never changed; what changes while the server runs lives in this class behind one lock (issued SMS
-// codes, row versions) and in the Floor (the lists' positions, statuses, queues and holds).
+// codes, row versions), in the Floor (the lists' positions, statuses, queues and holds), the
+// EventBook (customer events) and the Notifications (what was sent to whom).
 using System.Security.Cryptography;
 
 namespace Lordanex.Server;
@@ -16,6 +17,8 @@ public sealed class Store
     public IReadOnlyDictionary<int, LocationRecord> Locations { get; }
     public IReadOnlyDictionary<int, ListConfig> Lists { get; }
     public Floor Floor { get; }
+    public EventBook Events { get; }
+    public Notifications Notifications { get; }
     private readonly Dictionary<string, Person> _byCell;
 
     public Store(SeedData seed)
@@ -26,6 +29,8 @@ public sealed class Store
         Lists = seed.Locations.SelectMany(l => l.Lists).ToDictionary(l => l.UplistConfigId);
         _byCell = seed.People.ToDictionary(p => p.Cell);
         Floor = new Floor(this, seed.Floor);
+        Events = new EventBook(this, seed.Events);
+        Notifications = new Notifications(this, seed.Notifications);
     }
 
     /// <summary>Digits only, without a leading US country code: "+1 (555) 555-0101" → "5555550101".</summary>

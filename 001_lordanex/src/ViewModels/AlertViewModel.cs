@@ -98,6 +98,14 @@ namespace lordanex.ViewModels
 
         public ICommand RefreshCommand => new Command(ExecuteRefreshCommand);
 
+        public Command BackCommand => new Command(obj =>
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                await Shell.Current.GoToAsync("..");
+            });
+        });
+
         /// <summary>
         /// IsRefreshing is cleared as soon as the load is started, not when it finishes, because
         /// the command does not await LoadListData.

@@ -66,6 +66,13 @@ namespace lordanex.ViewModels
             set => SetProperty(ref _currentEvent, value);
         }
 
+        RepListView _selectedRow;
+        public RepListView SelectedRow
+        {
+            get => _selectedRow;
+            set => SetProperty(ref _selectedRow, value);
+        }
+
         private double _searchWidth;
         public double SearchWidth
         {
@@ -234,6 +241,9 @@ namespace lordanex.ViewModels
             await Shell.Current.GoToAsync("addevent");
         }
 
+
+        // A tapped row opens like the update swipe.
+        public ICommand RowTapCommand => UpdateCommand;
 
         public ICommand DeleteCommand => new Command<RepListView>(DeleteEvent);
         /// <summary>

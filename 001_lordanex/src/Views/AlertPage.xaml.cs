@@ -20,9 +20,18 @@ namespace lordanex.Views
         private Grid btnMtd;
         private Label lblMtd;
 
+        private readonly AlertViewModel _viewModel;
+
         public AlertPage()
         {
             InitializeComponent();
+            BindingContext = _viewModel = new AlertViewModel();
+        }
+
+        protected override void OnAppearing()
+        {
+            _viewModel.OnAppearing.Execute(null);
+            base.OnAppearing();
         }
 
         protected override bool OnBackButtonPressed()
