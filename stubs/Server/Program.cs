@@ -37,6 +37,8 @@ api.MapListApi(store);
 api.MapMoreApi(store);
 api.MapReportApi(store);
 api.MapFunctionApi(store);
+api.MapEventApi(store);
+api.MapMessageApi(store);
 
 Console.WriteLine($"[server] seed {seedPath}: {store.People.Count} people, {store.Locations.Count} locations, {store.Lists.Count} lists");
 app.Run();
