@@ -101,6 +101,7 @@ namespace Lordanex.Host
 
             capture.Install();
             NetworkActivity.Start();
+            PhoneNetwork.Install();
             mainThread = MainThread.Start();
 
             var activityType = FindLauncherActivity();
@@ -151,6 +152,16 @@ namespace Lordanex.Host
                     break;
                 case "gps":
                     Gps(arguments);
+                    break;
+                case "network":
+                    if (arguments.Count == 1 && (arguments[0] == "on" || arguments[0] == "off"))
+                    {
+                        PhoneNetwork.Switch(arguments[0] == "on");
+                    }
+                    else
+                    {
+                        Console.WriteLine("[host] usage: network on|off");
+                    }
                     break;
                 default:
                     mainThread.Invoke(() => OnMainThread(command, arguments, line));

@@ -52,6 +52,11 @@ namespace Lordanex.Host
                 Console.WriteLine("[label] " + label.StyleId + ": " + label.Text);
             }
 
+            foreach (var web in Descendants(page).OfType<WebView>().Where(w => w.StyleId != null && w.Source is UrlWebViewSource))
+            {
+                Console.WriteLine("[web] " + web.StyleId + ": " + ((UrlWebViewSource)web.Source).Url);
+            }
+
             var context = page.BindingContext;
             Console.WriteLine("[screen] " + location + page.GetType().Name + (context == null ? " (no binding context)" : " (" + context.GetType().Name + ")"));
             if (context == null)

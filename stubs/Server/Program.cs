@@ -35,6 +35,7 @@ api.MapSessionApi(store);
 api.MapLocationApi(store);
 api.MapListApi(store);
 api.MapFunctionApi(store);
+api.MapSupportApi(store);
 
 Console.WriteLine($"[server] seed {seedPath}: {store.People.Count} people, {store.Locations.Count} locations, {store.Lists.Count} lists");
 app.Run();

@@ -17,7 +17,10 @@ namespace lordanex.Tests
         private readonly Process process;
         private readonly List<string> lines = new List<string>();
 
-        public Phone(StubServer server)
+        /// <summary>
+        /// apiPath, when given, points the app elsewhere than the server.
+        /// </summary>
+        public Phone(StubServer server, string apiPath = null)
         {
             var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(Paths.Built("stubs/Host"), "Lordanex.Host.dll") + "\"")
             {
@@ -25,7 +28,7 @@ namespace lordanex.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
-            info.Environment["LORDANEX_API_PATH"] = server.ApiPath;
+            info.Environment["LORDANEX_API_PATH"] = apiPath ?? server.ApiPath;
             process = Process.Start(info);
             process.OutputDataReceived += (sender, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
             process.BeginOutputReadLine();

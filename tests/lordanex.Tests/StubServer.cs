@@ -55,6 +55,14 @@ namespace lordanex.Tests
             return Regex.Match(line, "[0-9]+$").Value;
         }
 
+        /// <summary>
+        /// The lines printed after the given line count.
+        /// </summary>
+        public List<string> Lines(int after)
+        {
+            lock (lines) return lines.Skip(after).ToList();
+        }
+
         public int LineCount
         {
             get { lock (lines) return lines.Count; }

@@ -37,10 +37,9 @@ namespace lordanex
             // Error counting and navigation only happen once a session exists. Failures before
             // sign-in are logged but never move the user off the current page.
             if (App.Session != null){
-                // Exact, case-sensitive match on the exception message text. A host-lookup failure
-                // reported with different wording falls into the else branch and resets the
-                // counter.
-                if (message == "No such host is known")
+                // A host-lookup failure is told by the start of the exception message, in the
+                // wording of Windows or of Linux (the message ends with the host and port).
+                if (message.StartsWith("No such host is known") || message.StartsWith("Name or service not known"))
                 {
                   // The counter is only increased inside this branch, once it has already reached
                   // 100. Below that, each host-lookup failure navigates to the connectivity page

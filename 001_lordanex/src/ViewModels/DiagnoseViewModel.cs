@@ -50,6 +50,24 @@ namespace lordanex.ViewModels
         /// </summary>
         public ObservableRangeCollection<DiagnoseLogDto> DiagnoseLogCollection { get; set; }
 
+        public double PageWidthRequest => ScreenWidth;
+
+        public Command BackCommand => new Command(obj =>
+        {
+            Device.BeginInvokeOnMainThread(async () => await Shell.Current.GoToAsync(".."));
+        });
+
+        /// <summary>
+        /// Set on each appearance and cleared when the page goes: the timers of that appearance
+        /// run only while it is the one set.
+        /// </summary>
+        private object _shown;
+
+        public void OnDisappearing()
+        {
+            _shown = null;
+        }
+
         public DiagnoseViewModel()
         {
             App.AddPageLoadLog("DiagnoseView Page Loaded");
@@ -65,18 +83,19 @@ namespace lordanex.ViewModels
                 // LocationTestCommand and SessionTestCommand are started in this order, so the
                 // location header is logged before the session block.
                 App.ShowHideBusy(true, "Loading...");
+                var shown = _shown = new object();
                 LocationTestCommand.Execute(null);
                 SessionTestCommand.Execute(null);
                 // The first connection test runs 5 seconds after appearing. The repeating timer
                 // below fires first at 10 seconds, so runs happen at about 5, 10, 20, 30 seconds
                 // and so on.
                 Device.StartTimer(TimeSpan.FromSeconds(5),() =>{
-                    ConnectionTestCommand.Execute(null);
+                    if (_shown == shown) ConnectionTestCommand.Execute(null);
                 return false; // runs once
                 });
-                // Returning true keeps this timer alive, so ConnectionTestCommand runs every 10
-                // seconds until the callback returns false.
+                // ConnectionTestCommand runs every 10 seconds until the page goes.
                 Device.StartTimer(TimeSpan.FromSeconds(10),() =>{
+                    if (_shown != shown) return false;
                     ConnectionTestCommand.Execute(null);
                 return true; // runs again
                 });

@@ -677,7 +677,7 @@ namespace lordanex.ViewModels
 
                     if (!string.IsNullOrEmpty(App.LastDataErrorMessage))
                     {
-                        if (App.LastDataErrorMessage.Contains("No such host is known"))
+                        if (App.LastDataErrorMessage.Contains("No such host is known") || App.LastDataErrorMessage.Contains("Name or service not known"))
                         {
                             await Shell.Current.GoToAsync("checkinternetpage");
                         }

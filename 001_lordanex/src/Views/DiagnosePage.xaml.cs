@@ -24,5 +24,11 @@ namespace lordanex.Views
             _viewModel.OnAppearing.Execute(null);
             base.OnAppearing();
         }
+
+        protected override void OnDisappearing()
+        {
+            _viewModel.OnDisappearing();
+            base.OnDisappearing();
+        }
     }
 }
