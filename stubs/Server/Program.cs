@@ -39,6 +39,7 @@ api.MapReportApi(store);
 api.MapFunctionApi(store);
 api.MapEventApi(store);
 api.MapMessageApi(store);
+api.MapSupportApi(store);
 
 Console.WriteLine($"[server] seed {seedPath}: {store.People.Count} people, {store.Locations.Count} locations, {store.Lists.Count} lists");
 app.Run();
