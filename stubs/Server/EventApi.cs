@@ -1,7 +1,7 @@
 // Stand-in for the app's backend server: the customer events (appointments) of IDataService: Events
 // and GetCustomerApptList (one route), EventAdd and CreateCustomerAppt (one route), EventUpdate and
-// UpdateCustomerAppt (one route; an update with IsClosed closes the event). The seed's "events"
-// section gives the start, its days counted from the location's today.
+// UpdateCustomerAppt (one route; an update with IsClosed closes the event), and ScheduledOppLink.
+// The seed's "events" section gives the start, its days counted from the location's today.
 using System.Globalization;
 
 namespace Lordanex.Server;
@@ -56,6 +56,22 @@ public static class EventApi
                 e.Comment = changed.Comment;
                 e.EventDate = date;
                 e.IsClosed = changed.IsClosed;
+                return true;
+            }));
+        });
+
+        // [Post("/customer/id/{id}/locationId/{locationId}/listId/{listId}/historyId/{historyId}/timeOffset/{timeOffset}/link")]
+        // ScheduledOppLink([Body] string, ...) → bool: the scheduled event came in as that return's
+        // visit; the visit names the event and the event is closed.
+        api.MapPost("/customer/id/{id}/locationId/{locationId}/listId/{listId}/historyId/{historyId}/timeOffset/{timeOffset}/link", (int id, int historyId) =>
+        {
+            var visit = store.Floor.Locked(() => store.Floor.VisitOf(historyId));
+            return Results.Ok(visit != null && events.Locked(() =>
+            {
+                var e = events.All.FirstOrDefault(x => x.ScheduleEventId == id && !x.IsClosed);
+                if (e == null) return false;
+                e.IsClosed = true;
+                store.Floor.Locked(() => visit.ScheduledEventId = id);
                 return true;
             }));
         });

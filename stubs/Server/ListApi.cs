@@ -152,13 +152,14 @@ public static class ListApi
             return Results.Ok(1);
         });
 
-        // [Delete("/crm/user/{userid}/release/{timeOffset}/{releasedBy}/{releaseById}")] CrmUnlock → bool
+        // [Delete("/crm/user/{userid}/release/{timeOffset}/{releasedBy}/{releaseById}")] CrmUnlock → bool:
+        // the person's CRM lock is released (a person without one has nothing to release).
         api.MapDelete("/crm/user/{userid}/release/{timeOffset}/{releasedBy}/{releaseById}", (int userid) => Results.Ok(floor.Locked(() =>
         {
+            if (store.FindPerson(userid) == null) return false;
             var hold = floor.HoldOf(userid);
-            if (hold == null || !hold.IsCrmLock) return false;
-            if (hold.Message == null) floor.ReleaseHold(userid);
-            else hold.IsCrmLock = false;
+            if (hold != null && hold.Message == null) floor.ReleaseHold(userid);
+            else if (hold != null) hold.IsCrmLock = false;
             return true;
         })));
 

@@ -5,7 +5,7 @@ namespace lordanex.Tests
 {
     /// <summary>
     /// J4 the LIST page, J5 adding a rep, J8 moving a rep and J9 commenting, on the seeded floor of
-    /// Harbor Motors' Sales list (Aisha and Lena waiting, Omar with a guest, Priya locked on a
+    /// Harbor Motors' Sales list (Aisha and Lena waiting, Omar with a guest, Nadia locked on a
     /// break, one guest queued).
     /// </summary>
     public class ListTests
@@ -22,7 +22,7 @@ namespace lordanex.Tests
 
                 var screens = Phone.Screens(lines);
                 Assert.Equal(new[] { "Aisha Khan", "Lena Novak" }, Phone.Names(screens[0], "FirstDataCollection"));
-                Assert.Equal(new[] { "Omar Reyes", "Priya Shah" }, Phone.Names(screens[0], "SecondDataCollection"));
+                Assert.Equal(new[] { "Omar Reyes", "Nadia Patel" }, Phone.Names(screens[0], "SecondDataCollection"));
                 Assert.Equal(new[] { "Ray Park" }, Phone.Names(screens[0], "ThirdDataCollection"));
                 Assert.Contains(screens[0], l => l.StartsWith("  RotationClock = 1"));
                 Assert.Contains(screens[1], l => l.Contains("\"AvailableCount\":2,\"TagName\":\"activity\""));

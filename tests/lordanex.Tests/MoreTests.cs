@@ -77,5 +77,20 @@ namespace lordanex.Tests
                 Assert.Contains(screens[1], l => l.Contains("\"FriendlyName\":\"Omar Reyes\"") && l.Contains("\"TurnToId\":0"));
             }
         }
+
+        [Fact]
+        public void Rep_with_a_guest_asks_every_manager_for_an_intro()
+        {
+            using (var server = new StubServer())
+            {
+                var rep = new Phone(server).LogIn(server, "5555550205")
+                    .Send("tap MoreCommand @SecondDataCollection[0]", "tap INTRO", "screen", "tap @FirstDataCollection[0]", "tap OKAY", "wait 500")
+                    .Finish();
+                var manager = new Phone(server).LogIn(server, "5555550101").Send("tap AlertsCommand", "wait 500", "screen").Finish();
+
+                Assert.Contains("  MgrIntroQuestion = Request Manager Intro", Phone.Screens(rep)[0]);
+                Assert.Contains(Phone.Screens(manager).Last(), l => l.Contains("Omar Reyes Is Requesting Manager Intro"));
+            }
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace lordanex.Tests
 
                 var home = Phone.Screens(lines).Last();
                 Assert.Empty(Phone.Names(home, "FirstDataCollection"));
-                Assert.Equal(new[] { "Omar Reyes", "Priya Shah", "Aisha Khan" }, Phone.Names(home, "SecondDataCollection"));
+                Assert.Equal(new[] { "Omar Reyes", "Nadia Patel", "Aisha Khan" }, Phone.Names(home, "SecondDataCollection"));
                 Assert.Contains(home, l => l.Contains("\"FriendlyName\":\"Aisha Khan\"") && l.Contains("\"StatusName\":\"With Guest\""));
             }
         }
@@ -46,20 +46,25 @@ namespace lordanex.Tests
         }
 
         [Fact]
-        public void Return_is_held_back_without_an_option_then_sent_with_the_answers()
+        public void Return_is_held_back_without_an_option_then_sent_with_the_answers_and_linked()
         {
             using (var server = new StubServer())
             {
                 var lines = new Phone(server).LogIn(server, "5555550101")
                     .Send("tap CompleteCommand @SecondDataCollection[0]", "tap \"On List\" @Navigation[0]", "tap ConvertSelectCommand @ReturnOptions[0]", "screen")
-                    .Send("tap YES @Questions[0]", "tap NO @Questions[1]", "tap YES @Questions[2]", "tap \"On List\" @Navigation[0]", "wait 500", "screen", "go ///home", "wait 500", "screen")
+                    .Send("tap YES @Questions[0]", "tap NO @Questions[1]", "tap YES @Questions[2]", "tap \"On List\" @Navigation[0]", "wait 500", "screen")
+                    .Send("tap @EventCollection[0]", "yes", "wait 500", "screen", "go EVENTS", "wait 500", "screen")
                     .Finish();
 
                 var screens = Phone.Screens(lines);
                 Assert.Contains("[toast]  Pick a return first", lines);
                 Assert.Equal(new[] { "Test drive", "Proposal", "Manager intro" }, screens[0].Where(l => l.Contains("\"IsMultipleSelectYesNo\":true")).Select(l => l.Split('"')[3]));
                 Assert.StartsWith("[screen] //home/viewopportunitylinkpage ViewOpportunityLinkPage", screens[1][0]);
+                Assert.Contains(screens[1], l => l.Contains("\"FirstName\":\"Greg\""));
+                Assert.Contains("[toast]  Event linked successfully", lines);
                 Assert.Equal(new[] { "Aisha Khan", "Lena Novak", "Omar Reyes" }, Phone.Names(screens[2], "FirstDataCollection"));
+                Assert.Contains(screens[3], l => l.Contains("Priya Shah"));
+                Assert.DoesNotContain(screens[3], l => l.Contains("Greg Olsen"));
             }
         }
 
@@ -75,9 +80,9 @@ namespace lordanex.Tests
 
                 Assert.Contains("[toast]  You are currently locked, See a manager to release lock", rep);
                 Assert.StartsWith("[screen] //home ViewPage", Phone.Screens(rep).Last()[0]);
-                Assert.Contains("[alert] REP IS LOCKED!: Are you sure you want to Unlock Priya Shah? [OKAY/CANCEL]", manager);
+                Assert.Contains("[alert] REP IS LOCKED!: Are you sure you want to Unlock Nadia Patel? [OKAY/CANCEL]", manager);
                 Assert.Contains("[toast]  UnLock complete", manager);
-                Assert.Equal(new[] { "Aisha Khan", "Lena Novak", "Priya Shah" }, Phone.Names(Phone.Screens(manager).Last(), "FirstDataCollection"));
+                Assert.Equal(new[] { "Aisha Khan", "Lena Novak", "Nadia Patel" }, Phone.Names(Phone.Screens(manager).Last(), "FirstDataCollection"));
             }
         }
     }

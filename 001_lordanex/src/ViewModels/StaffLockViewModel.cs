@@ -35,8 +35,7 @@ namespace lordanex.ViewModels
             CurrentUser = new UserDetail();
             SelectedRep = new RepListView();
             PageWidthRequest = ScreenWidth;
-            // The half width is taken from half the screen height, not the width.
-            PageHalfWidth = ScreenHeight / 2;
+            PageHalfWidth = ScreenWidth / 2;
             CancelButton = new Command(CancelButtonClicked);
             IsAndroidDevice = DeviceInfo.Platform == DevicePlatform.Android;
             IsIOSDevice = DeviceInfo.Platform == DevicePlatform.iOS;
