@@ -298,6 +298,9 @@ namespace lordanex.Droid
             // Swaps in a fresh token source and cancels the old one. The drive clock captured the
             // old one, so its timer stops on its next tick.
             Interlocked.Exchange(ref _cancellation, new CancellationTokenSource()).Cancel();
+            // The ended drive stops listening, so a later drive's service records alone.
+            locMgr?.RemoveUpdates(this);
+            MessagingCenter.Unsubscribe<DriveMessage>(this, "DriveMessage");
             App.Toast("Drive stoping", AppConstants.TypeOfToast.Success, "top", 3);
             // MonitorDrive's timer returns this flag, so it stops after its next tick.
             IsMonitoringDrive = false;
@@ -400,9 +403,9 @@ namespace lordanex.Droid
         {
             _currentLocation = location;
 
-            // LastLat starts at 0, so the first fix only seeds the last position and records
-            // nothing.
-            if (LastLat > 0)//means this is not the first location
+            // LastLat and LastLon start at 0, so the first fix only seeds the last position and
+            // records nothing.
+            if (LastLat != 0 || LastLon != 0)//means this is not the first location
             {
                 var loc1 = new Xamarin.Essentials.Location(LastLat, LastLon);
 

@@ -13,6 +13,7 @@ using Android.Content;
 using Android.Locations;
 using Android.OS;
 using Firebase.Messaging;
+using Syncfusion.SfCalendar.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using HubMessage = WindowsAzure.Messaging.NotificationHubs.NotificationMessage;
@@ -477,14 +478,19 @@ namespace Lordanex.Host
         }
 
         /// <summary>
-        /// tap @COLLECTION[i]: touches the row of item i in the list that shows that collection.
+        /// tap @COLLECTION[i]: touches the row of item i in the list that shows that collection (or
+        /// the event i listed in the calendar that shows it).
         /// </summary>
         private void TapRow(object context, string reference)
         {
             var item = ScreenPrinter.Item(context, reference);
             var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
-            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items);
-            if (list is SelectableItemsView selectable)
+            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items || (e as SfCalendar)?.DataSource == items);
+            if (list is SfCalendar calendar)
+            {
+                calendar.TapInlineEvent((CalendarInlineEvent)item);
+            }
+            else if (list is SelectableItemsView selectable)
             {
                 selectable.SelectedItem = item;
             }

@@ -52,6 +52,14 @@ namespace Lordanex.Host
                 Console.WriteLine("[label] " + label.StyleId + ": " + label.Text);
             }
 
+            foreach (var map in Descendants(page).OfType<Xamarin.Forms.Maps.Map>().Where(m => m.IsVisible))
+            {
+                Console.WriteLine("[map] " + map.StyleId + ": " + string.Join("; ", map.MapElements.OfType<Xamarin.Forms.Maps.Polyline>()
+                    .Select(line => "route of " + line.Geopath.Count + " points " + string.Join(" ", line.Geopath.Select(Point)))
+                    .Concat(map.Pins.Select(pin => "pin " + pin.Label + " " + Point(pin.Position)))
+                    .Concat(map.VisibleRegion == null ? new string[0] : new[] { "centre " + Point(map.VisibleRegion.Center) })));
+            }
+
             var context = page.BindingContext;
             Console.WriteLine("[screen] " + location + page.GetType().Name + (context == null ? " (no binding context)" : " (" + context.GetType().Name + ")"));
             if (context == null)
@@ -100,6 +108,11 @@ namespace Lordanex.Host
                     Console.WriteLine("  " + property.Name + " = " + Format(value));
                 }
             }
+        }
+
+        private static string Point(Xamarin.Forms.Maps.Position position)
+        {
+            return position.Latitude.ToString("0.####", CultureInfo.InvariantCulture) + "," + position.Longitude.ToString("0.####", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

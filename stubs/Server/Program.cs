@@ -35,6 +35,7 @@ api.MapSessionApi(store);
 api.MapLocationApi(store);
 api.MapListApi(store);
 api.MapMoreApi(store);
+api.MapDriveApi(store);
 api.MapFunctionApi(store);
 
 Console.WriteLine($"[server] seed {seedPath}: {store.People.Count} people, {store.Locations.Count} locations, {store.Lists.Count} lists");

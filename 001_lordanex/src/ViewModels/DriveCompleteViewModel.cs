@@ -371,9 +371,8 @@ namespace lordanex.ViewModels
                             TotalDistanceNum = LastLocationGeoHistory.TotalDistance / 1.609;
                             // The cast drops fractional seconds before formatting.
                             TimeSpan time = TimeSpan.FromSeconds((int)LastLocationGeoHistory.TotalSeconds);
-                            // "mm" prints only the minutes part of the span, so 754 seconds shows
-                            // "12 min".
-                            TotalTime = time.ToString(@"mm") + " min";
+                            // Whole minutes of the span, hours included: 3754 seconds shows "62 min".
+                            TotalTime = ((int)time.TotalMinutes).ToString() + " min";
                             TotalTimeNum = LastLocationGeoHistory.TotalSeconds;
                             // Distance as a share of the location's mile requirement; 8.045 km is
                             // 5 miles, which against a 10-mile requirement shows "50% of 10
@@ -402,7 +401,7 @@ namespace lordanex.ViewModels
 
                             // Average throws InvalidOperationException on an empty list; the catch
                             // below absorbs it and the remaining figures stay unset.
-                            AvgSpeed = (lstSpeed.Average()).ToString("###") + " mph";
+                            AvgSpeed = (lstSpeed.Average() * MetersPerSecondToMilesPerHour).ToString("###") + " mph";
                         }
                     }
                 }

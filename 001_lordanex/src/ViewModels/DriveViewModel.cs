@@ -280,10 +280,11 @@ namespace lordanex.ViewModels
                 // rather than throwing.
                 TimePercentage = Math.Round((TotalSeconds / (DriveTimeReq * 60)) * 100, 0);
 
-                // Progress toward the required distance, in the same units as DriveDistReq. For
-                // example, 1.5 against 5 gives 30. TotalDistance is a double, so a DriveDistReq of
-                // 0 yields Infinity or NaN rather than an exception.
-                DistancePercentage = Math.Round((TotalDistance / DriveDistReq) * 100, 0);
+                // Progress toward the required distance in miles (TotalDistance is in kilometres,
+                // divided by 1.609 as on the drive complete page). For example, 2.4 km against 3
+                // miles gives 50. TotalDistance is a double, so a DriveDistReq of 0 yields Infinity or NaN
+                // rather than an exception.
+                DistancePercentage = Math.Round((TotalDistance / 1.609 / DriveDistReq) * 100, 0);
                 
                 // The boundaries are inclusive. Up to 30 is red, over 30 up to 60 is green, and
                 // anything above 60, including Infinity, is orange. NaN fails both comparisons, so

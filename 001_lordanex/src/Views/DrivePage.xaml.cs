@@ -27,16 +27,6 @@ namespace lordanex.Views
             _viewModel = new DriveViewModel();
             BindingContext = _viewModel;
 
-            // The handler is removed when the page disappears and is only added again when a new
-            // page is built, so later LoadMap messages are ignored.
-            MessagingCenter.Subscribe<DriveMessage>(this, "DriveMessage", (message) =>
-            {
-                if (message.StartOrStop == "LoadMap")
-                {
-                    LoadMap();
-                }
-            });
-
             calendar.InlineItemTapped += Calendar_InlineItemTapped;
         }
 
@@ -45,9 +35,9 @@ namespace lordanex.Views
         /// </summary>
         private void LoadMap()
         {
-            // Only map elements are cleared; pins are never removed, so each load adds another End
-            // pin.
+            // Map elements and pins are cleared, so each load shows only the selected drive.
             DriveHistoryMap.MapElements.Clear();
+            DriveHistoryMap.Pins.Clear();
 
             Location curLocation = App.SessionGetActiveLocation(false);
             List<double> lat = new List<double>();
@@ -169,6 +159,14 @@ namespace lordanex.Views
         /// </summary>
         protected override void OnAppearing()
         {
+            // Added on each appearing, as the page removes it when it disappears.
+            MessagingCenter.Subscribe<DriveMessage>(this, "DriveMessage", (message) =>
+            {
+                if (message.StartOrStop == "LoadMap")
+                {
+                    LoadMap();
+                }
+            });
             _viewModel.OnAppearing.Execute(null);
 
             // start immediately?

@@ -41,6 +41,14 @@ namespace Android.Locations
             }
         }
 
+        public void RemoveUpdates(ILocationListener listener)
+        {
+            lock (gate)
+            {
+                listeners.Remove(listener);
+            }
+        }
+
         internal void ReportLocation(Location location)
         {
             ILocationListener[] current;
