@@ -13,6 +13,7 @@ using Android.Content;
 using Android.Locations;
 using Android.OS;
 using Firebase.Messaging;
+using Syncfusion.SfCalendar.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using HubMessage = WindowsAzure.Messaging.NotificationHubs.NotificationMessage;
@@ -489,15 +490,20 @@ namespace Lordanex.Host
 
         /// <summary>
         /// tap @COLLECTION[i]: touches the row of item i in the list that shows that collection: it
-        /// selects the row, or taps the row's view where the list selects nothing.
+        /// selects the row, or taps the row's view where the list selects nothing (or it taps the
+        /// event i listed in the calendar that shows the collection).
         /// </summary>
         private void TapRow(object context, string reference)
         {
             var item = ScreenPrinter.Item(context, reference);
             var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
-            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items);
+            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items || (e as SfCalendar)?.DataSource == items);
             var row = list is SelectableItemsView { SelectionMode: SelectionMode.None } itemsView && itemsView.ItemTemplate != null ? itemsView.ItemTemplate.CreateContent() as View : null;
-            if (row != null)
+            if (list is SfCalendar calendar)
+            {
+                calendar.TapInlineEvent((CalendarInlineEvent)item);
+            }
+            else if (row != null)
             {
                 // A list that selects nothing reacts to the tap gesture of the row's view.
                 row.Parent = list;

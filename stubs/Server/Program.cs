@@ -36,6 +36,7 @@ api.MapLocationApi(store);
 api.MapListApi(store);
 api.MapMoreApi(store);
 api.MapReportApi(store);
+api.MapDriveApi(store);
 api.MapFunctionApi(store);
 api.MapEventApi(store);
 api.MapMessageApi(store);
