@@ -10,30 +10,31 @@ namespace lordanex.Tests
     public class ReportStaffTests
     {
         [Fact]
-        public void Reports_count_the_day_and_the_month_and_a_tapped_tile_fills_the_details()
+        public void Reports_count_the_day_and_the_month_of_the_list_picked_and_a_tapped_tile_fills_the_details()
         {
             using (var server = new StubServer())
             {
+                new Phone(server).LogIn(server, "5555550203")
+                    .Send("gps 39.9615 -82.9990 0", "tap OpportunityCommand @FirstDataCollection[0]", "tap SelectCommand @RemoveOptions[0]", "tap OKAY", "wait 500")
+                    .Send("tap CompleteCommand @SecondDataCollection[0]", "tap ConvertSelectCommand @ReturnOptions[0]", "tap YES @Questions[0]", "tap \"On List\" @Navigation[0]", "wait 500")
+                    .Finish();
                 var lines = new Phone(server).LogIn(server, "5555550101")
-                    .Send("tap OpportunityCommand @FirstDataCollection[0]", "tap SelectCommand @RemoveOptions[0]", "tap OKAY", "wait 500")
-                    .Send("tap CompleteCommand @SecondDataCollection[0]", "tap ConvertSelectCommand @ReturnOptions[0]", "tap YES @Questions[0]", "tap \"On List\" @Navigation[0]", "wait 500", "go ///home")
-                    .Send("go REPORTS", "wait 500", "set ActiveTab 1", "wait 500", "tap @TodayCollection[3]", "tap @TodayCollection[0]", "screen")
-                    .Send("tap lblListName", "pick 2", "wait 500", "screen")
+                    .Send("go REPORTS", "wait 500", "set ActiveTab 1", "wait 500", "tap lblListName", "pick 2", "wait 500")
+                    .Send("tap @TodayCollection[3]", "tap @TodayCollection[0]", "screen")
                     .Finish();
 
-                var screens = Phone.Screens(lines);
-                var today = Tiles(screens[0], "TodayCollection");
-                Assert.Equal(new[] { "OPPORTUNITIES 2", "RETURNS 1", "ROAD TO SALE 0", "TIME WITH GUEST " }, today);
-                Assert.Equal(today, Tiles(screens[0], "MtdCollection"));
-                Assert.Equal(new[] { "OPPORTUNITIES 0", "RETURNS 0", "ROAD TO SALE 0", "TIME WITH GUEST " }, Tiles(screens[0], "YesterdayCollection"));
-                Assert.Contains("  SelectedTileName = OPPORTUNITIES", screens[0]);
-                Assert.Contains("  SelectedTileResult = 2", screens[0]);
-                Assert.Contains(screens[0], l => l.Contains("\"ResultNameString\":\"WITH GUEST (2) \""));
-                var colours = screens[0].SkipWhile(l => !l.StartsWith("  TodayCollection: ")).Skip(1).Take(4)
+                var screen = Phone.Screens(lines).Last();
+                var today = Tiles(screen, "TodayCollection");
+                Assert.Contains("[label] lblListName: SERVICE", lines);
+                Assert.Equal(new[] { "OPPORTUNITIES 1", "RETURNS 1", "ROAD TO SALE 0", "TIME WITH GUEST " }, today);
+                Assert.Equal(today, Tiles(screen, "MtdCollection"));
+                Assert.Equal(new[] { "OPPORTUNITIES 0", "RETURNS 0", "ROAD TO SALE 0", "TIME WITH GUEST " }, Tiles(screen, "YesterdayCollection"));
+                Assert.Contains("  SelectedTileName = OPPORTUNITIES", screen);
+                Assert.Contains("  SelectedTileResult = 1", screen);
+                Assert.Contains(screen, l => l.Contains("\"ResultNameString\":\"WITH CUSTOMER (1) \""));
+                var colours = screen.SkipWhile(l => !l.StartsWith("  TodayCollection: ")).Skip(1).Take(4)
                     .Select(l => System.Text.RegularExpressions.Regex.Match(l, "\"TileBackgroundColor\":\"([^\"]*)\"").Groups[1].Value);
                 Assert.Equal(new[] { "#FFFFFFFF", "#FFF8F8F8", "#FFF8F8F8", "#FFF8F8F8" }, colours);
-                Assert.Contains("[label] lblListName: SERVICE", lines);
-                Assert.Equal(new[] { "OPPORTUNITIES 0", "RETURNS 0", "ROAD TO SALE 0", "TIME WITH GUEST " }, Tiles(screens[1], "TodayCollection"));
             }
         }
 
