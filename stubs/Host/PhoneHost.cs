@@ -409,7 +409,15 @@ namespace Lordanex.Host
                 return true;
             }
 
-            var view = named == null ? null : ScreenPrinter.Descendants(named).Concat(Ancestors(named)).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            return named != null && Tap(ScreenPrinter.Descendants(named).Concat(Ancestors(named)));
+        }
+
+        /// <summary>
+        /// Touches the first of the views that has a tap gesture; false when none has.
+        /// </summary>
+        private static bool Tap(IEnumerable<Element> views)
+        {
+            var view = views.OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             if (view == null)
             {
                 return false;
@@ -427,14 +435,9 @@ namespace Lordanex.Host
         /// </summary>
         private void Swipe(object context, string reference, object item)
         {
-            var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
-            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).OfType<ItemsView>().FirstOrDefault(e => e.ItemsSource == items);
-            var template = list == null ? null : list.ItemTemplate;
-            var row = template == null ? null : template.CreateContent() as SwipeView;
+            var row = ListShowing(context, reference) is ItemsView list ? RowOf(list, item) as SwipeView : null;
             if (row != null)
             {
-                row.Parent = list;
-                row.BindingContext = item;
                 ((ISwipeViewController)row).SendSwipeStarted(new SwipeStartedEventArgs(SwipeDirection.Right));
             }
         }
@@ -446,23 +449,9 @@ namespace Lordanex.Host
         private void TapInRow(object context, string text, string reference)
         {
             var item = ScreenPrinter.Item(context, reference);
-            var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
-            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items);
-            View row = null;
-            if (list is ListView listView)
-            {
-                var index = ((System.Collections.IEnumerable)items).Cast<object>().ToList().IndexOf(item);
-                row = (((ITemplatedItemsView<Cell>)listView).TemplatedItems[index] as ViewCell)?.View;
-            }
-            else if (list is ItemsView itemsView && itemsView.ItemTemplate != null)
-            {
-                row = itemsView.ItemTemplate.CreateContent() as View;
-                if (row != null)
-                {
-                    row.Parent = itemsView;
-                    row.BindingContext = item;
-                }
-            }
+            var list = ListShowing(context, reference);
+            var row = list is ListView listView ? (((ITemplatedItemsView<Cell>)listView).TemplatedItems[IndexOf(listView, item)] as ViewCell)?.View
+                : list is ItemsView itemsView ? RowOf(itemsView, item) : null;
             var button = row == null ? null : ScreenPrinter.Descendants(row).OfType<Button>().FirstOrDefault(b => b.IsVisible && string.Equals(b.Text, text, StringComparison.OrdinalIgnoreCase));
             if (button == null)
             {
@@ -489,6 +478,35 @@ namespace Lordanex.Host
         }
 
         /// <summary>
+        /// The view of the page shown that lists the collection COLLECTION[i] names: a list, or a
+        /// calendar showing it as its events.
+        /// </summary>
+        private Element ListShowing(object context, string reference)
+        {
+            var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
+            return ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items || (e as SfCalendar)?.DataSource == items);
+        }
+
+        /// <summary>
+        /// The row the list draws for the item, made from its template as the list makes it.
+        /// </summary>
+        private static View RowOf(ItemsView list, object item)
+        {
+            var row = list.ItemTemplate == null ? null : list.ItemTemplate.CreateContent() as View;
+            if (row != null)
+            {
+                row.Parent = list;
+                row.BindingContext = item;
+            }
+            return row;
+        }
+
+        private static int IndexOf(ListView list, object item)
+        {
+            return list.ItemsSource.Cast<object>().ToList().IndexOf(item);
+        }
+
+        /// <summary>
         /// tap @COLLECTION[i]: touches the row of item i in the list that shows that collection: it
         /// selects the row, or taps the row's view where the list selects nothing (or it taps the
         /// event i listed in the calendar that shows the collection).
@@ -496,9 +514,8 @@ namespace Lordanex.Host
         private void TapRow(object context, string reference)
         {
             var item = ScreenPrinter.Item(context, reference);
-            var items = context.GetType().GetProperty(reference.Substring(0, reference.IndexOf('['))).GetValue(context);
-            var list = ScreenPrinter.Descendants(FormsPlatform().ShownPage).FirstOrDefault(e => (e as ItemsView)?.ItemsSource == items || (e as ListView)?.ItemsSource == items || (e as SfCalendar)?.DataSource == items);
-            var row = list is SelectableItemsView { SelectionMode: SelectionMode.None } itemsView && itemsView.ItemTemplate != null ? itemsView.ItemTemplate.CreateContent() as View : null;
+            var list = ListShowing(context, reference);
+            var row = list is SelectableItemsView { SelectionMode: SelectionMode.None } itemsView ? RowOf(itemsView, item) : null;
             if (list is SfCalendar calendar)
             {
                 calendar.TapInlineEvent((CalendarInlineEvent)item);
@@ -506,13 +523,7 @@ namespace Lordanex.Host
             else if (row != null)
             {
                 // A list that selects nothing reacts to the tap gesture of the row's view.
-                row.Parent = list;
-                row.BindingContext = item;
-                var tappable = ScreenPrinter.Descendants(row).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-                foreach (var gesture in tappable == null ? Enumerable.Empty<TapGestureRecognizer>() : tappable.GestureRecognizers.OfType<TapGestureRecognizer>())
-                {
-                    gesture.SendTapped(tappable);
-                }
+                Tap(ScreenPrinter.Descendants(row));
             }
             else if (list is SelectableItemsView selectable)
             {
@@ -521,7 +532,7 @@ namespace Lordanex.Host
             else if (list is ListView listView)
             {
                 listView.SelectedItem = item;
-                ((IListViewController)listView).NotifyRowTapped(((System.Collections.IEnumerable)items).Cast<object>().ToList().IndexOf(item), null);
+                ((IListViewController)listView).NotifyRowTapped(IndexOf(listView, item), null);
             }
             else
             {

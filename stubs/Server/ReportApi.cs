@@ -25,7 +25,8 @@ public static class ReportApi
                 var visits = store.Floor.Locked(() => store.Floor.Visits
                     .Where(v => v.ListId == listid && v.Started >= from && v.Started < to && (person.RoleId != Roles.Representative || v.PersonId == personid))
                     .ToList());
-                var tiles = new[] { Opportunities(list, visits), Returns(list, visits), RoadToSaleTile(visits), TimeTile(visits) };
+                var returns = visits.Where(v => v.Returned != null && v.ReturnStatusId > 0).ToList();
+                var tiles = new[] { Opportunities(list, visits), Returns(list, returns), RoadToSaleTile(returns), TimeTile(visits) };
                 return Results.Ok(new[]
                 {
                     new { Id = listid, Name = list.ListName, RangeTitle = title, RangeText = $"{from:d MMM} - {to.AddDays(-1):d MMM}", CurResult = tiles[0].CurrResult, Tiles = tiles },
@@ -41,16 +42,14 @@ public static class ReportApi
         return new Tile("Opportunities", 1, opportunities.Count, items);
     }
 
-    private static Tile Returns(ListConfig list, List<Visit> visits)
+    private static Tile Returns(ListConfig list, List<Visit> returns)
     {
-        var returns = visits.Where(v => v.Returned != null && v.ReturnStatusId > 0).ToList();
         var items = list.Tree.ReturnOptions.Select(o => Item(o.StatusName, returns.Count(v => v.ReturnStatusId == o.StatusId), returns.Count));
         return new Tile("Returns", 2, returns.Count, items);
     }
 
-    private static Tile RoadToSaleTile(List<Visit> visits)
+    private static Tile RoadToSaleTile(List<Visit> returns)
     {
-        var returns = visits.Where(v => v.Returned != null && v.ReturnStatusId > 0).ToList();
         var items = RoadToSale.Select((name, i) => Item(name, returns.Count(v => v.Answers.GetValueOrDefault(i + 1)), returns.Count))
             .Append(Item("Manager intro", returns.Count(v => v.Answers.GetValueOrDefault(MgrIntroQuestion) || v.MgrId > 0), returns.Count));
         return new Tile("Road to Sale", 3, returns.Count(v => v.Answers.GetValueOrDefault(3)), items);
