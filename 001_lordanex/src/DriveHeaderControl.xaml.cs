@@ -11,7 +11,7 @@ namespace lordanex
         /// <summary>
         /// Two-way by default, so setting UserDetails here writes back to the bound source.
         /// </summary>
-        public static readonly BindableProperty UserDetailsProperty = BindableProperty.Create("UserDetails", typeof(UserDetail), typeof(UserCardControl), default(UserDetail), BindingMode.TwoWay);
+        public static readonly BindableProperty UserDetailsProperty = BindableProperty.Create("UserDetails", typeof(UserDetail), typeof(DriveHeaderControl), default(UserDetail), BindingMode.TwoWay);
         public UserDetail UserDetails
         {
             get => (UserDetail)GetValue(UserDetailsProperty);

@@ -16,7 +16,7 @@ namespace lordanex
 		public static readonly BindableProperty UserDetailsProperty =
 			 BindableProperty.Create("UserDetails",
 			    typeof(UserDetail),
-				typeof(UserCardControl),
+				typeof(ListViewCardControl),
 				null,
 				BindingMode.OneWay);
 		public UserDetail UserDetails

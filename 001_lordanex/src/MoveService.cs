@@ -451,9 +451,15 @@ namespace lordanex
             var location = App.SessionGetActiveLocation();
             CurrentRepStatusDto = await dataService.UserStatus(selectedRep.Id, App.Session.CurrentListId, (int) location.TimeOffset);
             CurrentRepStatusDto.PersonId = selectedRep.Id;
-            // Throws NullReferenceException if the rep is not in location.Reps, unlike the checked
-            // lookup in DispatchPositionList.
-            CurrentRepStatusDto.UserCard = location.Reps.FirstOrDefault(x => x.PersonId == selectedRep.Id).UserCard;
+            // A rep missing from location.Reps is reported as in DispatchPositionList.
+            var personDto = location.Reps.FirstOrDefault(x => x.PersonId == selectedRep.Id);
+            if (personDto == null)
+            {
+                App.ShowHideBusy();
+                App.Toast("Please verify user's list & team via web admin-code 007a", AppConstants.TypeOfToast.Error, "top", 10);
+                return bSuccess;
+            }
+            CurrentRepStatusDto.UserCard = personDto.UserCard;
             CurrentRepStatusDto.UserCard.LocationName = CurrentRepStatusDto.StatusName + " " +
                                                         CurrentRepStatusDto.StatusDateLocal.ToShortTimeString();
             CurrentRepStatusDto.IsJumping = IsJumping(CurrentRepStatusDto);
@@ -589,7 +595,7 @@ namespace lordanex
         {
             var bSuccess = false;
             if (App.Session == null || !ValidateMinRole(location.MobileAddRoleId)) return bSuccess;
-            if (App.Session.RoleId == (int) Defaults.Role.Rep && !CurrentRepStatusDto.IsAtLocation)
+            if (App.Session.RoleId == (int) Defaults.Role.Rep && !MyStatusDto.IsAtLocation)
             {
                 App.Toast("Based on location, you are unable to complete action",
                     AppConstants.TypeOfToast.Info, "top", 3);
@@ -598,9 +604,8 @@ namespace lordanex
             }
 
             var isLeapFrogPresent = false;
-            // .Value throws if LeapFrogCount is null. PositionRemoveBookmark compares the nullable
-            // directly instead.
-            if (CurrentRepStatusDto.LeapFrogCount.Value > 0) isLeapFrogPresent = true;
+            // A null LeapFrogCount counts as none, as in PositionRemoveBookmark.
+            if (CurrentRepStatusDto.LeapFrogCount > 0) isLeapFrogPresent = true;
 
             if (isJumping)
             {
@@ -663,10 +668,13 @@ namespace lordanex
 
                 if (await Shell.Current.DisplayAlert(alertTitle, alertMsg, "OKAY", "CANCEL"))
                 {
-                    // The lock is released before the add so the rep is not added while still
-                    // locked.
+                    // Both locks are released before the add, as in the return flow, so the rep is
+                    // not added while still locked.
                     if (CurrentRepStatusDto.IsCrmLock || !string.IsNullOrEmpty(CurrentRepStatusDto.HoldMessage))
+                    {
+                        await CrmUnLock(selectedRep.Id, dataService);
                         await UnLockRep(selectedRep.Id, dataService);
+                    }
 
                     // A missing PositionCount is sent as 0 for both counts.
                     var ar = new AddRepDto

@@ -9,7 +9,7 @@ namespace lordanex
     public partial class UserCardControlMenu : Frame
     {
         public static readonly BindableProperty UserDetailsProperty =
-            BindableProperty.Create(nameof(UserDetails), typeof(UserDetail), typeof(UserCardControl), null, BindingMode.OneWay);
+            BindableProperty.Create(nameof(UserDetails), typeof(UserDetail), typeof(UserCardControlMenu), null, BindingMode.OneWay);
         
         public UserDetail UserDetails
         {

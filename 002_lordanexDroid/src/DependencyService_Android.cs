@@ -120,27 +120,31 @@ namespace lordanex.Droid
         }
 
         /// <summary>
-        /// Returns the first address the host name resolves to, or null when it resolves to none.
+        /// Returns the first IPv4 address the host name resolves to, a loopback one only when there
+        /// is no other, or null when it resolves to none.
         /// </summary>
         public string GetIPV4Address()
         {
             System.Net.IPAddress[] ipadds = System.Net.Dns.GetHostAddresses(System.Net.Dns.GetHostName());
-            if (ipadds != null && ipadds.FirstOrDefault() != null)
+            var ipadd = ipadds?.Where(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).OrderBy(System.Net.IPAddress.IsLoopback).FirstOrDefault();
+            if (ipadd != null)
             {
-                return ipadds.FirstOrDefault().ToString();
+                return ipadd.ToString();
             }
             return null;
         }
 
         /// <summary>
-        /// Returns the first address the host name resolves to, or null when it resolves to none.
+        /// Returns the first IPv6 address the host name resolves to, a loopback one only when there
+        /// is no other, or null when it resolves to none.
         /// </summary>
         public string GetIPV6Address()
         {
             System.Net.IPAddress[] ipadds = System.Net.Dns.GetHostAddresses(System.Net.Dns.GetHostName());
-            if (ipadds != null && ipadds.FirstOrDefault() != null)
+            var ipadd = ipadds?.Where(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6).OrderBy(System.Net.IPAddress.IsLoopback).FirstOrDefault();
+            if (ipadd != null)
             {
-                return ipadds.FirstOrDefault().ToString();
+                return ipadd.ToString();
             }
             return null;
         }
@@ -216,6 +220,8 @@ namespace lordanex.Droid
         /// </summary>
         public async void BusyShow(string message)
         {
+            // A dialog still showing is hidden first, as its reference is replaced below.
+            progress?.Hide();
             progress = UserDialogs.Instance.Progress(message, null, null, true, MaskType.Black);
 
             if (progress != null)

@@ -285,7 +285,9 @@ namespace lordanex.Droid
             }
             catch (Exception ex)
             {
-
+                // No enabled provider (null) ends here: the drive cannot be recorded, so the user
+                // is told.
+                App.Toast("Unable to record the drive: " + ex.Message, AppConstants.TypeOfToast.Error, "top", 6);
             }
         }
 
@@ -391,6 +393,7 @@ namespace lordanex.Droid
 
         public override void OnDestroy()
         {
+            locMgr?.RemoveUpdates(this);
             Log.Debug(logTag, "Service has been terminated");
             base.OnDestroy();
         }
@@ -453,22 +456,22 @@ namespace lordanex.Droid
                     CurrentLocationGeoHistory = notification;
                     LastDistance = dist;
                     MessagingCenter.Send(notification, "DriveDisplayMessage");
+
+                    //Need this read for a drive complete message
+                    if (App.CurrentDriveList.Count == 1)
+                    {
+                        DistanceTotal = 0.0;
+                        SpeedMax = 0.0;
+                        // Starts status monitoring and the drive clock once, when the first point
+                        // is recorded.
+                        MonitorDrive();
+                        StartDriveClock();
+                    }
                 }
             }
 
             LastLat = _currentLocation.Latitude;
             LastLon = _currentLocation.Longitude;
-
-            //Need this read for a drive complete message
-            if (App.CurrentDriveList.Count == 1)
-            {
-                DistanceTotal = 0.0;
-                SpeedMax = 0.0;
-                // Starts status monitoring and the drive clock whenever the list holds exactly one
-                // recorded point.
-                MonitorDrive();
-                StartDriveClock();
-            }
         }
 
         //To have a working "Live Drive Timer" on the Drive page we have to access the DriveService as it keeps running when the app is asleep

@@ -206,12 +206,12 @@ namespace lordanex.Droid
             base.OnStart();
             if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
-                // Both requests are made only when fine location is missing; notifications are
-                // requested again below on API 33 and later.
+                // Android answers one request at a time, so when fine location is missing location
+                // and notifications are asked for together, and not again below.
                 if (CheckSelfPermission(Manifest.Permission.AccessFineLocation) != (Permission.Granted))
                 {
-                    RequestPermissions(LocationPermissions, RequestLocationId);
-                    RequestPermissions(PushPermissions, RequestLocationId);
+                    RequestPermissions(LocationPermissions.Concat(PushPermissions).ToArray(), RequestLocationId);
+                    return;
                 }
             }
 

@@ -92,20 +92,28 @@ namespace lordanex.Tests
             }
         }
 
+        /// <summary>
+        /// Standing fixes (no speed) after the first point record nothing and leave the drive clock
+        /// counting once a second.
+        /// </summary>
         [Fact]
         public void Drive_south_of_the_equator_is_recorded_and_one_of_ten_points_or_fewer_is_not_uploaded()
         {
             using (var server = new StubServer())
             {
+                var fixes = Fixes(5, -33.8688, 151.2093);
+                var standing = fixes[1].Substring(0, fixes[1].LastIndexOf(' ')) + " 0";
                 var lines = new Phone(server).LogIn(server, "5555550205")
-                    .Send("go DRIVE", "tap StartDriveCommand").Send(Fixes(5, -33.8688, 151.2093))
+                    .Send("go DRIVE", "tap StartDriveCommand").Send(fixes.Take(2).ToArray())
+                    .Send(standing, standing, standing, "wait 4000").Send(fixes.Skip(2).ToArray()).Send("screen")
                     .Send("tap EndDriveCommand", "wait 500", "screen", "tap OKAY", "wait 1000", "go DRIVE", "screen")
                     .Finish();
 
                 var screens = Phone.Screens(lines);
-                Assert.Contains("  DriveCollection: 4 items", screens[0]);
+                Assert.InRange(int.Parse(screens[0].Single(l => l.StartsWith("  TotalSeconds = ")).Substring(17)), 4, 15);
+                Assert.Contains("  DriveCollection: 4 items", screens[1]);
                 Assert.Contains("[toast]  This drive was too short", lines);
-                Assert.Contains("  FirstDataCollection: 0 items", screens[1]);
+                Assert.Contains("  FirstDataCollection: 0 items", screens[2]);
             }
         }
 

@@ -24,6 +24,7 @@ namespace lordanex.Tests
                 Assert.Equal(new[] { "Aisha Khan", "Lena Novak" }, Phone.Names(screens[0], "FirstDataCollection"));
                 Assert.Equal(new[] { "Omar Reyes", "Nadia Patel" }, Phone.Names(screens[0], "SecondDataCollection"));
                 Assert.Equal(new[] { "Ray Park" }, Phone.Names(screens[0], "ThirdDataCollection"));
+                Assert.Contains(screens[0], l => l.Contains("\"FriendlyName\":\"Aisha Khan\"") && l.Contains("\"IsProgressBar\":false"));
                 Assert.Contains(screens[0], l => l.StartsWith("  RotationClock = 1"));
                 Assert.Contains(screens[1], l => l.Contains("\"AvailableCount\":2,\"TagName\":\"activity\""));
                 Assert.Contains(screens[2], l => l.Contains("\"TagName\":\"queue\""));
@@ -75,11 +76,13 @@ namespace lordanex.Tests
             {
                 var lines = new Phone(server).LogIn(server, "5555550101")
                     .Send("go LOCATION", "tap @LocationCollection[1]", "wait 2500", "tap SearchBarGridControl", "tap \"SAVE UNATTENDED GUEST\"")
+                    .Send("tap @FirstDataCollection[0]", "no")
                     .Send("set GuestFirstName Mia", "set GuestComment wants a test drive", "tap \"SAVE UNATTENDED GUEST\"", "wait 500", "screen")
                     .Finish();
 
                 Assert.Contains("[toast]  First Name and Last Name OR Comment are required", lines);
                 Assert.Equal(new[] { "Mia" }, Phone.Names(Phone.Screens(lines).Last(), "ThirdDataCollection"));
+                Assert.DoesNotContain(lines, l => l.StartsWith("[crash]"));
             }
         }
 

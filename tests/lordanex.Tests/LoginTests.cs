@@ -48,10 +48,15 @@ namespace lordanex.Tests
             File.WriteAllText(seed, File.ReadAllText(Path.Combine(Paths.Built("stubs/Server"), "seed.json")).Replace("\"droid\": 1", "\"droid\": 2"));
             using (var outdated = StubServer.WithSeed(seed))
             {
-                var lines = new Phone(outdated).LogIn(outdated, "5555550201").Send("screen").Finish();
+                var lines = new Phone(outdated).LogIn(outdated, "5555550201").Send("screen", "tap CancelCommand", "yes", "wait 500").Finish();
+                var store = new Phone(outdated).LogIn(outdated, "5555550201").Send("tap CancelCommand", "no", "wait 500").Finish();
 
                 Assert.Contains(lines, l => l.StartsWith("[nav] ") && l.EndsWith("/updateapppage UpdateAppPage"));
                 Assert.Contains("  UpgradeText = Your application is out of date, click okay below to update", lines);
+                // Confirming the cancel goes home; declining it goes on to the store.
+                Assert.Contains("[nav] //home ViewPage", lines);
+                Assert.DoesNotContain(lines, l => l.StartsWith("[browser] "));
+                Assert.Contains(store, l => l.StartsWith("[browser] open https://play.google.com/store/"));
             }
         }
 
@@ -61,7 +66,8 @@ namespace lordanex.Tests
             var phone = new Phone(server);
             phone.Send("tap WelcomeCommand", "screen", "set cboCountry Italy", "screen");
             var after = server.LineCount;
-            phone.Send("set MobileNumber 5555550203", "tap LoginCommand");
+            // HAVE A CODE with no session yet: the login asks for the session (and a code) first.
+            phone.Send("tap HaveCodeCommand", "set PasswordToken 1234", "set MobileNumber 5555550203", "tap LoginCommand");
             var first = server.CodeFor("5555550203", after);
             after = server.LineCount;
             phone.Send("tap SendCodeCommand");
@@ -69,6 +75,7 @@ namespace lordanex.Tests
             var lines = phone.Send("tap SUPPORT", "pick 4", "yes", "tap SUPPORT", "pick 1", "tap SUPPORT", "pick 5", "yes").Finish();
 
             Assert.Equal(first, resent);
+            Assert.DoesNotContain(lines, l => l.StartsWith("[crash]"));
             Assert.Contains("  PasswordPlaceholder = web password", lines);
             Assert.Contains("  IsWarningTextCodeVisible = True", lines);
             Assert.Contains(lines, l => l.StartsWith("[alert] PING LORDANEX: CONNECTION FOUND: WiFi Connected to Lordanex"));

@@ -15,13 +15,16 @@ namespace lordanex.Tests
         {
             using (var server = new StubServer())
             {
-                var lines = new Phone(server).Send("screen").Finish();
+                var lines = new Phone(server).Send("screen", "go ///loading", "screen").Finish();
 
                 Assert.Contains(lines, l => l.StartsWith("[nav] ") && l.EndsWith("/login LoginPage"));
                 Assert.Contains("[screen] //loading/login LoginPage (LoginViewModel)", lines);
                 Assert.Contains("  PasswordTokenText = HAVE A CODE", lines);
+                Assert.Contains("[screen] //loading LoadingPage (ShellViewModel)", lines);
                 Assert.Contains(lines, l => l.StartsWith("[log] ") && l.EndsWith("Android Permission ACCESS_COARSE_LOCATION Granted"));
                 Assert.Contains(lines, l => l.StartsWith("[log] ") && l.EndsWith("Android Permission ACCESS_FINE_LOCATION Granted"));
+                Assert.Contains("[permission] granted android.permission.ACCESS_COARSE_LOCATION, android.permission.ACCESS_FINE_LOCATION, android.permission.POST_NOTIFICATIONS", lines);
+                Assert.DoesNotContain(lines, l => l.StartsWith("[permission] cancelled"));
                 Assert.Contains("[license] Syncfusion license key refused", lines);
             }
         }

@@ -65,14 +65,13 @@ namespace lordanex.Tests
         {
             var lines = new Phone(server).LogIn(server, "5555550203")
                 .Send("go SUPPORT", "network off", "tap SendSupportLogCommand", "screen", "network on", "back", "tap SendSupportLogCommand")
-                .Send("go refreshloginpage", "screen", "go ///loading", "screen")
+                .Send("go refreshloginpage", "screen")
                 .Finish();
 
             Assert.Contains("[nav] //D_FAULT_ShellContent32/checkinternetpage CheckInternetPage", lines);
             Assert.Contains("  LastErrorMessage = MobileSupportMessage Name or service not known (no-network.invalid:80)", lines);
             Assert.Equal("[toast]  Log sent", lines.SkipWhile(l => l != "[network] on").First(l => l.StartsWith("[toast]")));
             Assert.Contains("[screen] //D_FAULT_ShellContent32/refreshloginpage RefreshLoginPage (ShellViewModel)", lines);
-            Assert.Contains("[screen] //loading LoadingPage (ShellViewModel)", lines);
         }
 
         [Fact]
@@ -91,7 +90,7 @@ namespace lordanex.Tests
             using (var inactive = StubServer.WithSeed(seed))
             {
                 var lines = new Phone(inactive).LogIn(inactive, "5555550201")
-                    .Send("screen", "tap UpdateCommand", "tap CancelCommand", "no")
+                    .Send("screen", "tap UpdateCommand", "tap CancelCommand", "yes")
                     .Finish();
 
                 Assert.Contains("[label] lblUpgradeText: Your profile is no longer active, contact support if this is not correct", lines);

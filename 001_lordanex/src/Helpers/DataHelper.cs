@@ -52,7 +52,7 @@ namespace lordanex.Helpers
         /// </summary>
         public static List<RepListView> GetSearchResults(string queryString, List<RepListView> repListViews)
         {
-            string normalizedQuery = queryString?.ToLower() ?? "";
+            string normalizedQuery = queryString?.ToLowerInvariant() ?? "";
             return repListViews
                 .Where(f => f.FriendlyName.ToLowerInvariant().Contains(normalizedQuery) || f.Description.ToLowerInvariant().Contains(normalizedQuery))
                 .ToList();

@@ -96,13 +96,13 @@ namespace lordanex.Models
         public int? FinanceTurnToId
         {
             get { return _financeTurnToId; }
-            // Assigning null throws here, because .Value is read right after the store.
+            // A null id gets the colour of no rep (Gray).
             set
             {
                 SetProperty(ref _financeTurnToId, value);
                 // The team colour is recomputed on each set; it is a plain property and raises no
                 // change notice of its own.
-                FinanceTurnToTeamColor = App.GetRepTeamColor(_financeTurnToId.Value);
+                FinanceTurnToTeamColor = App.GetRepTeamColor(_financeTurnToId.GetValueOrDefault());
             }
         }
 
@@ -113,8 +113,8 @@ namespace lordanex.Models
             set
             {
                 SetProperty(ref _turnToId, value);
-                // Same as FinanceTurnToId: a null assignment throws on .Value.
-                TurnToTeamColor = App.GetRepTeamColor(_turnToId.Value);
+                // Same as FinanceTurnToId: a null id gets the colour of no rep.
+                TurnToTeamColor = App.GetRepTeamColor(_turnToId.GetValueOrDefault());
 
             }
         }
@@ -317,9 +317,9 @@ namespace lordanex.Models
             get
             {
                 // && binds tighter than ||, so this is (positive status other than 41 and not
-                // bookmarked) or (negative status or dated, and not -4, and the page condition).
-                // The page test, joined by ||, is true for every page.
-                return StatusId != 41 && !IsBookmark && StatusId > 0 || (StatusId < 0 || IsStatusDate) && StatusId != -4 && (ActivePage != "position" || ActivePage != "status");
+                // bookmarked) or (negative status or dated, and not -4, on a page other than the
+                // position and status pages).
+                return StatusId != 41 && !IsBookmark && StatusId > 0 || (StatusId < 0 || IsStatusDate) && StatusId != -4 && (ActivePage != "position" && ActivePage != "status");
             }
         }
 

@@ -41,12 +41,11 @@ namespace lordanex
                 // wording of Windows or of Linux (the message ends with the host and port).
                 if (message.StartsWith("No such host is known") || message.StartsWith("Name or service not known"))
                 {
-                  // The counter is only increased inside this branch, once it has already reached
-                  // 100. Below that, each host-lookup failure navigates to the connectivity page
-                  // again.
+                  // Each host-lookup failure is counted. Below 100, each one navigates to the
+                  // connectivity page again; from then on a toast is shown instead.
+                  App.ApiErrorCount++;
                   if (App.ApiErrorCount >= 100)
                   {
-                      App.ApiErrorCount++;
                       Device.BeginInvokeOnMainThread(() => App.Toast("Commotion Issue", AppConstants.TypeOfToast.Error, "bottom", 6));
                   }
                   else
@@ -66,8 +65,8 @@ namespace lordanex
 
         /// <summary>
         /// On 404 or 403, the UI is told through MessagingCenter that the number or device was not
-        /// found. Other API errors also return an empty SessionDto, but they skip LogException, so
-        /// they leave no log line and do not touch the error counter.
+        /// found. Other API errors are logged through LogException and also return an empty
+        /// SessionDto.
         /// </summary>
         public async Task<SessionDto> SessionInit(DeviceInfoDto deviceInfoDto, string mobileNumber, bool sendCode)
         {
@@ -81,13 +80,14 @@ namespace lordanex
                     // "NotFound". Changing either string silently breaks that hand-off.
                     MessagingCenter.Send(new UserInterfaceTaskMessage { InterfaceTask = "NotFound", Message = "NotFound" }, "UserInterfaceTaskMessage");
                 }
+                else LogException("&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp; SessionInit", apex.Message);
                 return new SessionDto();
             }
             catch (Exception e) { LogException("&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp; SessionInit", e.Message); return new SessionDto(); }
         }
 
         /// <summary>
-        /// Same error handling as SessionInit: only non-API exceptions are logged.
+        /// Same error handling as SessionInit.
         /// </summary>
         public async Task<SessionDto> CloneSessionInit(DeviceInfoDto deviceInfoDto, int clonePersonId)
         {
@@ -98,6 +98,7 @@ namespace lordanex
                 {
                     MessagingCenter.Send(new UserInterfaceTaskMessage { InterfaceTask = "NotFound", Message = "NotFound" }, "UserInterfaceTaskMessage");
                 }
+                else LogException("&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp; CloneSessionInit", apex.Message);
                 return new SessionDto();
             }
             catch (Exception e) { LogException("&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp; CloneSessionInit", e.Message); return new SessionDto(); }

@@ -259,10 +259,9 @@ namespace lordanex.ViewModels
                 foreach(var profile in profiles){
                   profilesString += " " + profile.ToString();
                 }
-                // The ping status is set to PASS on every run, whatever the outcome of the tests
-                // that follow.
-                LordanexPingStatus = "PASS";
-                LordanexPingStatusColor = Color.Green;
+                // The ping status is FAIL until the API below answers with its 7 entries.
+                LordanexPingStatus = "FAIL";
+                LordanexPingStatusColor = Color.Red;
                 DiagnoseLogCollection.Add(new DiagnoseLogDto() { LogEntry = $"   Network: {profilesString} {networkAccess}" , LogDateTime = DateTime.Now});
                 DiagnoseLogCollection.Add(new DiagnoseLogDto() { LogEntry = "CONNECTION TESTS" , LogDateTime = DateTime.Now});
 
@@ -291,10 +290,12 @@ namespace lordanex.ViewModels
                         var timeTaken = (DateTime.Now - startTime).TotalMilliseconds;
                         if (res != null)
                         {
-                            // A non-null result is logged only when it holds exactly 7 entries.
-                            // Any other count adds no API line.
+                            // A non-null result passes and is logged only when it holds exactly
+                            // 7 entries. Any other count adds no API line.
                             if (res.Count == 7)
                             {
+                                LordanexPingStatus = "PASS";
+                                LordanexPingStatusColor = Color.Green;
                                 txt = $": {timeTaken}ms";
                                 DiagnoseLogCollection.Add(new DiagnoseLogDto() { LogEntry = "   Lordanex API: " + profilesString + " " + txt, LogDateTime = DateTime.Now});
                             }

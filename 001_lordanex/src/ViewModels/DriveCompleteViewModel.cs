@@ -322,8 +322,11 @@ namespace lordanex.ViewModels
             ShowHideBusy(true, "Loading...");
             _dataService = new DataRepository();
 
-            // This is queued, so it runs after the constructor has set CurrentSession and
-            // CurrentLocation further down; it only prefills the guest names shown on the page.
+            // Set before the queued call below reads them, also when there is no drive to sum up.
+            CurrentLocation = App.SessionGetActiveLocation(false);
+            CurrentSession = App.Session;
+
+            // This is queued and only prefills the guest names shown on the page.
             Device.BeginInvokeOnMainThread(async () =>
             {
                 CurrentRepStatusDto = await _dataService.RepStatus(CurrentSession.PersonId, App.Session.CurrentListId, 0, CurrentLocation.TimeOffset); //Get list/drive/visit
@@ -347,8 +350,6 @@ namespace lordanex.ViewModels
                 {
                     if (App.TempData != null)
                     {
-                        CurrentLocation = App.SessionGetActiveLocation(false);
-                        CurrentSession = App.Session;
                         // Only a DriveStartStopDto in TempData fills the summary; any other type
                         // leaves every figure null.
                         if (App.TempData as DriveStartStopDto != null)

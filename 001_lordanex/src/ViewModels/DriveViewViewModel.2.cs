@@ -203,10 +203,9 @@ namespace lordanex.ViewModels
         {
             if (!string.IsNullOrEmpty(_searchText))
             {
-                // The filter runs over the rows currently shown, not the originals, so each new
-                // search narrows the previous result. The Contains match is ordinal and
-                // case-sensitive.
-                var results = FirstDataCollection.Where(x => x.Description.Contains(_searchText)).ToList();
+                // The filter runs over the loaded rows, not the ones shown, so a new search finds
+                // rows an earlier search hid. The Contains match is ordinal and case-sensitive.
+                var results = OrigFirstDataCollection.Where(x => x.Description.Contains(_searchText)).ToList();
                 if (results != null && results.Count() > 0)
                 {
                     FirstDataCollection.Clear();
@@ -355,6 +354,7 @@ namespace lordanex.ViewModels
                 // Replacing PerformSearchDatas drops any search string kept from before the
                 // reload.
                 PerformSearchDatas = new PerformSearchData { OriginalRepListDatas = FirstDataCollection.ToList() };
+                OrigFirstDataCollection = new ObservableRangeCollection<RepListView>(FirstDataCollection);
                 SearchBarData = new SearchBarView
                 {
                     TagName = "drive",

@@ -474,7 +474,9 @@ namespace lordanex.ViewModels
                     App.ShowHideBusy(false, "Processing...");
                     return;
                 }
-                if (!this.IsPasswordTokenVisible)
+                // Without a session (a code typed before any was asked for) the session is asked
+                // for first.
+                if (!this.IsPasswordTokenVisible || App.Session == null)
                 {
                     this.BusyMessage = "Generating token...";
                     var resultSession = await this.Session();
@@ -714,6 +716,8 @@ namespace lordanex.ViewModels
             this.IsSendCodeAgainVisible = false;
             Device.StartTimer(new TimeSpan(0, 0, SendCodeAgainTime), () =>
             {
+                // Runs once: the next wait starts with the next code sent.
+                IsSendCodeTimerRunning = false;
                 if (App.Session != null)
                 {
                    IsSendCodeAgainVisible = true;
@@ -963,25 +967,19 @@ namespace lordanex.ViewModels
             return table;
         }
 
-        private void OnSendCodeClicked(object obj)
+        private async void OnSendCodeClicked(object obj)
         {
-            var task = Task.Run(async () =>
+            if (App.Session != null)
             {
-                if (App.Session != null)
+                if (App.Session.Locations.FirstOrDefault() != null)
                 {
-                    if (App.Session.Locations.FirstOrDefault() != null)
-                    {
-                        FunctionRepository funcRepo = new FunctionRepository();
-                        await funcRepo.SendSms(new SmsDto { MobileNumber = App.Session.Cell, Token = App.Session.PasswordToken });
-                    }
-
-                    this.IsSendCodeTimerRunning = true;
-                    this.SetSendCodeAgainVisible();
+                    FunctionRepository funcRepo = new FunctionRepository();
+                    await funcRepo.SendSms(new SmsDto { MobileNumber = App.Session.Cell, Token = App.Session.PasswordToken });
                 }
-            });
 
-            task.Wait();
-
+                this.IsSendCodeTimerRunning = true;
+                this.SetSendCodeAgainVisible();
+            }
         }
     }//end class
 }//end namespace

@@ -167,11 +167,11 @@ namespace lordanex.ViewModels
                         DateTime startDateTime = DateTime.Parse(driveHistory.StartDateTime);
                         DateTime endDateTime = DateTime.Parse(driveHistory.EndDateTime);
 
-                        // CurrentUser must already be set here, or this throws. LocationName is
-                        // reused as the subtitle, e.g. "Drive started at 9:05 AM and ended 10:40
-                        // AM". "h:mm tt" shows no date, so a drive that crosses midnight reads as
+                        // LocationName is reused as the subtitle of the rep's card, e.g. "Drive
+                        // started at 9:05 AM and ended 10:40 AM"; with no card there is none.
+                        // "h:mm tt" shows no date, so a drive that crosses midnight reads as
                         // ending earlier than it started.
-                        CurrentUser.LocationName = "Drive started at " + startDateTime.ToString("h:mm tt") + " and ended " + endDateTime.ToString("h:mm tt");
+                        if (CurrentUser != null) CurrentUser.LocationName = "Drive started at " + startDateTime.ToString("h:mm tt") + " and ended " + endDateTime.ToString("h:mm tt");
 
                         // Figures are copied as preformatted strings, with no unit conversion or
                         // rounding done here.

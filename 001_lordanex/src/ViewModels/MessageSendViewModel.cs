@@ -140,10 +140,10 @@ namespace lordanex.ViewModels
 
         private void UpdateCurrentUserDetails()
         {
-            // Every step of this chain must find a match: the active location must be in the
-            // session, and the rep must be in that location's reps. Otherwise a
-            // NullReferenceException is thrown.
-            UserDetail currentRepUserDetail = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation(false).LocationId).Select(i => i.Reps).FirstOrDefault().Where(i => i.PersonId == this.SelectedRep.Id).FirstOrDefault().UserCard;
+            // The active location must be in the session; a rep missing from that location's reps
+            // has no card to show.
+            UserDetail currentRepUserDetail = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation(false).LocationId).Select(i => i.Reps).FirstOrDefault().Where(i => i.PersonId == this.SelectedRep.Id).FirstOrDefault()?.UserCard;
+            if (currentRepUserDetail == null) return;
             // LocationName is reused as the card subtitle for the recipient.
             currentRepUserDetail.LocationName = "Representative";
             this.CurrentUser = currentRepUserDetail;

@@ -838,22 +838,22 @@ namespace lordanex.ViewModels
 
             IsRefreshing = true;
 
-            // These resets are queued to the main thread, so they may run after the load below has
-            // already started filling the collections.
+            // The refresh runs on the main thread, so these resets are done before the load below
+            // starts filling the collections.
             if (YesterdayCollection != null)
-                Device.BeginInvokeOnMainThread(() => { YesterdayCollection = new List<RepAccTile>(); });
+                YesterdayCollection = new List<RepAccTile>();
 
             if (TodayCollection != null)
-                Device.BeginInvokeOnMainThread(() => { TodayCollection = new List<RepAccTile>(); });
+                TodayCollection = new List<RepAccTile>();
 
             if (MtdCollection != null)
-                Device.BeginInvokeOnMainThread(() => { MtdCollection = new List<RepAccTile>(); });
+                MtdCollection = new List<RepAccTile>();
 
-            // Dropping this list's cached entry forces LoadReportData to fetch from the service
-            // instead of replaying memory. When no entry exists, FirstOrDefault yields null and
-            // List.Remove(null) just returns false, so the first load for a list passes through
-            // harmlessly.
-            App.ReportDatas.Remove(App.ReportDatas.Where(i => i.ListId == CurrentListId)?.FirstOrDefault());
+            // Dropping the active list's cached entry forces LoadReportData to fetch from the
+            // service instead of replaying memory. When no entry exists, FirstOrDefault yields
+            // null and List.Remove(null) just returns false, so the first load for a list passes
+            // through harmlessly.
+            App.ReportDatas.Remove(App.ReportDatas.Where(i => i.ListId == currentList?.UplistConfigId)?.FirstOrDefault());
             // The active tab index is passed as the parameter so the tab the user is viewing is
             // fetched first. The other two ranges follow in a second batch.
             InitDataCommand.Execute(ActiveTab);

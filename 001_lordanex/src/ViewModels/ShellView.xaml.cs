@@ -186,10 +186,9 @@ namespace lordanex.ViewModels
                             }
                             else
                             {
-                                // The rebuild runs on a worker thread and Wait() blocks the caller
-                                // until it ends, including the one second delay on every launch
-                                // after the first.
-                                System.Threading.Tasks.Task.Run(async () =>
+                                // The rebuild is queued on the main thread, which it does not block,
+                                // after a one second delay on every launch after the first.
+                                Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     if (!VersionTracking.IsFirstLaunchEver)
                                     {
@@ -197,7 +196,7 @@ namespace lordanex.ViewModels
                                     }
 
                                     ReInitShellMenu();
-                                }).Wait();
+                                });
                             }
                         }
 
@@ -285,6 +284,8 @@ namespace lordanex.ViewModels
         {
             if (App.Session != null && App.Session.Locations != null)
             {
+                // As in the constructor, an authenticated session ends the loading state.
+                IsShowLoading = !App.Session.IsAuthenticated;
                 var currentLocation = App.SessionGetActiveLocation(false);
                 if (currentLocation != null)
                 {
@@ -309,6 +310,7 @@ namespace lordanex.ViewModels
                         {
                             i.IsActive = i.UplistConfigId == App.SelectedListId;
                             App.IsAssignDesktop(i.UplistConfigId);
+                            CreateMenuItem(i);
                         }
 
                         InitSecurity();
@@ -380,6 +382,7 @@ namespace lordanex.ViewModels
                                 {
                                     i.IsActive = false;
                                 }
+                                CreateMenuItem(i);
                             }
 
                             if (App.Session != null)

@@ -158,10 +158,11 @@ namespace lordanex.ViewModels
         #region Private Method
         private void UpdateCurrentUserDetails()
         {
-            // Finds the rep card in the active location's reps; it throws if the location or the
-            // person is not found, because FirstOrDefault results are dereferenced without checks.
+            // Finds the rep card in the active location's reps; it throws if the location is not
+            // found, and a person who is not found has no card to show.
             var user = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation(false).LocationId)
-                .Select(i => i.Reps).FirstOrDefault().FirstOrDefault(i => i.PersonId == SelectedRep.Id).UserCard;
+                .Select(i => i.Reps).FirstOrDefault().FirstOrDefault(i => i.PersonId == SelectedRep.Id)?.UserCard;
+            if (user == null) return;
             // The card is reused for display, so its location name is overwritten with a role
             // label.
             user.LocationName = "Representative";

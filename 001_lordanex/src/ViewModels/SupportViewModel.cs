@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using System.Threading.Tasks;
 using System.Linq;
+using System.Net;
 using System.Net.Http.Headers;
 using System.IO;
 using System.Net.Http;
@@ -270,7 +271,7 @@ namespace lordanex.ViewModels
 
             // Role 7 gets the rep support URL and every other role the manager one; session fields
             // are appended to it further down.
-            SupportUrl = App.Session.RoleId == 7
+            SupportUrl = App.Session?.RoleId == 7
                 ? "https://support.example/rep/?autologin_code=REP_AUTOLOGIN_CODE"
                 : "https://support.example/manager/?autologin_code=MANAGER_AUTOLOGIN_CODE";
 
@@ -321,9 +322,9 @@ namespace lordanex.ViewModels
 
 
 
-                // Values are concatenated as they are, with no URL encoding, so a name or e-mail
-                // with '&', '#' or spaces changes the query string the support site receives.
-                SupportUrl = SupportUrl + "&n=" + session.FriendlyName + "&d=" + activeLocation.Name + "&e=" + session.Email + "&c=" + session.Cell;
+                // Values are URL-encoded, so a name or e-mail with '&', '#' or spaces reaches the
+                // support site whole.
+                SupportUrl = SupportUrl + "&n=" + WebUtility.UrlEncode(session.FriendlyName) + "&d=" + WebUtility.UrlEncode(activeLocation.Name) + "&e=" + WebUtility.UrlEncode(session.Email) + "&c=" + WebUtility.UrlEncode(session.Cell);
             }
 
             _dataService = new DataRepository();

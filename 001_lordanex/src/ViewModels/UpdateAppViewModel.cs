@@ -47,19 +47,17 @@ namespace lordanex.ViewModels
         {
             get => new Command(async () =>
             {
-                // "OKAY" is the accept button, so answering OKAY goes on to the store update and
-                // CANCEL goes home.
+                // "OKAY" confirms cancelling the update and goes home; CANCEL goes on to the store
+                // update.
                 var answer = await Shell.Current.DisplayAlert("Confirm", "Are you sure you want to cancel update? Things may not work as expected and you will lose out on all the new goodness!", "OKAY", "CANCEL");
-
-                // If we lead off with the OK (Accept) condition then Cancel is default choice
 
                 if (answer)
                 {
-                    await LoadUpdatePateAsync();
+                    await Shell.Current.GoToAsync("///home");
                 }
                 else
                 {
-                    await Shell.Current.GoToAsync("///home");
+                    await LoadUpdatePateAsync();
                 }
             });
         }

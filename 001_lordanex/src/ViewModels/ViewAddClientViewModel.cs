@@ -318,10 +318,11 @@ namespace lordanex.ViewModels
 
         private void UpdateCurrentUserDetails()
         {
-            // FirstOrDefault is dereferenced directly, so a location with no match, or a rep
-            // missing from it, throws a NullReferenceException.
+            // A location with no match throws a NullReferenceException; a rep missing from it
+            // has no card to show.
             var user = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation(false).LocationId)
-                .Select(i => i.Reps).FirstOrDefault().Where(i => i.PersonId == SelectedRep.Id).FirstOrDefault().UserCard;
+                .Select(i => i.Reps).FirstOrDefault().Where(i => i.PersonId == SelectedRep.Id).FirstOrDefault()?.UserCard;
+            if (user == null) return;
 
             user.LocationName = App.SessionGetActiveLocation(false).Name;
 

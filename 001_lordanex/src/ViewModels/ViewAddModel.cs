@@ -99,6 +99,7 @@ namespace lordanex.ViewModels
             set
             {
                 SetProperty(ref _canExecute, value);
+                SaveCommand?.ChangeCanExecute();
             }
         }
 
@@ -213,8 +214,7 @@ namespace lordanex.ViewModels
             
             RefreshCommand = new Command(ExecuteRefreshCommand);
 
-            // The CanExecute predicate reads the field. Because ChangeCanExecute is never called,
-            // the button's enabled state is not re-evaluated when the field changes.
+            // The CanExecute predicate reads the field; the CanExecute setter re-evaluates it.
             SaveCommand = new Command(() => SaveUnAttendedGuest(), () => _canExecute);
 
             IsBusy = false;
@@ -292,13 +292,11 @@ namespace lordanex.ViewModels
             BusyMessage = string.Empty;
             IsBusy = false;
 
-            // The timer returns true, so it fires every second for as long as the app runs and
-            // keeps setting PageLoaded. Each refresh starts one more such timer. BackCommand does
-            // nothing until the first tick.
+            // The timer fires once, a second after the load. BackCommand does nothing until then.
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
                 PageLoaded = true;
-                return true;
+                return false;
             });
         }
         private void UpdateSearchBarData()
@@ -366,19 +364,19 @@ namespace lordanex.ViewModels
         /// <summary>
         /// Handles the walk-in guest who has no assigned staff member. At least one of first name,
         /// last name or comment must be non-empty; whitespace-only input passes this check and is
-        /// trimmed afterwards. The DTO is filled from SelectedRep, so that value must be set before
-        /// this runs.
+        /// trimmed afterwards. The DTO is filled from SelectedRep, which a finished rep dispatch
+        /// clears; the guest is then saved with no rep.
         /// </summary>
         private void SaveUnAttendedGuest()
         {
-            // CanExecute is set back to true when this method returns, before the queued save on
-            // the main thread has run. It does not block a second tap while the save is still in
-            // flight.
+            // CanExecute is set back to true once the save has finished (or was refused), so a
+            // second tap is blocked while the save is still in flight.
             CanExecute = false;
 
             if (string.IsNullOrEmpty(_guestFirstName) && string.IsNullOrEmpty(_guestLastName) && string.IsNullOrEmpty(_guestComment))
             {
                 App.Toast("First Name and Last Name OR Comment are required", AppConstants.TypeOfToast.Info);
+                CanExecute = true;
             }
             else
             {
@@ -390,8 +388,8 @@ namespace lordanex.ViewModels
                     var currentLocation = App.SessionGetActiveLocation();
                     var newUnAttendedGuestAdd = new UnAttendedGuestDto()
                     {
-                        UserId = SelectedRep.Id,
-                        FriendlyName = SelectedRep.FriendlyName,
+                        UserId = SelectedRep?.Id ?? 0,
+                        FriendlyName = SelectedRep?.FriendlyName,
                         GuestComment = _guestComment.TrimIfNotNull(),
                         GuestFirstName = _guestFirstName.TrimIfNotNull(),
                         GuestLastName = _guestLastName.TrimIfNotNull(),
@@ -399,14 +397,14 @@ namespace lordanex.ViewModels
                         TimeOffset = currentLocation.TimeOffset,
                         UpdatedBy = App.Session.FriendlyName,
                         UpdatedById = App.Session.PersonId,
-                        MobileNumber = SelectedRep.MobileNumber
+                        MobileNumber = SelectedRep?.MobileNumber
                     };
-                    await _dataService.UnAttendedGuestAdd(newUnAttendedGuestAdd, App.Session.CurrentListId, SelectedRep.Id);
+                    await _dataService.UnAttendedGuestAdd(newUnAttendedGuestAdd, App.Session.CurrentListId, SelectedRep?.Id ?? 0);
                     await Shell.Current.GoToAsync("///home");
                     App.ShowHideBusy(false, "Processing...");
+                    CanExecute = true;
                 });
             }
-            CanExecute = true;
         }
 
         #endregion

@@ -606,7 +606,9 @@ namespace lordanex.ViewModels
         {
             // The user card comes from the session's copy of the active location's reps, matched
             // by the selected salesperson's person id.
-            var userCard = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation().LocationId).Select(i => i.Reps).FirstOrDefault().Where(i => i.PersonId == SelectedRep.Id).FirstOrDefault().UserCard;
+            var userCard = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation().LocationId).Select(i => i.Reps).FirstOrDefault().Where(i => i.PersonId == SelectedRep.Id).FirstOrDefault()?.UserCard;
+            // A salesperson missing from the session's reps has no card to show.
+            if (userCard == null) return;
             userCard.LocationName = App.SessionGetActiveLocation().Name;
             CurrentUser = userCard;
         }
@@ -647,11 +649,10 @@ namespace lordanex.ViewModels
             }
         }
 
-        void ExecuteRefreshCommand()
+        async void ExecuteRefreshCommand()
         {
 
-            // InitDataCommand.Execute does not await LoadListData, so the flags below are reset
-            // before the reload finishes.
+            // The reload is awaited, so the flags below are reset only after it finishes.
             IsBusy = true;
             if (IsRefreshing) return;
 
@@ -659,7 +660,7 @@ namespace lordanex.ViewModels
 
             FirstDataCollection.Clear();
 
-            InitDataCommand.Execute(null);
+            await LoadListData();
 
 
             IsRefreshing = false;

@@ -29,21 +29,21 @@ namespace lordanex.ViewModels
         public string GuestFirstName
         {
             get { return _guestFirstName; }
-            set { SetProperty(ref _guestFirstName, value); }
+            set { SetProperty(ref _guestFirstName, value, onChanged: () => OnPropertyChanged(nameof(IsSaveEnabled))); }
         }
 
         private string _guestLastName = string.Empty;
         public string GuestLastName
         {
             get { return _guestLastName; }
-            set { SetProperty(ref _guestLastName, value); }
+            set { SetProperty(ref _guestLastName, value, onChanged: () => OnPropertyChanged(nameof(IsSaveEnabled))); }
         }
 
         private string _guestComment = string.Empty;
         public string GuestComment
         {
             get { return _guestComment; }
-            set { SetProperty(ref _guestComment, value); }
+            set { SetProperty(ref _guestComment, value, onChanged: () => OnPropertyChanged(nameof(IsSaveEnabled))); }
         }
 
         private RepListView _selectedRep;
@@ -183,7 +183,9 @@ namespace lordanex.ViewModels
         {
             var userCard = App.Session.Locations
                 .Where(i => i.LocationId == App.SessionGetActiveLocation().LocationId).Select(i => i.Reps)
-                .FirstOrDefault().Where(i => i.PersonId == SelectedRep.Id).FirstOrDefault().UserCard;
+                .FirstOrDefault().Where(i => i.PersonId == SelectedRep.Id).FirstOrDefault()?.UserCard;
+            // A rep missing from the session's reps has no card to show.
+            if (userCard == null) return;
             userCard.LocationName = App.SessionGetActiveLocation().Name;
             CurrentUser = userCard;
         }

@@ -144,7 +144,8 @@ namespace lordanex.ViewModels
                         // ToList takes a snapshot, so changes to the observable collection between
                         // awaits cannot break the enumeration. Mails go out one at a time, in list
                         // order.
-                        foreach (var person in FirstDataCollection.ToList())
+                        // The "first available" row (Id -1) is no manager and gets no mail.
+                        foreach (var person in FirstDataCollection.Where(p => p.Id != -1).ToList())
                         {
                             await _dataService.MobileMailSend(string.Empty, "Lordanex - Manager intro request", msg,
                                 person.Id, SelectedRep.Id);
@@ -331,8 +332,10 @@ namespace lordanex.ViewModels
                 .Select(i => i.Reps)
                 .FirstOrDefault()
                 .FirstOrDefault(i => i.PersonId == SelectedRep.Id)
-                .UserCard;
+                ?.UserCard;
 
+            // A rep missing from the session's reps has no card to show.
+            if (staff == null) return;
             staff.LocationName = App.SessionGetActiveLocation().Name;
             CurrentUser = staff;
         }

@@ -472,6 +472,9 @@ namespace lordanex.ViewModels
                         .FirstOrDefault()
                         .FirstOrDefault(i => i.PersonId == SelectedRep.Id);
 
+            // A rep missing from the session's reps has no card to show.
+            if (person == null) return;
+
             person.UserCard.LocationName = App.SessionGetActiveLocation(false).Name;
 
             CurrentUser = person.UserCard;

@@ -219,7 +219,9 @@ namespace lordanex.ViewModels
             var currentLocation = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation().LocationId).Select(i => i.Reps).FirstOrDefault();
             // The SelectedRep's user card is changed in place, so the location name is also
             // written onto the session's copy.
-            var currentUser = currentLocation.Where(i => i.PersonId == SelectedRep.Id).FirstOrDefault().UserCard;
+            var currentUser = currentLocation.Where(i => i.PersonId == SelectedRep.Id).FirstOrDefault()?.UserCard;
+            // A rep missing from the location's reps has no card to show.
+            if (currentUser == null) return;
             currentUser.LocationName = App.SessionGetActiveLocation().Name;
             CurrentUser = currentUser;
         }

@@ -169,9 +169,10 @@ namespace lordanex.ViewModels
         }
         void UpdateCurrentUserDetails()
         {
-            // Throws when the active location is missing from the session or SelectedRep is not
-            // among its reps, because each FirstOrDefault result is used without a null check.
-            UserDetail y = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation(false).LocationId).Select(i => i.Reps).FirstOrDefault().FirstOrDefault(i => i.PersonId == SelectedRep.Id).UserCard;
+            // Throws when the active location is missing from the session; a SelectedRep that is
+            // not among its reps has no card to show.
+            UserDetail y = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation(false).LocationId).Select(i => i.Reps).FirstOrDefault().FirstOrDefault(i => i.PersonId == SelectedRep.Id)?.UserCard;
+            if (y == null) return;
             y.LocationName = App.SessionGetActiveLocation(false).Name;
             CurrentUser = y;
         }

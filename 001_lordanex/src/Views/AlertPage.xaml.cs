@@ -55,25 +55,28 @@ namespace lordanex.Views
         /// </summary>
         void TabViewHeaderColor(int prevIndex, int newIndex)
         {
-            // for yesterday, change yesterday to black and mtd to grey
+            // for yesterday, change yesterday to black and today and mtd to grey
             if (newIndex == 0)
             {
                 // this one uses resources in xaml so hard set it to black
                 lblYesterday.TextColor = Color.Black;
 
+                lblToday.TextColor = Color.Gray;
                 lblMtd.TextColor = Color.Gray;
             }
-            // if switching to today, set today to black and mtd to grey
+            // if switching to today, set today to black and yesterday and mtd to grey
             else if (newIndex == 1)
             {
                 lblToday.TextColor = Color.Black;
+                lblYesterday.TextColor = Color.Gray;
                 lblMtd.TextColor = Color.Gray;
             }
-            // if mtd, set mtd to black and today to grey
+            // if mtd, set mtd to black and yesterday and today to grey
             else if (newIndex == 2)
             {
 
                 lblMtd.TextColor = Color.Black;
+                lblYesterday.TextColor = Color.Gray;
                 lblToday.TextColor = Color.Gray;
             }
         }

@@ -35,12 +35,12 @@ namespace lordanex.Views
         /// </summary>
         private async void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            App.ShowHideBusy(true, "Processing...");
             if (e.CurrentSelection.Count > 0)
             {
                 Location location = e.CurrentSelection.FirstOrDefault() as Location;
                 if (location != null)
                 {
+                    App.ShowHideBusy(true, "Processing...");
                     try
                     {
                         int locationId = location.LocationId;

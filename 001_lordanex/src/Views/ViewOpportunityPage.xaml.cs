@@ -42,6 +42,8 @@ namespace lordanex.Views
 
         protected override void OnDisappearing()
         {
+            // Subscribed again when the page appears.
+            MessagingCenter.Unsubscribe<UserInterfaceTaskMessage>(this, "UserInterfaceTaskMessage");
             base.OnDisappearing();
         }
 

@@ -38,15 +38,27 @@ namespace Android.App
         {
         }
 
+        private bool isRequestingPermissions;
+
         /// <summary>
         /// The system's permission dialog answers later, through OnRequestPermissionsResult on the
-        /// main thread. The stand-in phone's user grants every permission asked for.
+        /// main thread. The stand-in phone's user grants every permission asked for. As on Android,
+        /// one request is open at a time: another made meanwhile is answered at once with empty
+        /// results (a cancellation).
         /// </summary>
         public void RequestPermissions(string[] permissions, int requestCode)
         {
+            if (isRequestingPermissions)
+            {
+                Console.WriteLine("[permission] cancelled " + string.Join(", ", permissions) + ": another request is open");
+                OnRequestPermissionsResult(requestCode, new string[0], new Permission[0]);
+                return;
+            }
+            isRequestingPermissions = true;
             var asked = (string[])permissions.Clone();
             MainThread.Current.Post(() =>
             {
+                isRequestingPermissions = false;
                 var results = new Permission[asked.Length];
                 for (var i = 0; i < asked.Length; i++)
                 {
