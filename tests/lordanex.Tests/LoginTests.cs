@@ -72,10 +72,12 @@ namespace lordanex.Tests
             after = server.LineCount;
             phone.Send("tap SendCodeCommand");
             var resent = server.CodeFor("5555550203", after);
-            var lines = phone.Send("tap SUPPORT", "pick 4", "yes", "tap SUPPORT", "pick 1", "tap SUPPORT", "pick 5", "yes").Finish();
+            var lines = phone.Send("tap SUPPORT", "pick 4", "yes", "tap SUPPORT", "pick 1", "tap SUPPORT", "pick 5", "yes", "wait 22000", "screen").Finish();
 
             Assert.Equal(first, resent);
             Assert.DoesNotContain(lines, l => l.StartsWith("[crash]"));
+            // The wait for RESEND CODE doubles once for each code sent (two here), not on and on.
+            Assert.Contains("  SendCodeAgainTime = 40", lines);
             Assert.Contains("  PasswordPlaceholder = web password", lines);
             Assert.Contains("  IsWarningTextCodeVisible = True", lines);
             Assert.Contains(lines, l => l.StartsWith("[alert] PING LORDANEX: CONNECTION FOUND: WiFi Connected to Lordanex"));
