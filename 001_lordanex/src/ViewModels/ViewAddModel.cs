@@ -399,7 +399,7 @@ namespace lordanex.ViewModels
                         UpdatedById = App.Session.PersonId,
                         MobileNumber = SelectedRep?.MobileNumber
                     };
-                    await _dataService.UnAttendedGuestAdd(newUnAttendedGuestAdd, App.Session.CurrentListId, SelectedRep?.Id ?? 0);
+                    await _dataService.UnAttendedGuestAdd(newUnAttendedGuestAdd, App.Session.CurrentListId, newUnAttendedGuestAdd.UserId);
                     await Shell.Current.GoToAsync("///home");
                     App.ShowHideBusy(false, "Processing...");
                     CanExecute = true;
