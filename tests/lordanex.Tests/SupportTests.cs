@@ -83,6 +83,16 @@ namespace lordanex.Tests
         }
 
         [Fact]
+        public void Support_page_and_its_welcome_page_open_before_login_with_their_defaults()
+        {
+            var lines = new Phone(server).Send("go websupport", "screen", "tap WelcomeScreenCommand", "screen").Finish();
+
+            Assert.Contains("  LastSyncDate = Never", Phone.Screens(lines)[0]);
+            Assert.Contains("[web] webViewFrame: https://wiki.helpcenter.example/mobilemgr/", lines);
+            Assert.DoesNotContain(lines, l => l.StartsWith("[crash]") || l.StartsWith("[host]"));
+        }
+
+        [Fact]
         public void Inactive_profile_gets_its_own_text_on_the_update_page()
         {
             var seed = Path.Combine(Path.GetTempPath(), "lordanex-seed-inactive.json");

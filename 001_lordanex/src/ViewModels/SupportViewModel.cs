@@ -331,7 +331,7 @@ namespace lordanex.ViewModels
 
             // Both branches set IsAdmin to true, so every role sees the admin-only parts of the
             // screen.
-            if (App.Session.RoleId == 1 || App.Session.RoleId == 2)
+            if (App.Session?.RoleId == 1 || App.Session?.RoleId == 2)
             {
                 IsAdmin = true;
             }
