@@ -23,7 +23,7 @@ namespace lordanex.Droid
             NotificationCompat.Builder builder = new NotificationCompat.Builder(context, MainActivity.CHANNEL_ID);
             builder
                 .SetContentTitle(message.Title)
-                .SetSmallIcon(2131165398)
+                .SetSmallIcon(Resource.Drawable.icon)
                 .SetContentText(message.Body)
                 .SetAutoCancel(true)
                 .SetShowWhen(false)

@@ -107,9 +107,7 @@ namespace lordanex.Droid
             // GeoManager as it is. Each Start replaces GeoManager with a new DriveService.
             MessagingCenter.Subscribe<DriveMessage>(this, "DriveMessage", (message) =>
             {
-                var item = message;
-
-                if (item.StartOrStop == "Start")
+                if (message.StartOrStop == "Start")
                 {
                     GeoManager = new DriveService();
                 }
@@ -191,14 +189,11 @@ namespace lordanex.Droid
 
         private bool isApplicationInTheBackground()
         {
-            bool isInBackgroundNow;
-
             var appProcessInfo = new ActivityManager.RunningAppProcessInfo();
             Android.App.ActivityManager.GetMyMemoryState(appProcessInfo);
             // Any importance other than Foreground counts as background, including visible but not
             // focused.
-            isInBackgroundNow = (appProcessInfo.Importance != Android.App.Importance.Foreground);
-            return isInBackgroundNow;
+            return appProcessInfo.Importance != Android.App.Importance.Foreground;
         }
 
         protected override void OnStart()
@@ -215,7 +210,7 @@ namespace lordanex.Droid
                 }
             }
 
-            string[] TRAINED_PERMISSIONS =
+            string[] notificationPermissions =
           {
             Manifest.Permission.PostNotifications
         };
@@ -223,14 +218,14 @@ namespace lordanex.Droid
 
             // PostNotifications is a runtime permission only from API 33; earlier versions grant
             // it with the install.
-            if ((int)Build.VERSION.SdkInt < 33)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu)
             {
                 return;
             }
 
             if (CheckSelfPermission(Manifest.Permission.PostNotifications) != Permission.Granted)
             {
-                RequestPermissions(TRAINED_PERMISSIONS, RequestLocationId);
+                RequestPermissions(notificationPermissions, RequestLocationId);
             }
         }
 

@@ -4,7 +4,7 @@ namespace lordanex.Droid
 {
     /// <summary>
     /// The ids of the resources in Resources/ that the head's code uses (aapt assigns them in a
-    /// Xamarin.Android build). AzureListener passes the icon's id to SetSmallIcon as a literal.
+    /// Xamarin.Android build).
     /// </summary>
     public partial class Resource
     {

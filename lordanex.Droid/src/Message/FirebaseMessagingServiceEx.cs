@@ -25,8 +25,7 @@ namespace lordanex.Droid.Message
             {
                 try
                 {
-                    var content = remoteMessage.Data["body"];                    
-                    notificationsReceiver.RaiseNotificationReceived(content);
+                    notificationsReceiver.RaiseNotificationReceived(remoteMessage.Data["body"]);
                 }
                 catch (Exception ex)
                 {
