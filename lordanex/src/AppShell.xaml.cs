@@ -181,8 +181,8 @@ namespace lordanex
                         else
                         {
                             Device.BeginInvokeOnMainThread(async () => {
-                                var b = await Shell.Current.DisplayAlert("Status", message, "Open Status Page", "CANCEL");
-                                if (b)
+                                var isConfirmed = await Shell.Current.DisplayAlert("Status", message, "Open Status Page", "CANCEL");
+                                if (isConfirmed)
                                 {
                                     await Shell.Current.GoToAsync("statuspage");
                                 }

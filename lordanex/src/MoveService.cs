@@ -78,7 +78,7 @@ namespace lordanex
                 if (command == "RepSelection" || command == "AddRep")
                 {
                     var location = App.SessionGetActiveLocation();
-                    CurrentRepStatusDto = await dataService.UserStatus(selectedRep.Id, App.Session.CurrentListId, (int) location.TimeOffset);
+                    CurrentRepStatusDto = await dataService.UserStatus(selectedRep.Id, App.Session.CurrentListId, location.TimeOffset);
 
                     // When OpportunityTypeId is 1 or 2, the rep goes to the activity list,
                     // whatever the status. When it is 0, the branch below picks the list. Other
@@ -86,8 +86,7 @@ namespace lordanex
                     if (CurrentRepStatusDto.OpportunityTypeId == 1 ||
                         CurrentRepStatusDto.OpportunityTypeId == 2)
                     {
-                        var returnPerson = await DispatchActivityList(dataService, selectedRep, command);
-                        bResult = returnPerson;
+                        bResult = await DispatchActivityList(dataService, selectedRep, command);
                     }
 
                     if (CurrentRepStatusDto.OpportunityTypeId == 0)
@@ -101,8 +100,7 @@ namespace lordanex
                                 // Status 0 goes to the add flow.
                                 case 0:
                                 {
-                                    var returnPerson = await DispatchPositionList(dataService, selectedRep, command);
-                                    bResult = returnPerson;
+                                    bResult = await DispatchPositionList(dataService, selectedRep, command);
                                     App.ShowHideBusy();
                                     break;
                                 }
@@ -111,30 +109,27 @@ namespace lordanex
                                 // the plain HB_OnOpportunity case still catches the rest.
                                 default:
                                 {
-                                    var returnPerson = await DispatchActivityList(dataService, selectedRep, command);
-                                    bResult = returnPerson;
+                                    bResult = await DispatchActivityList(dataService, selectedRep, command);
                                     App.ShowHideBusy();
                                     break;
                                 }
                                 // On a jump list, a rep on an opportunity may be added straight to
                                 // the position list.
-                                case (int) Defaults.Status.HB_OnOpportunity when
+                                case Defaults.Status.HB_OnOpportunity when
                                     App.SessionGetActiveList().IsJumpList:
                                 {
-                                    var returnPerson = await DispatchPositionList(dataService, selectedRep, command);
-                                    bResult = returnPerson;
+                                    bResult = await DispatchPositionList(dataService, selectedRep, command);
                                     App.ShowHideBusy();
                                     break;
                                 }
                                 // On any other list, a rep on an opportunity is neither added nor
                                 // returned here.
-                                case (int) Defaults.Status.HB_OnOpportunity:
+                                case Defaults.Status.HB_OnOpportunity:
                                     break;
                             }
-                        else if (CurrentRepStatusDto.StatusId == (int) Defaults.Status.HB_OnOpportunity)
+                        else if (CurrentRepStatusDto.StatusId == Defaults.Status.HB_OnOpportunity)
                         {
-                            var returnPerson = await DispatchPositionList(dataService, selectedRep, command);
-                            bResult = returnPerson;
+                            bResult = await DispatchPositionList(dataService, selectedRep, command);
                             App.ShowHideBusy();
                         }
                     }
@@ -187,7 +182,7 @@ namespace lordanex
             {
                 // This overwrites CurrentRepStatusDto as a side effect, so later steps see the
                 // refetched status.
-                CurrentRepStatusDto = await dataService.UserStatus(personId, App.Session.CurrentListId, (int) location.TimeOffset);
+                CurrentRepStatusDto = await dataService.UserStatus(personId, App.Session.CurrentListId, location.TimeOffset);
 
                 if (!DataHelper.IsDataUnchanged(rowVer, CurrentRepStatusDto.ListRowVer))
                 {
@@ -219,7 +214,7 @@ namespace lordanex
             // it here and stamp PersonId, which the comparisons below rely on.
             if (command != "RepSelection")
             {
-                CurrentRepStatusDto = await dataService.UserStatus(selectedRep.Id, App.Session.CurrentListId, (int) location.TimeOffset);
+                CurrentRepStatusDto = await dataService.UserStatus(selectedRep.Id, App.Session.CurrentListId, location.TimeOffset);
                 CurrentRepStatusDto.PersonId = selectedRep.Id;
             }
 
@@ -227,7 +222,7 @@ namespace lordanex
             {
                 // Reuses the same object when a rep acts on themself, to avoid a second call.
                 if (App.Session.PersonId != selectedRep.Id)
-                    MyStatusDto = await dataService.UserStatus(App.Session.PersonId, App.Session.CurrentListId, (int) location.TimeOffset);
+                    MyStatusDto = await dataService.UserStatus(App.Session.PersonId, App.Session.CurrentListId, location.TimeOffset);
                 else
                     MyStatusDto = CurrentRepStatusDto;
                 if (command == "Opportunity")
@@ -336,7 +331,7 @@ namespace lordanex
                     bResult = await PositionAdd(dataService, selectedRep, location, list, true);
                     return bResult;
                 }
-                var repIdTemp = CurrentRepStatusDto.PersonId;
+                var repId = CurrentRepStatusDto.PersonId;
 
                 if (location == null)
                 {
@@ -352,7 +347,7 @@ namespace lordanex
                 {
                     // The rep must appear in the location's Reps. Codes 007a, 007b and 007c tell
                     // apart a missing rep, missing Reps and a missing location.
-                    var personDto = location.Reps.FirstOrDefault(x => x.PersonId == repIdTemp);
+                    var personDto = location.Reps.FirstOrDefault(x => x.PersonId == repId);
                     if (personDto != null)
                     {
                         // The card is shared with location.Reps, so setting LocationName also
@@ -449,7 +444,7 @@ namespace lordanex
         {
             var bSuccess = false;
             var location = App.SessionGetActiveLocation();
-            CurrentRepStatusDto = await dataService.UserStatus(selectedRep.Id, App.Session.CurrentListId, (int) location.TimeOffset);
+            CurrentRepStatusDto = await dataService.UserStatus(selectedRep.Id, App.Session.CurrentListId, location.TimeOffset);
             CurrentRepStatusDto.PersonId = selectedRep.Id;
             // A rep missing from location.Reps is reported as in DispatchPositionList.
             var personDto = location.Reps.FirstOrDefault(x => x.PersonId == selectedRep.Id);
@@ -469,7 +464,7 @@ namespace lordanex
                 // Role 7 is the same value the comment in DispatchPositionList gives for Rep. A
                 // locked rep cannot complete their own return. A finance lock counts only while
                 // the list is not sales-unlocked.
-                if (App.Session.RoleId == 7)
+                if (App.Session.RoleId == (int) Defaults.Role.Rep)
                     if (!string.IsNullOrEmpty(CurrentRepStatusDto.HoldMessage) || CurrentRepStatusDto.IsCrmLock || (!App.SessionGetActiveList().IsSalesUnlock && CurrentRepStatusDto.IsFinanceLock))
                     {
                         App.Toast("You are currently locked, See a manager to release lock",
@@ -480,7 +475,7 @@ namespace lordanex
 
             // Lower role ids are the more privileged ones (see ValidateMinRole). These users may
             // release a hold or CRM lock after confirming; declining ends the flow.
-            if (App.Session.RoleId < 7)
+            if (App.Session.RoleId < (int) Defaults.Role.Rep)
                 if (!string.IsNullOrEmpty(CurrentRepStatusDto.HoldMessage) || CurrentRepStatusDto.IsCrmLock)
                 {
                     var result = await Shell.Current.DisplayAlert("REP IS LOCKED!",
@@ -550,7 +545,7 @@ namespace lordanex
         private static bool IsRepLocked()
         {
             var isLocked = false;
-            if (App.Session.RoleId == 7)
+            if (App.Session.RoleId == (int) Defaults.Role.Rep)
                 if (!string.IsNullOrEmpty(CurrentRepStatusDto.HoldMessage) || CurrentRepStatusDto.IsCrmLock ||
                     (CurrentRepStatusDto.IsFinanceLock && !App.SessionGetActiveList().IsSalesUnlock))
                 {
@@ -611,7 +606,7 @@ namespace lordanex
             {
                 // A rep jumping themself is recorded under the session name. A manager's jump uses
                 // the target's name.
-                var friendlyName = App.Session.RoleId == 7 ? App.Session.FriendlyName : selectedRep.FriendlyName;
+                var friendlyName = App.Session.RoleId == (int) Defaults.Role.Rep ? App.Session.FriendlyName : selectedRep.FriendlyName;
                 if (await Shell.Current.DisplayAlert("Confirm",
                                         "Jump " + selectedRep.FriendlyName + " to position list!",
                                         "OKAY", "CANCEL"))
@@ -645,7 +640,7 @@ namespace lordanex
                 var alertMsg = "Add " + selectedRep.FriendlyName + " to position list!";
                 var alertTitle = string.Empty;
 
-                if (App.Session.RoleId == 7)
+                if (App.Session.RoleId == (int) Defaults.Role.Rep)
                 {
                     // A locked rep cannot add themself. Other roles may add after a lock-release
                     // confirm.
@@ -792,7 +787,7 @@ namespace lordanex
 
                 // Only a rep currently on an opportunity is sent. Otherwise returnResult stays
                 // false and the data error is shown.
-                if (CurrentRepStatusDto.StatusId == (int) Defaults.Status.HB_OnOpportunity)
+                if (CurrentRepStatusDto.StatusId == Defaults.Status.HB_OnOpportunity)
                     returnResult = await dataService.ListAddRepOpp(rao, App.Session.CurrentListId,
                         CurrentRepStatusDto.PersonId);
             } 
@@ -888,15 +883,15 @@ namespace lordanex
         /// Sets IsAtLocation on the given status. Emulators and non-rep roles always pass. With the
         /// location's geo turned off the result stays false, and a GeoRange under 50 always passes.
         /// </summary>
-        private static async Task CheckSetLocaton(RepStatusDto currentRepStatusDto)
+        private static async Task CheckSetLocaton(RepStatusDto statusToCheck)
         {
-            if (currentRepStatusDto.IsGeoFence)
+            if (statusToCheck.IsGeoFence)
             {
-                currentRepStatusDto.IsAtLocation = false;
+                statusToCheck.IsAtLocation = false;
 
                 if (DeviceInfo.DeviceType == DeviceType.Virtual || App.Session.RoleId != (int) Defaults.Role.Rep)
                 {
-                    currentRepStatusDto.IsAtLocation = true;
+                    statusToCheck.IsAtLocation = true;
                     return;
                 }
 
@@ -909,13 +904,13 @@ namespace lordanex
                 }
                 if (activeList.GeoRange < 50)
                 {
-                    currentRepStatusDto.IsAtLocation = true;
+                    statusToCheck.IsAtLocation = true;
                     return;
                 }
 
                 try
                 {
-                    var homebaseLocation = new Xamarin.Essentials.Location((double)activeList.Lat, (double)activeList.Lon);
+                    var homebaseLocation = new Xamarin.Essentials.Location(activeList.Lat, activeList.Lon);
 
                     var request = new GeolocationRequest(GeolocationAccuracy.Medium, TimeSpan.FromSeconds(10));
                     cts = new CancellationTokenSource();
@@ -928,38 +923,38 @@ namespace lordanex
                         var calLocationDiff =  Xamarin.Essentials.Location.CalculateDistance(repLocation, homebaseLocation, DistanceUnits.Kilometers) * 100;
                         if (calLocationDiff <= activeList.GeoRange)
                         {
-                            currentRepStatusDto.IsAtLocation = true;
+                            statusToCheck.IsAtLocation = true;
                             return;
                         }
-                        currentRepStatusDto.IsAtLocation = false;
+                        statusToCheck.IsAtLocation = false;
                     }
                 }
                 catch (FeatureNotSupportedException)
                 {
                     App.Toast("Feature Not Supported", AppConstants.TypeOfToast.Error, "bottom", 10);
-                    currentRepStatusDto.IsAtLocation = false;
+                    statusToCheck.IsAtLocation = false;
                 }
                 catch (FeatureNotEnabledException)
                 {
                     App.Toast("Feature Not Enabled", AppConstants.TypeOfToast.Error, "bottom", 10);
-                    currentRepStatusDto.IsAtLocation = false;
+                    statusToCheck.IsAtLocation = false;
                 }
                 catch (PermissionException)
                 {
                     App.Toast("Permission Exception", AppConstants.TypeOfToast.Error, "bottom", 10);
-                    currentRepStatusDto.IsAtLocation = false;
+                    statusToCheck.IsAtLocation = false;
                 }
                 catch (Exception)
                 {
 
                     App.Toast("Geolocation Request Exception", AppConstants.TypeOfToast.Error, "bottom", 10);
-                    currentRepStatusDto.IsAtLocation = false;
+                    statusToCheck.IsAtLocation = false;
                 }
             }
             else
             {
                 // Without a geofence every status passes.
-                currentRepStatusDto.IsAtLocation = true;
+                statusToCheck.IsAtLocation = true;
                 App.Toast("Location check bypassed", AppConstants.TypeOfToast.Info, "top", 3);
             }
         }
@@ -978,7 +973,7 @@ namespace lordanex
         private static async Task CrmUnLock(int repId, IDataService dataService)
         {
             var location = App.SessionGetActiveLocation();
-            await dataService.CrmUnlock(repId, (int) location.TimeOffset, App.Session.FriendlyName,
+            await dataService.CrmUnlock(repId, location.TimeOffset, App.Session.FriendlyName,
                 App.Session.PersonId);
         }
 
