@@ -9,7 +9,7 @@ namespace lordanex.Views
         {
             // The factory runs once per list item, so every cell gets its own labels; binding
             // paths resolve against that item's MobileNotifAuditDto.
-            var dt = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 // With no row or column set, this label sits in row 0, column 0, beside the
                 // send-method labels.
@@ -95,7 +95,6 @@ namespace lordanex.Views
 
                 };
             });
-            return dt;
         }
     }
 }

@@ -43,10 +43,7 @@ namespace lordanex.Views
 
         void SfTabView_SelectionChanged(System.Object sender, Syncfusion.XForms.TabView.SelectionChangedEventArgs e)
         {
-            var prevIndex = e.PreviousIndex;
-            var newIndex = e.NewIndex;
-
-            TabViewHeaderColor(prevIndex, newIndex);
+            TabViewHeaderColor(e.PreviousIndex, e.NewIndex);
         }
 
         /// <summary>
@@ -90,7 +87,7 @@ namespace lordanex.Views
                 IconOverride = new FontImageSource
                 {
                     FontFamily = (string)Resource("LordanexFont"),
-                    Glyph = "\uE91F",
+                    Glyph = IconFont.IconChevronLeft,
                     Color = Color.WhiteSmoke
                 }
             };
@@ -132,17 +129,17 @@ namespace lordanex.Views
             tabView.SelectionIndicatorSettings = selectionIndicator;
 
             lblYesterday = CreateTabLabel("YESTERDAY", 20);
-            btnYesterday = CreateTabHeader("\uE963", lblYesterday);
+            btnYesterday = CreateTabHeader(IconFont.IconReportYesterday, lblYesterday);
             tabView.Items.Add(CreateAlertTab(btnYesterday, CreateAlertView));
 
             lblToday = CreateTabLabel("TODAY", 35);
-            btnToday = CreateTabHeader("\uE979", lblToday);
+            btnToday = CreateTabHeader(IconFont.IconReportToday, lblToday);
             btnToday.HorizontalOptions = LayoutOptions.CenterAndExpand;
             btnToday.VerticalOptions = LayoutOptions.CenterAndExpand;
             tabView.Items.Add(CreateAlertTab(btnToday, CreateAlertView));
 
             lblMtd = CreateTabLabel("MTD", 35);
-            btnMtd = CreateTabHeader("\uE97A", lblMtd);
+            btnMtd = CreateTabHeader(IconFont.IconReportMtd, lblMtd);
             btnMtd.HorizontalOptions = LayoutOptions.CenterAndExpand;
             btnMtd.VerticalOptions = LayoutOptions.CenterAndExpand;
             tabView.Items.Add(CreateAlertTab(btnMtd, CreateAlertView));

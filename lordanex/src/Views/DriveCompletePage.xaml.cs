@@ -73,11 +73,11 @@ namespace lordanex.Views
                     StrokeColor = Color.FromHex("#1BA1E2")
                 };
 
-                foreach (var cR in list)
+                foreach (var point in list)
                 {
-                    allLatvalues.Add(cR.Latitude);
-                    allLonvalues.Add(cR.Longitude);
-                    line.Geopath.Add(new Position(cR.Latitude, cR.Longitude));
+                    allLatvalues.Add(point.Latitude);
+                    allLonvalues.Add(point.Longitude);
+                    line.Geopath.Add(new Position(point.Latitude, point.Longitude));
                 }
 
                 DriveMap.MapElements.Add(line);

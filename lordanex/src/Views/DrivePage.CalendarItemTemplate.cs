@@ -25,7 +25,7 @@ namespace lordanex.Views
 					Source = new FontImageSource
 					{
 						FontFamily = (string)LookupResource("LordanexFont"),
-						Glyph = "\uE936",
+						Glyph = IconFont.IconLocation,
 						Size = 20
 					}
 				};

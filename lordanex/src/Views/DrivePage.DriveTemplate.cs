@@ -69,7 +69,7 @@ namespace lordanex.Views
                 IconImageSource = new FontImageSource
                 {
                     FontFamily = (string)FindResource("LordanexFont"),
-                    Glyph = "\uE929"
+                    Glyph = IconFont.IconDrive
                 }
             };
             // The same resource is given for light and dark themes, so the background does not

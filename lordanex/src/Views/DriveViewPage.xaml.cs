@@ -36,10 +36,9 @@ namespace lordanex.Views
 
         private void Calendar_InlineItemTapped(object sender, InlineItemTappedEventArgs e)
         {
-            var element = e.InlineEvent;
             // ClassId was set from the drive id when the events were built, so it reuses the
             // list's load message.
-            MessagingCenter.Send<DriveMessage>(new DriveMessage { StartOrStop = "LoadMapFromId", Id = element.ClassId.ToString() }, "DriveMessage");
+            MessagingCenter.Send<DriveMessage>(new DriveMessage { StartOrStop = "LoadMapFromId", Id = e.InlineEvent.ClassId.ToString() }, "DriveMessage");
         }
     }
 }

@@ -18,7 +18,7 @@ namespace lordanex.Views {
 			SwipeItem editActivity = new SwipeItem();
 			editActivity.IconImageSource = new FontImageSource {
 				FontFamily = (string)FindResource("LordanexFont"),
-				Glyph = "\uE946",
+				Glyph = IconFont.IconMore,
 				Color = (Color)FindResource("NuCyanBlue")
 			};
 			editActivity.BackgroundColor = (Color)FindResource("NuWhiteSmoke");
@@ -35,25 +35,25 @@ namespace lordanex.Views {
 			SwipeItems leftItems = new SwipeItems();
 			// Execute mode runs the command as soon as the swipe completes, with no button to tap.
 			leftItems.Mode = SwipeMode.Execute;
-			SwipeItem deleteActivity = new SwipeItem();
-			deleteActivity.IconImageSource = new FontImageSource {
+			SwipeItem completeActivity = new SwipeItem();
+			completeActivity.IconImageSource = new FontImageSource {
 				FontFamily = (string)FindResource("LordanexFont"),
-				Glyph = "\uE996",
+				Glyph = IconFont.IconYesComplete,
 				Color = (Color)FindResource("NuCyanBlue")
 			};
-			deleteActivity.BackgroundColor = (Color)FindResource("NuAccentBlue");
-			deleteActivity.SetBinding(MenuItem.CommandProperty, new Binding("BindingContext.CompleteCommand", source: cvActivities));
-			deleteActivity.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
-			leftItems.Add(deleteActivity);
+			completeActivity.BackgroundColor = (Color)FindResource("NuAccentBlue");
+			completeActivity.SetBinding(MenuItem.CommandProperty, new Binding("BindingContext.CompleteCommand", source: cvActivities));
+			completeActivity.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
+			leftItems.Add(completeActivity);
 			svActivity.LeftItems = leftItems;
 
 			Grid grid = new Grid();
 			grid.Style = (Style)FindResource("GridCard");
 			grid.WidthRequest = 50.0;
-			CardViewControl _ActivityCheckbox = new CardViewControl();
-			_ActivityCheckbox.SetBinding(CardViewControl.RepObjProperty, new Binding("."));
-			_ActivityCheckbox.WidthRequest = 50.0;
-			grid.Children.Add(_ActivityCheckbox);
+			CardViewControl activityCard = new CardViewControl();
+			activityCard.SetBinding(CardViewControl.RepObjProperty, new Binding("."));
+			activityCard.WidthRequest = 50.0;
+			grid.Children.Add(activityCard);
 			svActivity.Content = grid;
 			return svActivity;
 		}

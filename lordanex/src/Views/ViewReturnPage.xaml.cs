@@ -39,10 +39,8 @@ namespace lordanex.Views
 
             MessagingCenter.Subscribe<UserInterfaceTaskMessage>(this, "UserInterfaceTaskMessage", (message) => 
             {
-                var iTask = message.InterfaceTask;
-
                 // Any other interface task is ignored by this page.
-                if (iTask == "ResetButtons")
+                if (message.InterfaceTask == "ResetButtons")
                 {
                     ClearYesNo();
                 }
