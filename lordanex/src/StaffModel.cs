@@ -316,17 +316,17 @@ namespace lordanex
                 // gives its first letter, two give both, three or four give the first and last
                 // words ("Mary Ann Lee" gives "ML"). A null or blank name, or five or more words,
                 // gives an empty string.
-                string[] nameInitials = (_friendlyName ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] nameParts = (_friendlyName ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 string initials = string.Empty;
 
-                if (nameInitials.Length == 1)
-                    initials = nameInitials[0].Substring(0, 1);
-                if (nameInitials.Length == 2)
-                    initials = nameInitials[0].Substring(0, 1) + nameInitials[1].Substring(0, 1);
-                if (nameInitials.Length == 3)
-                    initials = nameInitials[0].Substring(0, 1) + nameInitials[2].Substring(0, 1);
-                if (nameInitials.Length == 4)
-                    initials = nameInitials[0].Substring(0, 1) + nameInitials[3].Substring(0, 1);
+                if (nameParts.Length == 1)
+                    initials = nameParts[0].Substring(0, 1);
+                if (nameParts.Length == 2)
+                    initials = nameParts[0].Substring(0, 1) + nameParts[1].Substring(0, 1);
+                if (nameParts.Length == 3)
+                    initials = nameParts[0].Substring(0, 1) + nameParts[2].Substring(0, 1);
+                if (nameParts.Length == 4)
+                    initials = nameParts[0].Substring(0, 1) + nameParts[3].Substring(0, 1);
 
                 _initals = initials;
                 return initials;

@@ -134,15 +134,15 @@ namespace lordanex.Helpers
             {
                 if (value.Equals("--IconComment"))
                 {
-                    return "\uE91A";
+                    return IconFont.IconComment;
                 }
                 if (value.Equals("--IconNoCancel"))
                 {
-                    return "\uE94E";
+                    return IconFont.IconNoCancel;
                 }
                 if (value.Equals("--IconMgrIntro"))
                 {
-                    return "\uE93F";
+                    return IconFont.IconManagerIntro;
                 }
             }
             return value;
@@ -187,8 +187,7 @@ namespace lordanex.Helpers
         {
             TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
             string result = !string.IsNullOrEmpty(value) ? value.TrimIfNotNull() : string.Empty;
-            result = !string.IsNullOrEmpty(result) ? textInfo.ToTitleCase(result.Trim()) : string.Empty;
-            return result;
+            return !string.IsNullOrEmpty(result) ? textInfo.ToTitleCase(result.Trim()) : string.Empty;
         }
 
         /// <summary>
@@ -199,8 +198,7 @@ namespace lordanex.Helpers
         {
             TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
             string result = (!string.IsNullOrEmpty(value1) ? value1.TrimIfNotNull() : string.Empty) + " " + (!string.IsNullOrEmpty(value2) ? value2.TrimIfNotNull() : string.Empty);
-            result = !string.IsNullOrEmpty(result) ? textInfo.ToTitleCase(result.Trim()) : string.Empty;
-            return result;
+            return !string.IsNullOrEmpty(result) ? textInfo.ToTitleCase(result.Trim()) : string.Empty;
         }
 
         /// <summary>
@@ -348,12 +346,12 @@ namespace lordanex.Helpers
         /// Removes the last 15 characters of ServerAvatarPath and then appends
         /// "/icons/{value}.png". If the path is 15 characters or shorter, it returns "".
         /// </summary>
-        public static string ToImageLink(this string value1)
+        public static string ToImageLink(this string iconName)
         {
             string link = string.Empty;
             if (!string.IsNullOrEmpty(App.ServerAvatarPath) && App.ServerAvatarPath.Length > 0 && App.ServerAvatarPath.Length > 15)
             {
-                link = App.ServerAvatarPath.Substring(0, App.ServerAvatarPath.Length - 15) + "/icons/" + value1 + ".png";
+                link = App.ServerAvatarPath.Substring(0, App.ServerAvatarPath.Length - 15) + "/icons/" + iconName + ".png";
             }
             return link;
         }

@@ -57,7 +57,7 @@ namespace lordanex.Models
         /// conversion choice still carries a destination id and its display name as a matching
         /// pair.
         /// </summary>
-        public int ConvertToAnotherId { get; set; } = 41;
+        public int ConvertToAnotherId { get; set; } = Defaults.Status.HB_OnOpportunity;
         public string ConvertToAnotherName { get; set; } = "On List";
     }
 }

@@ -237,12 +237,12 @@ namespace lordanex.Models
             DateTime endTime = startTime.AddMinutes(maxMin);
             DateTime currentTime = DateTime.UtcNow;
 
-            double diffMin = (endTime - currentTime).TotalMinutes;
+            double remainingMin = (endTime - currentTime).TotalMinutes;
             // Equals maxMin; a window of zero divides by zero, and Convert.ToInt32 throws on the
             // resulting NaN.
-            double diffMin2 = (endTime - startTime).TotalMinutes;
+            double windowMin = (endTime - startTime).TotalMinutes;
 
-            int result = Convert.ToInt32((1 - (diffMin / diffMin2)) * 100);
+            int result = Convert.ToInt32((1 - (remainingMin / windowMin)) * 100);
             return result <= 100 ? result : 100;
         }
 
@@ -319,7 +319,7 @@ namespace lordanex.Models
                 // && binds tighter than ||, so this is (positive status other than 41 and not
                 // bookmarked) or (negative status or dated, and not -4, on a page other than the
                 // position and status pages).
-                return StatusId != 41 && !IsBookmark && StatusId > 0 || (StatusId < 0 || IsStatusDate) && StatusId != -4 && (ActivePage != "position" && ActivePage != "status");
+                return StatusId != Defaults.Status.HB_OnOpportunity && !IsBookmark && StatusId > 0 || (StatusId < 0 || IsStatusDate) && StatusId != -4 && (ActivePage != "position" && ActivePage != "status");
             }
         }
 

@@ -219,7 +219,7 @@ namespace lordanex.Models
         /// These defaults are paired with the next line. They survive deserialization whenever the
         /// payload omits these fields.
         /// </summary>
-        public int ConvertToAnotherId { get; set; } = 41;
+        public int ConvertToAnotherId { get; set; } = Defaults.Status.HB_OnOpportunity;
         public string ConvertToAnotherName { get; set; } = "On List";
 
         public int StatusId { get; set; }
