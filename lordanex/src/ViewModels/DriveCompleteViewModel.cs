@@ -243,8 +243,7 @@ namespace lordanex.ViewModels
                                         };
                                         slimGeoHistory.Add(gHistory);
                                     }
-                                    string rtJson = JsonConvert.SerializeObject(slimGeoHistory);
-                                    driveHistory.RouteData = rtJson;
+                                    driveHistory.RouteData = JsonConvert.SerializeObject(slimGeoHistory);
                                     driveHistory.LocationGeoHistory = senderGeoList;
                                     // Ten points or fewer count as too short; exactly 11 is the
                                     // smallest drive that is sent.
@@ -356,7 +355,7 @@ namespace lordanex.ViewModels
                         {
                             DriveCompletedDto = App.TempData as DriveStartStopDto;
                             LastLocationGeoHistory = DriveCompletedDto.LocationGeo;
-                            CurrentUser = (UserDetail)CurrentSession.UserDetails;
+                            CurrentUser = CurrentSession.UserDetails;
                             DateTime start = (DateTime)DriveCompletedDto.DriveStarted;
                             DateTime stop = (DateTime)DriveCompletedDto.DriveEnded;
                             // "h:mm tt" gives 12-hour times such as "3:05 PM".

@@ -207,7 +207,7 @@ namespace lordanex.ViewModels
 
             Title = "Drive";
 
-            CurrentUser = ((Session)App.Session).UserDetails;
+            CurrentUser = App.Session.UserDetails;
             // Set when the view model is created, not when a drive actually starts.
             DriveStarted = DateTime.Now;
 
@@ -316,10 +316,10 @@ namespace lordanex.ViewModels
             if (nCount > 0 && typeof(RepStatusDto).IsInstanceOfType(App.TempData))
             {
                 var nRepStatus = (App.TempData as RepStatusDto);
-                if (nRepStatus.StatusId == 41)
+                if (nRepStatus.StatusId == Defaults.Status.HB_OnOpportunity)
                 {
                     var location = App.SessionGetActiveLocation(false);
-                    var session = ((Session)App.Session);
+                    var session = App.Session;
                     CurrentRepStatusDto = await this._dataService.RepStatus(session.PersonId, App.Session.CurrentListId, 0, location.TimeOffset);
                     if (CurrentRepStatusDto.IsWithCustomer)
                     {
@@ -432,8 +432,7 @@ namespace lordanex.ViewModels
         {
             if (typeof(DriveHistory).IsInstanceOfType(obj))
             {
-                var itemSelected = obj as DriveHistory;
-                SelectedHistoryOption = itemSelected;
+                SelectedHistoryOption = obj as DriveHistory;
 
                 this.IsShowingMap = true;
                 DriveMessage = "Drive History";
@@ -448,7 +447,7 @@ namespace lordanex.ViewModels
         public Command StartDriveCommand => new Command(async () =>
         {
             var location = App.SessionGetActiveLocation(false);
-            var session = ((Session)App.Session);
+            var session = App.Session;
             CurrentRepStatusDto = await this._dataService.RepStatus(session.PersonId, App.Session.CurrentListId, 0, location.TimeOffset);
             if (CurrentRepStatusDto.IsWithCustomer)
             {
@@ -469,7 +468,7 @@ namespace lordanex.ViewModels
                     DriveMessage = "Driving...";
                 });
             }
-            else if (CurrentRepStatusDto.StatusId == 41)
+            else if (CurrentRepStatusDto.StatusId == Defaults.Status.HB_OnOpportunity)
             {
                 var newRepList = new RepListView { Id = session.PersonId };
                 await MoveService.DispatchPositionList(this._dataService, newRepList, "Opportunity");

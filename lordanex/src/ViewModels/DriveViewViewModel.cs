@@ -300,8 +300,8 @@ namespace lordanex.ViewModels
                 {
                     // DateTime.Parse uses the device culture and throws on text it cannot read,
                     // which would stop the whole load.
-                    DateTime _sd = DateTime.Parse(drv.StartDateTime);
-                    DateTime _ed = DateTime.Parse(drv.EndDateTime);
+                    DateTime startDate = DateTime.Parse(drv.StartDateTime);
+                    DateTime endDate = DateTime.Parse(drv.EndDateTime);
                     var dataItem = users.FirstOrDefault(x => x.PersonId == drv.PersonId);
                     // Drives by people missing from the session's rep list are skipped in both the
                     // calendar and the list.
@@ -310,9 +310,9 @@ namespace lordanex.ViewModels
                         var clr = Xamarin.Forms.Color.Silver;
                         var calItem = new Syncfusion.SfCalendar.XForms.CalendarInlineEvent()
                         {
-                            StartTime = _sd,
-                            EndTime = _ed,
-                            Subject = $"{ dataItem.RepName}, {_sd.ToString("h:mm tt")}" + $" ({ drv.Distance})",
+                            StartTime = startDate,
+                            EndTime = endDate,
+                            Subject = $"{ dataItem.RepName}, {startDate.ToString("h:mm tt")}" + $" ({ drv.Distance})",
                             Color = clr,
                             ClassId = drv.Id.ToString()
                         };
@@ -322,7 +322,7 @@ namespace lordanex.ViewModels
                         var rListItem = new RepListView();
                         rListItem.Id = drv.PersonId;
                         rListItem.FriendlyName = dataItem.RepName;
-                        rListItem.Description = $"{_sd.ToString("ddd d MMM h:mm tt")}" + $" ({ drv.Distance})";
+                        rListItem.Description = $"{startDate.ToString("ddd d MMM h:mm tt")}" + $" ({ drv.Distance})";
                         rListItem.IsAvatarEnabled = true;
                         rListItem.IsRowNum = false;
                         rListItem.RowData = drv.RouteData;

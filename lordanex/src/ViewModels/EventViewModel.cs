@@ -236,7 +236,7 @@ namespace lordanex.ViewModels
             {
                 CurrentEvent.EventTime = theDateTime.TimeOfDay;
             }
-            App.TempData = CurrentEvent as CustomerApptDto;
+            App.TempData = CurrentEvent;
             Shell.Current.FlyoutIsPresented = false;
             await Shell.Current.GoToAsync("addevent");
         }
@@ -466,10 +466,9 @@ namespace lordanex.ViewModels
 
             foreach (var ev in events)
             {
-                var strStartEvent = ev.EventDate;
                 // DateTime.Parse and PersonId.Value throw if a date is unparsable or a PersonId is
                 // null.
-                var theDateTime = DateTime.Parse(strStartEvent);
+                var theDateTime = DateTime.Parse(ev.EventDate);
 
                 var item = new RepListView
                 {
@@ -492,7 +491,7 @@ namespace lordanex.ViewModels
                     MobileNumber = ev.MobileNumber
                 };
                 // The source DTO is kept on the row so that update, delete and call can reach it.
-                item.RowData = ev as CustomerApptDto;
+                item.RowData = ev;
                 FirstDataCollection.Add(item);
             }
 
@@ -507,7 +506,7 @@ namespace lordanex.ViewModels
 
         private static bool IsRep()
         {
-            return App.Session.RoleId == 7;
+            return App.Session.RoleId == (int)AppConstants.UserRoles.FloorOnly;
         }
 
         async Task<List<CustomerApptDto>> Events(GetCustomerApptDto getCustomerApptDto, int locationId, int listId, int personId)
@@ -525,7 +524,7 @@ namespace lordanex.ViewModels
             {
                 // Marks whether any loaded row belongs to the signed-in user, for the search bar
                 // display.
-                var isThere = FirstDataCollection.Where(i => i.Id == App.Session.UserDetails.Id).Count() > 0;
+                var isCurrentUserPresent = FirstDataCollection.Where(i => i.Id == App.Session.UserDetails.Id).Count() > 0;
                 PerformSearchDatas = new PerformSearchData
                 {
                     OriginalRepListDatas = FirstDataCollection.ToList()
@@ -535,13 +534,13 @@ namespace lordanex.ViewModels
                     TagName = "event",
                     DisplayName = "event",
                     AvailableCount = FirstDataCollection.Count,
-                    IsCurrentUserPresent = isThere,
+                    IsCurrentUserPresent = isCurrentUserPresent,
                     CurrentUserAvatarType = App.Session.UserDetails.AvatarType,
                 };
                 SearchBarInfoData = new SearchBarInfo
                 {
                     FriendlyName = App.Session.UserDetails.FriendlyName,
-                    IsCurrentUserPresent = isThere,
+                    IsCurrentUserPresent = isCurrentUserPresent,
                 };
 
                 UserDetailData = App.Session.UserDetails;

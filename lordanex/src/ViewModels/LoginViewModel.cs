@@ -852,16 +852,14 @@ namespace lordanex.ViewModels
                     if (clientTime > serverNow)
                     { //client is ahead of server
                         App.IsServerClientOffsetAfter = false;
-                        var timespan = (serverNow - clientTime).Duration();
-                        App.ServerClientOffset = timespan;
+                        App.ServerClientOffset = (serverNow - clientTime).Duration();
                         return;
                     }
 
                     if (clientTime < serverNow)
                     { //client is behind of server - add time to difference
                         App.IsServerClientOffsetAfter = true;
-                        var timespan = (serverNow - clientTime).Duration();
-                        App.ServerClientOffset = timespan;
+                        App.ServerClientOffset = (serverNow - clientTime).Duration();
                     }                                 
                 }
             }        

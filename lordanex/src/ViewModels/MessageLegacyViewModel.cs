@@ -94,12 +94,12 @@ namespace lordanex.ViewModels
                 return new Command<object>(
                     execute: (data) =>
                     {
-                        SearchBarInfo searchText = data as SearchBarInfo;
+                        SearchBarInfo searchBarInfo = data as SearchBarInfo;
                         // Clicking the avatar searches for the current user's own name, but only
                         // when that user appears in the loaded list.
-                        if (searchText != null && searchText.IsCurrentUserPresent)
+                        if (searchBarInfo != null && searchBarInfo.IsCurrentUserPresent)
                         {
-                            SearchText = searchText.FriendlyName;
+                            SearchText = searchBarInfo.FriendlyName;
                         }
                     }
                 );

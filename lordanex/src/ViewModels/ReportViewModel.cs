@@ -968,19 +968,19 @@ namespace lordanex.ViewModels
 
                 if (isYesterday)
                 {
-                    var todayReport = YesterdayReport();
-                    reportTasks.Add(todayReport);
+                    var yesterdayReport = YesterdayReport();
+                    reportTasks.Add(yesterdayReport);
                     var finishTask = await Task.WhenAny(reportTasks);
-                    await InitYesterdayReport(todayReport.Result);
+                    await InitYesterdayReport(yesterdayReport.Result);
                     return finishTask.IsCompleted;
                 }
 
                 else //isMtd
                 {
-                    var todayReport = MtdReport();
-                    reportTasks.Add(todayReport);
+                    var mtdReport = MtdReport();
+                    reportTasks.Add(mtdReport);
                     var finishTask = await Task.WhenAny(reportTasks);
-                    await InitMtdReport(todayReport.Result);
+                    await InitMtdReport(mtdReport.Result);
                     return finishTask.IsCompleted;
                 }
             }
@@ -1105,9 +1105,7 @@ namespace lordanex.ViewModels
             -1, -1, -1, -1, -1, -1, -1, -1);
             // A null reply becomes an empty ReportDto. An empty reply list makes FirstOrDefault
             // return null, which AddReportDataToCollection turns into one blank tile.
-            var yesterdayReport = (r != null) ? r.FirstOrDefault() : new ReportDto();
-
-            return yesterdayReport;
+            return (r != null) ? r.FirstOrDefault() : new ReportDto();
         }
         public async Task<ReportDto> TodayReport()
         {
@@ -1117,9 +1115,7 @@ namespace lordanex.ViewModels
             "0", "0",
             CurrentServiceTypeId, "2,3",
             -1, -1, -1, -1, -1, -1, -1, -1);
-            var todayReport = (r != null) ? r.FirstOrDefault() : new ReportDto();
-
-            return todayReport;
+            return (r != null) ? r.FirstOrDefault() : new ReportDto();
         }
         public async Task<ReportDto> MtdReport()
         {
@@ -1129,9 +1125,7 @@ namespace lordanex.ViewModels
             "0", "0",
             CurrentServiceTypeId, "2,3",
             -1, -1, -1, -1, -1, -1, -1, -1);
-            var mtdReport = (r != null) ? r.FirstOrDefault() : new ReportDto();
-
-            return mtdReport;
+            return (r != null) ? r.FirstOrDefault() : new ReportDto();
         }
         async Task InitYesterdayReport(ReportDto yesterdayReport)
         {

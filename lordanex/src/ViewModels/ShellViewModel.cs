@@ -235,7 +235,7 @@ namespace lordanex.ViewModels
                     }
                 }
 
-                if (App.Session.RoleId == 7)
+                if (App.Session.RoleId == (int)AppConstants.UserRoles.FloorOnly)
                 {
                     IsDriveViewVisible = false;
                     // The active location is read without a null check here and again below, so
@@ -268,11 +268,11 @@ namespace lordanex.ViewModels
         {
             // The session is captured before dispatching so the main-thread update reads the same
             // session object even if App.Session is replaced in between.
-            var location = App.Session;
+            var session = App.Session;
             Device.BeginInvokeOnMainThread(() =>
             {
                 // A null mute setting counts as not muted.
-                IsNotificationMute = location.NotificationMute.GetValueOrDefault();
+                IsNotificationMute = session.NotificationMute.GetValueOrDefault();
             });
         }
 
@@ -337,12 +337,12 @@ namespace lordanex.ViewModels
         /// </summary>
         private void InitShellMenu()
         {
-            var location = App.Session;
-            if (location != null)
+            var session = App.Session;
+            if (session != null)
             {
                 if (App.Session.Locations != null)
                 {
-                    IsNotificationMute = location.NotificationMute.GetValueOrDefault();
+                    IsNotificationMute = session.NotificationMute.GetValueOrDefault();
                     var activeLocation = App.SessionInit();
 
                     if (activeLocation != null)

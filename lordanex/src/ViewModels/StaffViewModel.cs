@@ -166,7 +166,7 @@ namespace lordanex.ViewModels
                     FinanceTurnToFriendlyName = string.Empty,
                     FinanceTurnToAvatarLink = string.Empty,
                     StatusIcon = string.Empty,
-                    BreadCrumbIcon = item.IsOnHold ? "\uE938" : string.Empty,
+                    BreadCrumbIcon = item.IsOnHold ? IconFont.IconLock : string.Empty,
                     IsRowNum = false,
                     IsOnHold = item.IsOnHold,
                     IsNotOnHold = casenotonhold,
@@ -175,7 +175,7 @@ namespace lordanex.ViewModels
                     TeamColor = item.TeamColor
 
                 };
-                if (App.Session.RoleId == 7)
+                if (App.Session.RoleId == (int)AppConstants.UserRoles.FloorOnly)
                 {
                     i.IsOnHold = false;
                     i.IsNotOnHold = false;

@@ -271,7 +271,7 @@ namespace lordanex.ViewModels
 
             // Role 7 gets the rep support URL and every other role the manager one; session fields
             // are appended to it further down.
-            SupportUrl = App.Session?.RoleId == 7
+            SupportUrl = App.Session?.RoleId == (int)AppConstants.UserRoles.FloorOnly
                 ? "https://support.example/rep/?autologin_code=REP_AUTOLOGIN_CODE"
                 : "https://support.example/manager/?autologin_code=MANAGER_AUTOLOGIN_CODE";
 

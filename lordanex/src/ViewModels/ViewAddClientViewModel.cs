@@ -302,11 +302,11 @@ namespace lordanex.ViewModels
         /// </summary>
         private int GetHoldPosition(List list, RemoveOptionsDto selectedRemoveOption)
         {
-            if (selectedRemoveOption.LeapFrogTypeId == 1) // general
+            if (selectedRemoveOption.LeapFrogTypeId == (int)Defaults.Status.LeapFrogType.PreviousLeapFrog) // general
             {
                 return CurrentRepStatusDto.RepIndex;
             }
-            else if (selectedRemoveOption.LeapFrogTypeId == 2) // house
+            else if (selectedRemoveOption.LeapFrogTypeId == (int)Defaults.Status.LeapFrogType.FutureLeapFrog) // house
             {
                 if (list.RepsOnPoint == CurrentRepStatusDto.RepIndex) // on point only
                 {

@@ -128,7 +128,7 @@ namespace lordanex.ViewModels
                 var linkFinListId = App.SessionGetActiveList().LinkFinListId;
                 if (linkFinListId != null)
                 {
-                    var f = CreateNewFinanceDto(linkFinListId);
+                    var advanceFinanceDto = CreateNewFinanceDto(linkFinListId);
 
                     // Both branches navigate home after the call, including when the selected
                     // rep's FinanceLockType is neither 0 nor 1 and no service call was made.
@@ -139,11 +139,11 @@ namespace lordanex.ViewModels
                         {
                             if (IsSelectedRepNotAssigned())
                             {
-                                await DataServiceCallWaiterListAdd(targetRep, f);
+                                await DataServiceCallWaiterListAdd(targetRep, advanceFinanceDto);
                             }
                             else if (IsSelectedRepAssigned())
                             {
-                                await DataServiceCallReAssignSales(targetRep, f);
+                                await DataServiceCallReAssignSales(targetRep, advanceFinanceDto);
                             }
 
                             await LoadQueuePage();
@@ -154,7 +154,7 @@ namespace lordanex.ViewModels
                         if (IsFinanceRepsPresent(targetRep) || IsAddGuestToWait(targetRep) ||
                             IsSingleRepAndAutoReAssign(targetRep))
                         {
-                            await DataServiceCallUnAssignReAssignRep(targetRep, f);
+                            await DataServiceCallUnAssignReAssignRep(targetRep, advanceFinanceDto);
                             await LoadQueuePage();
                         }
                     }
@@ -253,7 +253,7 @@ namespace lordanex.ViewModels
         /// </summary>
         private AdvanceFinanceDto CreateNewFinanceDto(int? linkFinanceListId)
         {
-            var advanceFinanceDto = new AdvanceFinanceDto
+            return new AdvanceFinanceDto
             {
                 advFinTypeId = App.SessionGetActiveLocation().AdvFinTypeId,
                 assignTypeId = App.SessionGetActiveList().AssignTypeId,
@@ -268,7 +268,6 @@ namespace lordanex.ViewModels
                 timeOffset = App.SessionGetActiveLocation().TimeOffset,
                 toListId = (int) linkFinanceListId
             };
-            return advanceFinanceDto;
         }
 
         /// <summary>

@@ -216,7 +216,7 @@ namespace lordanex.ViewModels
         {
             // Role ids below 7 count as manager side and exactly 7 as a rep. A role above 7 passes
             // neither check: the list stays empty and OK only navigates home.
-            return App.Session.RoleId < 7;
+            return App.Session.RoleId < (int)AppConstants.UserRoles.FloorOnly;
         }
 
         public Command InitDataCommand => new Command(() => { LoadListData(); });
@@ -253,7 +253,7 @@ namespace lordanex.ViewModels
 
         private static bool IsLoggedInUserARep()
         {
-            return App.Session.RoleId == 7;
+            return App.Session.RoleId == (int)AppConstants.UserRoles.FloorOnly;
         }
 
         private static RepListView AddRequestMgr()
@@ -276,7 +276,7 @@ namespace lordanex.ViewModels
         {
             // Keeps only the logged-in person's own entry among manager roles. If none matches,
             // the user gets an alert and the list stays empty.
-            var repFullDetail = staffList.Where(i => i.RoleId < 7).Where(i => i.PersonId == App.Session.PersonId).Select(staff => new RepListView
+            var repFullDetail = staffList.Where(i => i.RoleId < (int)AppConstants.UserRoles.FloorOnly).Where(i => i.PersonId == App.Session.PersonId).Select(staff => new RepListView
                 {
                     Id = staff.PersonId,
                     FriendlyName = staff.UserCard.FriendlyName,
@@ -302,7 +302,7 @@ namespace lordanex.ViewModels
 
         private void CreateAllManagerCollection(List<Reps> staffList)
         {
-            foreach (var staff in staffList.Where(i => i.RoleId < 7).Where(i => i.IsManagerTurnOff == false))
+            foreach (var staff in staffList.Where(i => i.RoleId < (int)AppConstants.UserRoles.FloorOnly).Where(i => i.IsManagerTurnOff == false))
             {
                 var repFriendlyAndName = new RepListView
                 {
@@ -327,7 +327,7 @@ namespace lordanex.ViewModels
         /// </summary>
         private void UpdateCurrentUserDetails()
         {
-            var staff = App.Session.Locations
+            var userCard = App.Session.Locations
                 .Where(i => i.LocationId == App.SessionGetActiveLocation().LocationId)
                 .Select(i => i.Reps)
                 .FirstOrDefault()
@@ -335,9 +335,9 @@ namespace lordanex.ViewModels
                 ?.UserCard;
 
             // A rep missing from the session's reps has no card to show.
-            if (staff == null) return;
-            staff.LocationName = App.SessionGetActiveLocation().Name;
-            CurrentUser = staff;
+            if (userCard == null) return;
+            userCard.LocationName = App.SessionGetActiveLocation().Name;
+            CurrentUser = userCard;
         }
 
         private void ExecuteRefreshCommand()

@@ -168,7 +168,7 @@ namespace lordanex.ViewModels
         {
             get => new Command(async () =>
             {
-                if (App.Session.RoleId == 7)
+                if (App.Session.RoleId == (int)AppConstants.UserRoles.FloorOnly)
                 {
                     // The flag is set before navigating so the drive page can read it on arrival.
                     // Other roles ignore the tap.
@@ -254,7 +254,7 @@ namespace lordanex.ViewModels
             if (!IsRepMarried)
             {
                 // Role 7 may start an intro only from their own card.
-                if (App.Session.RoleId == 7 && SelectedRep.Id != App.Session.PersonId)
+                if (App.Session.RoleId == (int)AppConstants.UserRoles.FloorOnly && SelectedRep.Id != App.Session.PersonId)
                 {
                     App.Toast("You do not have permission for this feature", AppConstants.TypeOfToast.Info);
                 }
@@ -360,7 +360,7 @@ namespace lordanex.ViewModels
 
             // Role 7 overrides the defaults above. It never adds clients, sees manager intro only
             // on its own card, and always gets the drive button at full opacity.
-            if (App.Session.RoleId == 7)
+            if (App.Session.RoleId == (int)AppConstants.UserRoles.FloorOnly)
             {
                 IsAddClientVisible = false;
                 IsMgrIntroVisible = IsMgrIntroPresent() && SelectedRep.Id == App.Session.PersonId;
@@ -388,7 +388,7 @@ namespace lordanex.ViewModels
             // the session flag.
             if (App.SessionGetActiveLocation(false).AdvFinTypeId > 0 && !IsAutoFinance() && App.SessionGetActiveList().IsFinanceLink)
             {
-                if (App.Session.RoleId < 7)
+                if (App.Session.RoleId < (int)AppConstants.UserRoles.FloorOnly)
                 {
                     return true;
                 }
@@ -403,7 +403,7 @@ namespace lordanex.ViewModels
         /// <returns></returns>  
         private static bool IsAutoFinance()
         {
-            return App.SessionGetActiveList().ServiceTypeId == 3;
+            return App.SessionGetActiveList().ServiceTypeId == (int)Defaults.ServiceType.Finance;
         }
 
         //Stub

@@ -262,8 +262,8 @@ namespace lordanex.ViewModels
             // failure.
             if (MoveAboveBelow == 0)
             {
-                var taskAndMove = await _dataService.ListMoveAbove(listMoveDto, App.SessionGetActiveList().UplistConfigId);
-                if (taskAndMove)
+                var moved = await _dataService.ListMoveAbove(listMoveDto, App.SessionGetActiveList().UplistConfigId);
+                if (moved)
                 {
                     await Shell.Current.GoToAsync("///home");
                 }
@@ -275,8 +275,8 @@ namespace lordanex.ViewModels
             }
             else
             {
-                var taskAndMove = await _dataService.ListMoveBelow(listMoveDto, App.SessionGetActiveList().UplistConfigId);
-                if (taskAndMove)
+                var moved = await _dataService.ListMoveBelow(listMoveDto, App.SessionGetActiveList().UplistConfigId);
+                if (moved)
                 {
                     await Shell.Current.GoToAsync("///home");
                 }

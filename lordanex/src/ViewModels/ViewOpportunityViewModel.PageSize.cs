@@ -8,7 +8,7 @@ namespace lordanex.ViewModels
         /// SetProperty raises a change notice under the given name, so the page's Frame size
         /// bindings pick up new values.
         /// </summary>
-        public double _pageWidthRequest;
+        private double _pageWidthRequest;
         public double PageWidthRequest
         {
             get => _pageWidthRequest;
@@ -19,7 +19,7 @@ namespace lordanex.ViewModels
         /// <summary>
         /// Set separately from PageWidthRequest; nothing here derives one from the other.
         /// </summary>
-        public double _pageHalfWidthRequest;
+        private double _pageHalfWidthRequest;
         public double PageHalfWidthRequest
         {
             get => _pageHalfWidthRequest;
@@ -27,7 +27,7 @@ namespace lordanex.ViewModels
             set => SetProperty(ref _pageHalfWidthRequest, value, nameof(PageHalfWidthRequest));
         }
 
-        public double _pageHeightRequest;
+        private double _pageHeightRequest;
         public double PageHeightRequest
         {
             get => _pageHeightRequest;

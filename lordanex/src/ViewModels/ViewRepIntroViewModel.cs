@@ -142,7 +142,7 @@ namespace lordanex.ViewModels
             {
                 // Only reps with StatusId 41, no leapfrog type and no turn-to target are offered.
                 // Task.FromResult wraps a finished result, so the await completes at once.
-                foreach (var rawList in await Task.FromResult(rawAvailableIntroReps.Where(i => (i.StatusId == 41) && (i.LeapFrogTypeId == 0) && (i.TurnToId == 0)).ToList()))
+                foreach (var rawList in await Task.FromResult(rawAvailableIntroReps.Where(i => (i.StatusId == Defaults.Status.HB_OnOpportunity) && (i.LeapFrogTypeId == 0) && (i.TurnToId == 0)).ToList()))
                 {
                     FirstDataCollection.Add(AddRepListToRepListView(rawList));
                 }
@@ -171,10 +171,10 @@ namespace lordanex.ViewModels
         {
             // Throws when the active location is missing from the session; a SelectedRep that is
             // not among its reps has no card to show.
-            UserDetail y = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation(false).LocationId).Select(i => i.Reps).FirstOrDefault().FirstOrDefault(i => i.PersonId == SelectedRep.Id)?.UserCard;
-            if (y == null) return;
-            y.LocationName = App.SessionGetActiveLocation(false).Name;
-            CurrentUser = y;
+            UserDetail userCard = App.Session.Locations.Where(i => i.LocationId == App.SessionGetActiveLocation(false).LocationId).Select(i => i.Reps).FirstOrDefault().FirstOrDefault(i => i.PersonId == SelectedRep.Id)?.UserCard;
+            if (userCard == null) return;
+            userCard.LocationName = App.SessionGetActiveLocation(false).Name;
+            CurrentUser = userCard;
         }
 
         void UpdateSearchBarData(ObservableRangeCollection<RepListView> DataCollection, string activeListViewName, string displayName)
@@ -182,10 +182,10 @@ namespace lordanex.ViewModels
             if (App.Session != null)
             {
                 // Tells the search bar whether the signed-in user is among the listed reps.
-                var currentuser = DataCollection.Where(i => i.Id == App.Session.UserDetails.Id).Count() > 0;
+                var isCurrentUserPresent = DataCollection.Where(i => i.Id == App.Session.UserDetails.Id).Count() > 0;
                 PerformSearchDatas = new PerformSearchData { OriginalRepListDatas = DataCollection.ToList() };
-                SearchBarData = new SearchBarView { TagName = activeListViewName, DisplayName = displayName, AvailableCount = DataCollection.Count(), IsCurrentUserPresent = currentuser, CurrentUserAvatarType = App.Session.UserDetails.AvatarType };
-                SearchBarInfoData = new SearchBarInfo { FriendlyName = App.Session.UserDetails.FriendlyName, IsCurrentUserPresent = currentuser };
+                SearchBarData = new SearchBarView { TagName = activeListViewName, DisplayName = displayName, AvailableCount = DataCollection.Count(), IsCurrentUserPresent = isCurrentUserPresent, CurrentUserAvatarType = App.Session.UserDetails.AvatarType };
+                SearchBarInfoData = new SearchBarInfo { FriendlyName = App.Session.UserDetails.FriendlyName, IsCurrentUserPresent = isCurrentUserPresent };
                 UserDetailData = App.Session.UserDetails;
             }
             else { App.Alert("Data Error:036", "Please contact Lordanex", "CLOSE"); }

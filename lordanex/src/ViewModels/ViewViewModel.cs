@@ -151,10 +151,10 @@ namespace lordanex.ViewModels
                 return;
             }
 
-            var currentUser = collection.Any(i => i.Id == App.Session.PersonId);
+            var isCurrentUserPresent = collection.Any(i => i.Id == App.Session.PersonId);
             PerformSearchDatas = new PerformSearchData { OriginalRepListDatas = collection.ToList(), CurrentReplListData = collection, OriginalIsRotationClockShown = IsRotationClockShown };
-            SearchBarData = new SearchBarView { TagName = name, DisplayName = name, AvailableCount = collection.Count, IsCurrentUserPresent = currentUser, CurrentUserAvatarType = App.Session.UserDetails.AvatarType };
-            SearchBarInfoData = new SearchBarInfo { FriendlyName = App.Session.UserDetails.FriendlyName, IsCurrentUserPresent = currentUser };
+            SearchBarData = new SearchBarView { TagName = name, DisplayName = name, AvailableCount = collection.Count, IsCurrentUserPresent = isCurrentUserPresent, CurrentUserAvatarType = App.Session.UserDetails.AvatarType };
+            SearchBarInfoData = new SearchBarInfo { FriendlyName = App.Session.UserDetails.FriendlyName, IsCurrentUserPresent = isCurrentUserPresent };
             UserDetailData = App.Session.UserDetails;
         }
 

@@ -31,7 +31,7 @@ namespace lordanex.ViewModels
             App.ShowHideBusy(true, "Loading...");
 
             // Only role 7 gets the first page; every other role id falls through to the second.
-            if (App.Session?.RoleId == 7)
+            if (App.Session?.RoleId == (int)AppConstants.UserRoles.FloorOnly)
             {
                 WelcomeUrl = "https://wiki.helpcenter.example/mobilerep/";
 
